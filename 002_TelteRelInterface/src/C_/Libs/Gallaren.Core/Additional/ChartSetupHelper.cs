@@ -1,0 +1,10 @@
+using TelteRel.Core.DataManagement;
+
+namespace ChartSetup;
+
+internal class ChartSetupHelper
+{
+  public ChartSetupHelper(ChartCore _)
+  {
+  }
+}

@@ -1,0 +1,7 @@
+namespace ReleaseContracts
+{
+    internal interface IReleasable
+    {
+        void Release();
+    }
+}

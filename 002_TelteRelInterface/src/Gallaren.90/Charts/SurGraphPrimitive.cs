@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Concurrent;
+using ColoredMeshSurrogates;
+using TelteRel.Core;
+using TelteRel.Core.CommonInfrastructure;
+using TelteRel.Core.BaseTypes.BaseDataTypes;
+using TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement;
+using TelteRel.Core.BatchingRendering;
+using TelteRel.Core.DataManagement;
+using TelteRel.Core.DirectX.DataWrappers;
+using TelteRel.Core.DirectX.Drawing;
+using TelteRel.Core.DirectX.DrawTypes;
+using TelteRel.Core.DirectX.Fsd;
+using TelteRel.Core.DirectX.InputValues;
+using TelteRel.Core.DirectX.MemoryManagement;
+using TelteRel.Core.DirectX.Observers;
+using TelteRel.Core.DirectX.Ppll;
+using TelteRel.Core.DirectX.RenderStates;
+using TelteRel.Core.DirectX.Resources;
+using TelteRel.Core.DirectX.Shaders;
+using TelteRel.Core.DirectX.Shaders.Dispacthers;
+using TelteRel.Core.DirectX.Shaders.Input;
+using TelteRel.Core.DirectX.Utils;
+using TelteRel.Core.Presenters.Primitives;
+using TelteRel.Core.RenderStateTransiter;
+
+using TelteRel.Interface;
+using TelteRel.Interface.Abstractions;
+using TelteRel.Interface.Data;
+using TelteRel.Interface.Utilities;
+using TelteRel.Interface.PresentationData;
+using TelteRel.Interface.PresentationData.Primitives;
+
+using SharpDX;
+using SharpDX.IO;
+using SharpDX.Mathematics.Interop;
+using SharpDX.Direct3D11;
+using SharpDX.Direct3D;
+using SharpDX.DXGI;
+
+using Buffer = SharpDX.Direct3D11.Buffer;
+using Color = SharpDX.Color;
+namespace MultiColorSurrogates
+{
+    internal class MultiColorPrimitiveSurrogate : BaseWithBoundsDataSurrogate<MultiColorPrimitive>,
+        IPositionBufferOwner
+    {
+        public readonly MeshTracker<MultiColorPrimitive, ColoredMeshDataSurrogate> Meshes;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MultiColorPrimitiveSurrogate(MultiColorPrimitive data, SurrogateCreationArg surrogateCreationArg)
+            : base(data, surrogateCreationArg)
+        {
+            InitialBoundsCache = new InitialBoundsCache(new SimpleBoundsComputer(this, SurrogateCreationArg.ChartCore.ShaderAdaptersManager.ComputeShaderAdapter));
+
+            Meshes = new MeshTracker<MultiColorPrimitive, ColoredMeshDataSurrogate>(data,
+                SurrogateCreationArg.ChartCore.SurrogateManager, primitive => primitive.GetMesh(), InitialBoundsCache);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override IDisposable CreateTracker(MultiColorPrimitive renderData)
+            => EmptyTracker.Instance;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnDisposing()
+            => Meshes.Dispose();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool GetPositionVbb(out VertexBufferBinding positionsVbb)
+        {
+            ColoredMeshDataSurrogate surrogate = Meshes.DataSurrogate;
+            positionsVbb = surrogate.PositionsVbb;
+            return true;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Registration.MarkerRedraw
+{
+    using System.Collections.Generic;
+    using TelteRel.Core.Presenters;
+
+    internal class MarkerRegistration : BaseRegistrationHelper
+    {
+        public static readonly HashSet<string> MarkerRedrawProperties = MergeWithBase(PropNamesForRedraw,
+            new[]
+            {
+                Localization.StringTable.CLQ5ksQDPi(5162),
+                Localization.StringTable.CLQ5ksQDPi(5184),
+            });
+    }
+}

@@ -1,0 +1,29 @@
+namespace Registration.SurrogateRedraw
+{
+    using System;
+    using System.Collections.Generic;
+    using TelteRel.Core.BaseTypes;
+    using TelteRel.Core.BaseTypes.BaseDataTypes;
+    using TelteRel.Core.DirectX.Utils;
+    using TelteRel.Core.Presenters;
+    using TelteRel.Core.Presenters.Series;
+    using TelteRel.Core.Shaders.Series3D;
+    using TelteRel.Interface.CameraView;
+    using TelteRel.Interface.PresentationData;
+    using SharpDX.Direct3D11;
+    using Data.PointSurrogates;
+
+    internal class SurrogateRegistration : BaseRegistrationHelper
+    {
+        public static readonly Dictionary<string, Action<PointsSurrogate>> ResetHandlers = new Dictionary<string, Action<PointsSurrogate>>
+        {
+            { Localization.StringTable.CLQ5ksQDPi(122), surrogate => surrogate.InvalidateColorBuffer() },
+        };
+
+        public static readonly HashSet<string> RedrawProperties = MergeWithBase(PropNamesForRedraw, new string[]
+        {
+            Localization.StringTable.CLQ5ksQDPi(122),
+            Localization.StringTable.CLQ5ksQDPi(5100),
+        });
+    }
+}

@@ -1,0 +1,7 @@
+namespace ScalingContracts
+{
+    internal interface IObjectScaling
+    {
+        float ObjectScaling { get; }
+    }
+}

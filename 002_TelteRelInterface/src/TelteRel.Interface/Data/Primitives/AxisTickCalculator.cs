@@ -1,0 +1,6 @@
+using TelteRel.Interface.AxesData;
+
+namespace AxisCalculations
+{
+    internal delegate TickResult AxisTickCalculator(AxisCalculationDescription description);
+}

@@ -1,0 +1,11 @@
+using SharpDX.Direct3D11;
+
+namespace Imaging
+{
+    internal interface ITextureConsumer
+    {
+        void SetTexture(Texture2D texture);
+        void Reset();
+        void SetEnabled(bool enabled);
+    }
+}

@@ -1,0 +1,5 @@
+using System.Reflection;
+
+namespace TelteRel.Core.CommonInfrastructure;
+
+public delegate bool RegisterDependantAssembley(Assembly assembly);

@@ -1,0 +1,7 @@
+namespace TelteRel.Core.DirectX;
+
+public enum BlendStateType
+{
+	Off,
+	Enabled
+}

@@ -1,0 +1,8 @@
+namespace TelteRel.Core.DirectX;
+
+public enum DepthStencilType
+{
+	Off,
+	TestEnabledWriteEnabled,
+	TestEnabledWriteDisabled
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.Core.DirectX;
+
+public enum RasterizerType
+{
+	FillSolidMultisampledCullNone,
+	FillSolidMultisampledCullBack,
+	FillSolidMultisampledCullFront,
+	FillSolidNonMultisampledCullFront
+}

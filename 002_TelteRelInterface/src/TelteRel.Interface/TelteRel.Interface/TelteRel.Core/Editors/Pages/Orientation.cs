@@ -1,0 +1,7 @@
+namespace TelteRel.Core.Editors.Pages;
+
+public enum Orientation
+{
+	Vertical,
+	Horizontal
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.Core.LicenseStorage;
+
+public enum Types
+{
+	Trial,
+	Basic,
+	Advanced,
+	Ultimate
+}

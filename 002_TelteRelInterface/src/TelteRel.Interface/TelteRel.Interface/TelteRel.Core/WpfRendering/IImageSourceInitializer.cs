@@ -1,0 +1,7 @@
+namespace TelteRel.Core.WpfRendering;
+
+public interface IImageSourceInitializer
+{
+	ID3D9ImageSource SetupHardwareSource();
+	ISoftwareImageSource SetupSoftwareSource();
+}

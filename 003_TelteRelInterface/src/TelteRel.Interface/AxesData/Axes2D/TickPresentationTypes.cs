@@ -1,0 +1,8 @@
+namespace TelteRel.Interface.AxesData.Axes2D
+{
+  public enum TickPresentationTypes
+  {
+    Inner,
+    Outer
+  }
+}

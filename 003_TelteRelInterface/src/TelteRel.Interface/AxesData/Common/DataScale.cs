@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.AxesData.Common
+{
+  public enum DataScale
+  {
+    Linear,
+    Sqrt,
+    Log
+  }
+}

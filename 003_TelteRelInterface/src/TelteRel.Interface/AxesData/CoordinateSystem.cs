@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.AxesData
+{
+  public enum CoordinateSystem
+  {
+    Cartesian,
+    Cylindrical,
+    Spherical
+  }
+}

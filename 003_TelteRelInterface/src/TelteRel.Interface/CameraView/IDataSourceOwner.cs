@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.CameraView
+{
+	public interface IDataSourceOwner
+	{
+		object DataSource { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using TelteRel.Interface.Data;
+
+namespace TelteRel.Interface.CameraView
+{
+	public interface IResultInfo
+	{
+		PointAndSizeF GetResultDataArea();
+	}
+}

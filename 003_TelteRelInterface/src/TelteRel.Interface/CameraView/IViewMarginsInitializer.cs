@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.CameraView
+{
+	public interface IViewMarginsInitializer
+	{
+		ViewManagerCreationArgument Create( ContextView contextView );
+	}
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.CameraView
+{
+  public enum PreferableAxis
+  {
+    X,
+    Y,
+    Z
+  }
+}

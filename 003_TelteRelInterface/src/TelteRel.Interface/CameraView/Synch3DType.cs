@@ -1,0 +1,8 @@
+namespace TelteRel.Interface.CameraView
+{
+  public enum Synch3DType
+  {
+    Full,
+    Rotation
+  }
+}

@@ -1,0 +1,4 @@
+namespace TelteRel.Interface.CameraView
+{
+	public delegate void ViewChangedDelegate( ContextView contextView, bool isSynchronous );
+}

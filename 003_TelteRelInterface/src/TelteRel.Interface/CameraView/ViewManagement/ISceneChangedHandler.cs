@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.CameraView.ViewManagement
+{
+  public interface ISceneChangedHandler
+  {
+    void ResetSceneView();
+  }
+}

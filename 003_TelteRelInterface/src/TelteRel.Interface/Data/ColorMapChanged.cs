@@ -1,0 +1,4 @@
+namespace TelteRel.Interface.Data
+{
+	public delegate void ColorMapChanged( ColorMap sender, bool gradientChanged );
+}

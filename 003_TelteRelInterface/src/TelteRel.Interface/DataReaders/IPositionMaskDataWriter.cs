@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.DataReaders
+{
+	public interface IPositionMaskDataWriter
+	{
+		void Write( IPositionMaskDataReaderUpdater updater );
+	}
+}

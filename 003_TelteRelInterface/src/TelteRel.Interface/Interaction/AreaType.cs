@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.Interaction
+{
+	public enum AreaType
+	{
+		Main,
+		Axis,
+		Invalid
+	}
+}

@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.Interaction
+{
+	public interface IInteractionShortActionHandler
+	{
+		void HandleAction( IChartEventArg arg );
+	}
+}

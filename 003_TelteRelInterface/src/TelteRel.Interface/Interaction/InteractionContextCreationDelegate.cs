@@ -1,0 +1,4 @@
+namespace TelteRel.Interface.Interaction
+{
+	public delegate IInteractionContext InteractionContextCreationDelegate( InteractionContextCreationArgument arg );
+}

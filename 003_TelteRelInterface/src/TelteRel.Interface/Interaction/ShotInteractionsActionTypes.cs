@@ -1,0 +1,8 @@
+namespace TelteRel.Interface.Interaction
+{
+	public enum ShotInteractionsActionTypes
+	{
+		MouseDoubleClick = 0,
+		MouseWheel
+	}
+}

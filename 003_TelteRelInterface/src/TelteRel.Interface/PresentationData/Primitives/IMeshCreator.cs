@@ -1,0 +1,9 @@
+using TelteRel.Interface.Data;
+
+namespace TelteRel.Interface.PresentationData.Primitives
+{
+  public interface IMeshCreator
+  {
+    Mesh GetMesh();
+  }
+}

@@ -1,0 +1,8 @@
+namespace TelteRel.Interface.PresentationData
+{
+	public enum RasterDataInterpolationType
+	{
+		None,
+		Linear
+	}
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.PresentationData.Widget
+{
+  public enum RoiType
+  {
+    Cube,
+    Cylinder,
+    Sphere
+  }
+}

@@ -1,0 +1,6 @@
+using TelteRel.Interface.Data;
+
+namespace TelteRel.Interface.Processing
+{
+	public delegate Vector3F ParametricFunctionDelegate2D( float u, float v );
+}

@@ -1,0 +1,10 @@
+namespace TelteRel.Interface.Processing.Sections
+{
+  public enum TriangleSectionType : byte
+  {
+    Regular,
+    EntireTriangle,
+    TriangleSide,
+    TriangleVertex
+  }
+}

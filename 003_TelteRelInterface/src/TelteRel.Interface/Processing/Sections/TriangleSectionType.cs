@@ -1,0 +1,7 @@
+namespace TelteRel.Interface.Processing.Sections
+{
+    public enum TriangleSectionType
+    {
+        TriangleVertex, TriangleSide, Regular, EntireTriangle
+    }
+}

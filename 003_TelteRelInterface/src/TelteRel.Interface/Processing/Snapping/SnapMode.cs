@@ -1,0 +1,8 @@
+namespace TelteRel.Interface.Processing.Snapping
+{
+  public enum SnapMode
+  {
+    SnapOnly,
+    Hybrid
+  }
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.ValueData.DataReaders
+{
+    public enum Intensity2DFormat
+    {
+        CompressedByte,
+        CompressedShort,
+        Float
+    }
+}

@@ -1,0 +1,4 @@
+namespace TelteRel.ValueData.DataReaders
+{
+    public delegate void ValueSurfaceDataReaderChangedHandler(object sender, IValueSurfaceDataWriter dataWriter);
+}

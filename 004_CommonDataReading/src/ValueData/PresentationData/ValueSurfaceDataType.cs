@@ -1,0 +1,9 @@
+namespace TelteRel.ValueData.PresentationData
+{
+    public enum ValueSurfacePresentationType
+    {
+        Solid,
+        Wireframe,
+        SolidAndWireframe
+    }
+}

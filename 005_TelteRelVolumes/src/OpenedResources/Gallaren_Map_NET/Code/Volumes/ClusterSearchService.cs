@@ -1,0 +1,15 @@
+using TelteRel.Core.Services;
+using VolumeRendering;
+
+namespace ChartRegistration
+{
+    internal class ChartDataRegistry : TelteRel.Core.BaseTypes.BaseForDataRegistration<VolumeRenderingRegistrar>
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public ChartDataRegistry
+          ()
+        {
+            Platform.Bootstrap.StartupHelper.EnsureLoaded();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelteRel.Volumes.DataReaders
+{
+    public enum Intensity3DFormat
+    {
+        CompressedByte,
+        CompressedShort,
+        Float
+    }
+
+}

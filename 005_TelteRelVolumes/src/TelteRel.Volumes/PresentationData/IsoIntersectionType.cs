@@ -1,0 +1,8 @@
+namespace TelteRel.Volumes.PresentationData
+{
+    public enum IsoIntersectionType
+    {
+        MinToMax,
+        MaxToMin
+    }
+}

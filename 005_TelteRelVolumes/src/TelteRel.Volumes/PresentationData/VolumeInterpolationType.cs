@@ -1,0 +1,9 @@
+namespace TelteRel.Volumes.PresentationData
+{
+    public enum VolumeInterpolationType
+    {
+        None,
+        Linear,
+        Cubic
+    }
+}

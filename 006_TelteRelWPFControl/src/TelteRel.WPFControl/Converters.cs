@@ -1,0 +1,13 @@
+using TelteRel.Interface.Data;
+using System.Windows.Media;
+
+namespace TelteRel.WpfControl
+{
+    public static class Converters
+    {
+        public static Color ToWpfColor(this Color4 color)
+            => new Color() { A = color.Alpha, R = color.Red, G = color.Green, B = color.Blue };
+        public static Color4 ToColor4(this Color color)
+            => new Color4(color.R, color.G, color.B, color.A);
+    }
+}
