@@ -395,11 +395,11 @@ namespace Charts.Axes2D.Rendering
         {
             HorizontalLabelState state = new HorizontalLabelState
             {
-                TickSize = horizontalAxis.TickPresentationType == TickPresentationTypes.Outside
+                TickSize = horizontalAxis.TickPresentationType == TickPresentationTypes.Outer
                     ? horizontalAxis.MajorTickSize
                     : 0.0f
             };
-            var flag = horizontalScale == DataScale.Logarithmic && horizontalAxis.UseScientificFormatForLog;
+            var flag = horizontalScale == DataScale.Log && horizontalAxis.UseScientificFormatForLog;
             state.LabelFormat = flag ? horizontalAxis.TickLabelLogFormat : horizontalAxis.TickLabelFormat;
             state.MajorTicks = horizontalTicks.MajorTicks;
             state.LabelVertices = labelQuads.EnsureCapacity(state.MajorTicks.Count);
@@ -489,11 +489,11 @@ namespace Charts.Axes2D.Rendering
         {
             var state = new VerticalLabelState
             {
-                TickSize = verticalAxis.TickPresentationType == TickPresentationTypes.Outside
+                TickSize = verticalAxis.TickPresentationType == TickPresentationTypes.Outer
                     ? verticalAxis.MajorTickSize
                     : 0.0f
             };
-            var flag = verticalScale == DataScale.Logarithmic && verticalAxis.UseScientificFormatForLog;
+            var flag = verticalScale == DataScale.Log && verticalAxis.UseScientificFormatForLog;
             state.LabelFormat = flag ? verticalAxis.TickLabelLogFormat : verticalAxis.TickLabelFormat;
             state.MajorTicks = verticalTicks.MajorTicks;
             state.LabelVertices =
@@ -691,7 +691,7 @@ namespace Charts.Axes2D.Rendering
             };
             if (((int) cartesianSettings.HorizontalVisibilityFlags & 1) != 0)
             {
-                if (horizontalAxis.TickPresentationType == TickPresentationTypes.Outside)
+                if (horizontalAxis.TickPresentationType == TickPresentationTypes.Outer)
                 {
                     DrawHorizontalTickBatch(viewportRect.Height, 1f, ref axisLayout, ref batch);
                 }
@@ -706,7 +706,7 @@ namespace Charts.Axes2D.Rendering
                 return;
             }
 
-            if (horizontalAxis.TickPresentationType == TickPresentationTypes.Outside)
+            if (horizontalAxis.TickPresentationType == TickPresentationTypes.Outer)
             {
                 DrawHorizontalTickBatch(-batch.Length, -1f, ref axisLayout, ref batch);
                 return;
@@ -771,7 +771,7 @@ namespace Charts.Axes2D.Rendering
             };
             if (((int) cartesianSettings.VerticalVisibilityFlags & 1) != 0)
             {
-                if (verticalAxis.TickPresentationType == TickPresentationTypes.Outside)
+                if (verticalAxis.TickPresentationType == TickPresentationTypes.Outer)
                 {
                     DrawVerticalTickBatch(-batch.Length, -1f, ref axisLayout, ref batch);
                 }
@@ -786,7 +786,7 @@ namespace Charts.Axes2D.Rendering
                 return;
             }
 
-            if (verticalAxis.TickPresentationType == TickPresentationTypes.Outside)
+            if (verticalAxis.TickPresentationType == TickPresentationTypes.Outer)
             {
                 DrawVerticalTickBatch(viewportRect.Width, 1f, ref axisLayout, ref batch);
                 return;

@@ -66,7 +66,7 @@ namespace TelteRel.Core.DirectX
             int levels = Device.CheckMultisampleQualityLevels(DXGI.Format.B8G8R8A8_UNorm, 1);
             if (levels > 0)
             {
-                result.Add(Multisampling.Disabled, new DXGI.SampleDescription(1, Math.Min(levels - 1, 0)));
+                result.Add(Multisampling.Off, new DXGI.SampleDescription(1, Math.Min(levels - 1, 0)));
             }
             else
             {
@@ -75,29 +75,29 @@ namespace TelteRel.Core.DirectX
             levels = Device.CheckMultisampleQualityLevels(DXGI.Format.B8G8R8A8_UNorm, 2);
             if (levels > 0)
             {
-                result.Add(Multisampling.Times2, new DXGI.SampleDescription(2, Math.Min(levels - 1, 2)));
+                result.Add(Multisampling.Low2X, new DXGI.SampleDescription(2, Math.Min(levels - 1, 2)));
             }
             else
             {
-                result.Add(Multisampling.Times2, result[Multisampling.Disabled]);
+                result.Add(Multisampling.Low2X, result[Multisampling.Off]);
             }
             levels = Device.CheckMultisampleQualityLevels(DXGI.Format.B8G8R8A8_UNorm, 4);
             if (levels > 0)
             {
-                result.Add(Multisampling.Times4, new DXGI.SampleDescription(4, Math.Min(levels - 1, 4)));
+                result.Add(Multisampling.Middle4X, new DXGI.SampleDescription(4, Math.Min(levels - 1, 4)));
             }
             else
             {
-                result.Add(Multisampling.Times4, result[Multisampling.Times2]);
+                result.Add(Multisampling.Middle4X, result[Multisampling.Low2X]);
             }
             levels = Device.CheckMultisampleQualityLevels(DXGI.Format.B8G8R8A8_UNorm, 8);
             if (levels > 0)
             {
-                result.Add(Multisampling.Times8, new DXGI.SampleDescription(8, Math.Min(levels - 1, 8)));
+                result.Add(Multisampling.High8X, new DXGI.SampleDescription(8, Math.Min(levels - 1, 8)));
             }
             else
             {
-                result.Add(Multisampling.Times8, result[Multisampling.Times4]);
+                result.Add(Multisampling.High8X, result[Multisampling.Middle4X]);
             }
             return result;
         }

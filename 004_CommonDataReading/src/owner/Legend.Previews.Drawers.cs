@@ -64,7 +64,7 @@ namespace TelteRel.ValueData.Legend
                     }
                 }
 
-                bool noMarkers = primitive.MarkerStyle == MarkerStyle.NoMarker ||
+                bool noMarkers = primitive.MarkerStyle == MarkerStyle.None ||
                                  primitive.MarkerSize <= 0;
                 if (!noMarkers)
                 {
@@ -84,7 +84,7 @@ namespace TelteRel.ValueData.Legend
             Pen pen;
             switch (o.PatternStyle)
             {
-                case PatternStyle.Dashed:
+                case PatternStyle.DashDash:
                     float[] dash = { 5f, 5f };
                     pen = new Pen(Color.Black) { DashPattern = dash };
                     break;

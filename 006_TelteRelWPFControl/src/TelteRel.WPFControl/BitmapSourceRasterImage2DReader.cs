@@ -49,15 +49,15 @@ namespace TelteRel.WpfControl
         {
             FormatPixelMap = new Dictionary<PixelFormat, (int colorByteCount, int rowByteCount, Image2DPixelFormat pixelFormat)>()
             {
-                { PixelFormats.Bgr32, (4, 4, Image2DPixelFormat.Rgba) },
-                { PixelFormats.Bgra32, (4, 4, Image2DPixelFormat.Bgra) },
-                { PixelFormats.Gray8, (1, 4, Image2DPixelFormat.Red) }
+                { PixelFormats.Bgr32, (4, 4, Image2DPixelFormat.Bgr32) },
+                { PixelFormats.Bgra32, (4, 4, Image2DPixelFormat.Bgra32) },
+                { PixelFormats.Gray8, (1, 4, Image2DPixelFormat.Byte) }
             };
             ImageFormatMap = new Dictionary<PixelFormat, RasterImage2DFormat>()
             {
-                { PixelFormats.Bgr32, RasterImage2DFormat.Rgb },
-                { PixelFormats.Bgra32, RasterImage2DFormat.Rgba },
-                { PixelFormats.Gray8, RasterImage2DFormat.Gray8 }
+                { PixelFormats.Bgr32, RasterImage2DFormat.Bgr32 },
+                { PixelFormats.Bgra32, RasterImage2DFormat.Bgra32 },
+                { PixelFormats.Gray8, RasterImage2DFormat.Byte }
             };
         }
     }

@@ -296,7 +296,7 @@ namespace TelteRel.Core.RenderingCommon
                 return;
             }
 
-            if (dataScaleType == DataScale.Base10Logarithmic)
+            if (dataScaleType == DataScale.Log)
             {
                 arg = -31;
             }

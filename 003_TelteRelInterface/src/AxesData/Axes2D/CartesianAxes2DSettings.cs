@@ -8,8 +8,6 @@ using TelteRel.Interface.Data;
 
 namespace TelteRel.Interface.AxesData.Axes2D
 {
-    public delegate bool TickCalculatorDelegate(float min, float max, out float step, out List<float> ticks);
-
     public class CartesianAxes2DSettings : BaseNotifyProperty
     {
 

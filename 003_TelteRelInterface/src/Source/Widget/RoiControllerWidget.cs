@@ -19,6 +19,18 @@ namespace TelteRel.Interface.PresentationData.Widget
         private Boolean keepXYScalingForCylinder;
         private Boolean keepXYZScalingForSphere;
 
+        public RoiControllerWidget() : this(new SortableModel())
+        {
+        }
+
+        private RoiControllerWidget(SortableModel areaItem) : base(areaItem)
+        {
+            this.areaItem = areaItem;
+            areaItem.Color = areaColor;
+            UpdateMesh();
+            UpdateScalingType();
+        }
+
         public RoiType RoiType
         {
             get { return roiType; }

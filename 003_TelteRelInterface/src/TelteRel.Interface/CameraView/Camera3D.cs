@@ -235,7 +235,7 @@ namespace TelteRel.Interface.CameraView {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SynchronizeWith(Camera3D source, ref SynchronizationOptions options) {
             source._viewValid();
-            if (options.Synch3DType == SynchType.View) {
+            if (options.Synch3DType == Synch3DType.Full) {
                 Vector3F displacement = options.CameraPositionOffset;
                 Vector3F newLookAt = source._unscaledView.LookAt + displacement;
                 Vector3F newPosition = source._unscaledView.Position + displacement;

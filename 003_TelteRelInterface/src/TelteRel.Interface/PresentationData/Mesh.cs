@@ -64,7 +64,7 @@ namespace TelteRel.Interface.PresentationData
         protected static Func<Mesh, (Vector3F[] positions, Vector3F[] normals, int[] indicies, int[] alternateIndicies)> Acessor = 
             a => (a.positions, a.normals, a.indicies, a.alternateIndicies);
 
-        public static Mesh Concat(Mesh[] meshes)
+        public static Mesh Concat(params Mesh[] meshes)
         {
             var vertexCount = 0;
             var indiciesCount = 0;

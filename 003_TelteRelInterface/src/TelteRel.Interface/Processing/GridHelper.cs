@@ -31,7 +31,7 @@ namespace TelteRel.Interface.Processing {
             var step = (end - startCopy) / resolution;
             var result = new Vector3F[resolution];
 
-            TelteRel.Interface.Processing.ParallelProcessing.Process(resolution, 1000, (threadIndex, offset, count) => {
+            TelteRel.Interface.Utilities.TaskProcessingExt.Process(resolution, 1000, (threadIndex, offset, count) => {
                 for (var u = offset; u < offset + count; u++) {
                     var uValue = startCopy + step * u;
                     result[u] = function(uValue);
@@ -53,7 +53,7 @@ namespace TelteRel.Interface.Processing {
             var totalCount = width * height;
             var result = new Vector3F[totalCount];
 
-            TelteRel.Interface.Processing.ParallelProcessing.Process(totalCount, 1000, (threadIndex, offset, count) => {
+            TelteRel.Interface.Utilities.TaskProcessingExt.Process(totalCount, 1000, (threadIndex, offset, count) => {
                 for (var i = offset; i < offset + count; i++) {
                     var x = i % width_copy;
                     var y = i / width_copy;

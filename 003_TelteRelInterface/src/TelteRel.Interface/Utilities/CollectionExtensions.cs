@@ -26,7 +26,7 @@ namespace TelteRel.Interface.Utilities {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Populate<T>(T[] array, T value) {
+        public static void Populate<T>(this T[] array, T value) {
             for (var i = 0; i < array.Length; i++) {
                 array[i] = value;
             }

@@ -5,7 +5,7 @@ using TelteRel.Core.Interaction;
 using TelteRel.Core.WpfRendering;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Interaction;
-using CST.Algorithms;
+using JetBrains.Annotations;
 using InteractionListeners;
 using Oc5lyYC0d2WQMB33AMJ;
 using ReadbackRendering;

@@ -4,7 +4,7 @@ using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.Interaction;
 using ChartRendering;
-using CST.Algorithms;
+using JetBrains.Annotations;
 using ReadbackRendering;
 using ScalingContracts;
 using ViewArea;

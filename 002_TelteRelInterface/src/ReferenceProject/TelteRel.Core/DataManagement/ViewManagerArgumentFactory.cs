@@ -1,7 +1,7 @@
 using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using ChartRendering;
-using CST.Algorithms;
+using JetBrains.Annotations;
 using ScalingContracts;
 using ViewArea;
 

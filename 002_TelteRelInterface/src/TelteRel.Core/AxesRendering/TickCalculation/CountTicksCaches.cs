@@ -42,9 +42,9 @@ namespace AxisTickCaching
         {
             switch (theDataScale)
             {
-                case DataScale.LINEAR: return TickCalculator.GetLinearTicks;
-                case DataScale.SQUARE_ROOT: return TickCalculator.GetSqrtTicks;
-                case DataScale.LOGARITHMIC: return TickCalculator.GetLogTicks;
+                case DataScale.Linear: return TickCalculator.GetLinearTicks;
+                case DataScale.Sqrt: return TickCalculator.GetSqrtTicks;
+                case DataScale.Log: return TickCalculator.GetLogTicks;
                 default: throw new NotSupportedException();
             }
         }

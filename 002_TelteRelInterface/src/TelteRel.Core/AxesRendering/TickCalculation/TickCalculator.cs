@@ -18,14 +18,14 @@ namespace TelteRel.Core.AxesRendering.TickCalculation
         public static TickResult GetLinearTicks(AxisCalculationDescription description)
         {
             LinearTickCalculation b = new LinearTickCalculation(description);
-            return b.Calculate();
+            return b.CalculateTicks();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static TickResult GetSqrtTicks(AxisCalculationDescription description)
         {
             LogarithmicAxes.LogarithmicTickCalculation b = new LogarithmicAxes.LogarithmicTickCalculation(ToSquaredDescription(description));
-            return b.Calculate();
+            return b.CalculateTicks();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -66,7 +66,7 @@ namespace TelteRel.Core.AxesRendering.TickCalculation
         public static TickResult GetLogTicks(AxisCalculationDescription description)
         {
             AxisTickGeneration.LogarithmicTickCalculator b = new AxisTickGeneration.LogarithmicTickCalculator(description);
-            return b.Calculate();
+            return b.CalculateTicks();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

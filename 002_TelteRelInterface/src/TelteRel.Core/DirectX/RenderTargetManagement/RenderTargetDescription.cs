@@ -61,7 +61,7 @@ namespace TelteRel.Core.DirectX.RenderTargetManagement
         /// Is msaa enabled for current description.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool IsMsaaEnabled() => Multisampling is not Multisampling.NoMultisampling;
+        public bool IsMsaaEnabled() => Multisampling is not Multisampling.Off;
 
         /// <summary>
         /// Is render target description invalid.

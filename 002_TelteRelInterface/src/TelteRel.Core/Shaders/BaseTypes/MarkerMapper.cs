@@ -25,11 +25,11 @@ namespace TelteRel.Core.Shaders.BaseTypes
 		{
 			switch (markerStyle)
 			{
-				case MarkerStyle.RoundRhomb:	return rhombTexture ?? (rhombTexture = CreateTexture (device, markerStyle));
+				case MarkerStyle.Rhombus:	return rhombTexture ?? (rhombTexture = CreateTexture (device, markerStyle));
 				case MarkerStyle.Circle:		return circleTexture ?? (circleTexture = CreateTexture (device, markerStyle));
-				case MarkerStyle.RoundSquare:	return squareTexture ?? (squareTexture = CreateTexture (device, markerStyle));
-				case MarkerStyle.RoundTriangle:	return triangleTexture ?? (triangleTexture = CreateTexture (device, markerStyle));
-				case MarkerStyle.RoundCross:	return crossTexture ?? (crossTexture = CreateTexture (device, markerStyle));
+				case MarkerStyle.Square:	return squareTexture ?? (squareTexture = CreateTexture (device, markerStyle));
+				case MarkerStyle.Triangle:	return triangleTexture ?? (triangleTexture = CreateTexture (device, markerStyle));
+				case MarkerStyle.Cross:	return crossTexture ?? (crossTexture = CreateTexture (device, markerStyle));
 
 				default: throw new System.ArgumentException(nameof(markerStyle));
 			}
@@ -46,11 +46,11 @@ namespace TelteRel.Core.Shaders.BaseTypes
 		{
 			switch (markerStyle)
 			{
-				case MarkerStyle.RoundRhomb: return MarkerBitmaps.rombus;
+				case MarkerStyle.Rhombus: return MarkerBitmaps.rombus;
 				case MarkerStyle.Circle: return MarkerBitmaps.circle;
-				case MarkerStyle.RoundSquare: return MarkerBitmaps.square;
-				case MarkerStyle.RoundTriangle: return MarkerBitmaps.triagle;
-				case MarkerStyle.RoundCross: return MarkerBitmaps.cross;
+				case MarkerStyle.Square: return MarkerBitmaps.square;
+				case MarkerStyle.Triangle: return MarkerBitmaps.triagle;
+				case MarkerStyle.Cross: return MarkerBitmaps.cross;
 
 				default: throw new System.ArgumentException(nameof(markerStyle));
 			}
@@ -69,11 +69,11 @@ namespace TelteRel.Core.Shaders.BaseTypes
 		{
 			switch (anp)
 			{
-				case MarkerStyle.RoundSquare: return MarkerImageData.square;
-				case MarkerStyle.RoundCross: return MarkerImageData.cross;
-				case MarkerStyle.RoundRhomb: return MarkerImageData.rombus;
+				case MarkerStyle.Square: return MarkerImageData.square;
+				case MarkerStyle.Cross: return MarkerImageData.cross;
+				case MarkerStyle.Rhombus: return MarkerImageData.rombus;
 				case MarkerStyle.Circle: return MarkerImageData.circle;
-				case MarkerStyle.RoundTriangle: return MarkerImageData.triagle;
+				case MarkerStyle.Triangle: return MarkerImageData.triagle;
 
 				default: throw new System.ArgumentException(nameof(anp));
 			}

@@ -199,10 +199,10 @@ namespace Transparency.Rendering
         private void SetPipeline(Multisampling l)
         {
             SetShaders(_fastStreamLineVertexShader, null,
-                l == Multisampling.One ? _fastStreamLineQuadDrawMs2 : _fastStreamLineQuadDrawMs4);
+                l == Multisampling.Off ? _fastStreamLineQuadDrawMs2 : _fastStreamLineQuadDrawMs4);
             Context.OutputMerger.BlendState = _alphaBlendState;
             Context.OutputMerger.DepthStencilState = _depthDisableStencilState;
-            Context.Rasterizer.State = l != Multisampling.One
+            Context.Rasterizer.State = l != Multisampling.Off
                 ? _multiSample4xRasterizerState
                 : _multiSample2xRasterizerState;
             Context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleStrip;
@@ -213,7 +213,7 @@ namespace Transparency.Rendering
         {
             Context.OutputMerger.BlendState = _copyBlendState;
             Context.OutputMerger.DepthStencilState = _depthEnableStencilState;
-            Context.Rasterizer.State = l != Multisampling.One
+            Context.Rasterizer.State = l != Multisampling.Off
                 ? _multiSample4xRasterizerState
                 : _multiSample2xRasterizerState;
         }

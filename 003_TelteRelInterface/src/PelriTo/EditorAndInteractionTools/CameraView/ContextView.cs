@@ -1,4 +1,3 @@
-using TelteRel.Elements;
 using TelteRel.Interface.Data;
 using System;
 using System.Collections.Generic;

@@ -4,6 +4,7 @@ namespace TelteRel.Interface.AxesData.Common
   {
     Linear,
     Sqrt,
-    Log
+    Log,
+    Custom
   }
 }

@@ -360,6 +360,23 @@ namespace TelteRel.Interface.PresentationData.Widget
             ChangesFinished?.Invoke(this);
         }
 
+        internal void RecalcProperties()
+        {
+            ResetCenterFromObjectSide();
+            ResetAnglesFromTransform();
+            OnChanged();
+        }
+
+        internal void OnTransformInteractionFinished()
+        {
+            RecalcProperties();
+        }
+
+        internal void CalculateProjectionLinesPosition()
+        {
+            RecalcProperties();
+        }
+
         private void MarkerOnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(Marker.IsVisible))

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using Gallaren.Multithreading;
+using TelteRel.Interface.Utilities;
 using TelteRel.Interface.Data;
 namespace TelteRel.Interface.Processing.Interpolation
 {
@@ -57,7 +57,7 @@ namespace TelteRel.Interface.Processing.Interpolation
                 throw new Exception("Недопустимое значение.");
             }
 
-            ParallelProcessor.Process(count, 2500, (start, startIndex, itemsCount) =>
+            TaskProcessingExt.Process(count, 2500, (start, startIndex, itemsCount) =>
                 {
                     for (var j = startIndex; j < startIndex + itemsCount; j++)
                     {
@@ -135,7 +135,7 @@ namespace TelteRel.Interface.Processing.Interpolation
                 throw new Exception("Недопустимое значение.");
             }
 
-            ParallelProcessor.Process(count, 7500, (start, startIndex, itemsCount) =>
+            TaskProcessingExt.Process(count, 7500, (start, startIndex, itemsCount) =>
                 {
                     for (var j = startIndex; j < startIndex + itemsCount; j++)
                     {
@@ -186,7 +186,7 @@ namespace TelteRel.Interface.Processing.Interpolation
                 throw new Exception("Недопустимое значение.");
             }
 
-            ParallelProcessor.Process(count, 2500, 
+            TaskProcessingExt.Process(count, 2500, 
                 (start, startIndex, itemsCount) =>
                 {
                     for (var j = startIndex; j < startIndex + itemsCount; j++)

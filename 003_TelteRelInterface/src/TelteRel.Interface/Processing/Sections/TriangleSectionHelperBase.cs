@@ -1,5 +1,6 @@
 using TelteRel.Interface.Data;
 using TelteRel.Interface.Processing.Traits;
+using TelteRel.Interface.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,7 @@ namespace TelteRel.Interface.Processing.Sections
 
             var result = new List<TPosition>[sections.Length];
 
-            ParallelHelper.Process (sections.Length, 0, (blockIndex, start, block_size) => {
+            TaskProcessingExt.Process (sections.Length, 1, (blockIndex, start, block_size) => {
                 for (int index = start; index < start + block_size; index++) {
                     result[index] = new List<TPosition> ();
 
@@ -75,13 +76,13 @@ namespace TelteRel.Interface.Processing.Sections
             for (int i = 0; i < result.Length; i++)
                 result[i] = new List<AbstractTriangleSection> ();
 
-            if (ParallelHelper.ShouldParallelize (tasksCount, 10000)) {
-                var blocks = ParallelHelper.GetBlocks (tasksCount);
+            if (TaskProcessingExt.NeedsSplit (tasksCount, 10000)) {
+                var blocks = TaskProcessingExt.MakeRanges (tasksCount);
                 var blockSections = new List<SectionEntry>[blocks.Length];
                 for (int i = 0; i < blockSections.Length; i++)
                     blockSections[i] = new List<SectionEntry> ();
 
-                ParallelHelper.Process (blocks, (blockIndex, start, block_size) => {
+                TaskProcessingExt.Process (blocks, (blockIndex, start, block_size) => {
                     for (int i = start; i < start + block_size; i++) {
                         var j = i % primitiveCount;
                         var k = i / primitiveCount;

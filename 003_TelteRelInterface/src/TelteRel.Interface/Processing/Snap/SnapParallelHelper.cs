@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using TelteRel.Interface.Utilities;
 
 namespace TelteRel.Interface.Processing.Snapping
 {
@@ -13,7 +14,7 @@ namespace TelteRel.Interface.Processing.Snapping
             if (context == null) throw new ArgumentException(nameof(context));
             if (processor == null) throw new ArgumentException(nameof(processor));
 
-            var ranges = Parallel.SplitToEvenRanges(size, parallelLevel);
+            var ranges = TaskProcessingExt.MakeRanges(size, parallelLevel);
             var proxies = new ISnapContext[ranges.Length];
 
 			for (var i = 0; i < proxies.Length; i++)
@@ -21,7 +22,7 @@ namespace TelteRel.Interface.Processing.Snapping
 				proxies[i] = context.CreateProxy();
 			}
 
-			Parallel.Process(ranges, (rangeIndex, start, end) => processor(rangeIndex, start, end, proxies[rangeIndex]));
+			TaskProcessingExt.Process(ranges, (rangeIndex, start, end) => processor(rangeIndex, start, end, proxies[rangeIndex]));
 
 			foreach (var proxy in proxies)
 			{

@@ -18,11 +18,11 @@ namespace ValueDenormalization
             }
             switch (image2DPixelFormat)
             {
-                case Image2DPixelFormat.FLOAT:
+                case Image2DPixelFormat.Float:
                     return new ValueDenormalizationInfo(0.0f, 1.0f);
-                case Image2DPixelFormat.UNORM_BYTE:
+                case Image2DPixelFormat.Byte:
                     return new ValueDenormalizationInfo(0.0f, 255.0f);
-                case Image2DPixelFormat.UNORM_SHORT:
+                case Image2DPixelFormat.Short:
                     return new ValueDenormalizationInfo(0.0f, 65535.0f);
                 default:
                     throw new ArgumentException();
@@ -42,11 +42,11 @@ namespace ValueDenormalization
             }
             switch (image2DPixelFormat)
             {
-                case Image2DPixelFormat.FLOAT:
+                case Image2DPixelFormat.Float:
                     return new OneAxisBounds(0.0f, 1.0f, 0, 0);
-                case Image2DPixelFormat.UNORM_BYTE:
+                case Image2DPixelFormat.Byte:
                     return new OneAxisBounds(0.0f, 255.0f, 0, 0);
-                case Image2DPixelFormat.UNORM_SHORT:
+                case Image2DPixelFormat.Short:
                     return new OneAxisBounds(0.0f, 65535.0f, 0, 0);
                 default:
                     throw new ArgumentException();

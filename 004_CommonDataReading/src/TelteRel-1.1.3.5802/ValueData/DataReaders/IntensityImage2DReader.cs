@@ -24,11 +24,11 @@ namespace TelteRel.ValueData.DataReaders {
       {
           switch (format) {
               case Intensity2DFormat.CompressedByte:
-                  return Image2DPixelFormat.CompressedByte;
+                  return Image2DPixelFormat.Byte;
               case Intensity2DFormat.CompressedShort:
-                  return Image2DPixelFormat.CompressedShort;
+                  return Image2DPixelFormat.Short;
               case Intensity2DFormat.Float:
-                  return Image2DPixelFormat.Intensity;
+                  return Image2DPixelFormat.Float;
               default:
                   throw new ArgumentException("Pixel format is unsupported");
           }

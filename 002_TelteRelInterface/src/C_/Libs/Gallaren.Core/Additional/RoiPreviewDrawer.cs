@@ -17,7 +17,7 @@ internal class RoiPreviewDrawer : PreviewDrawer<RoiControllerWidget>
     {
       switch (widget.RoiType)
       {
-        case RoiType.Rectangle:
+        case RoiType.Cube:
           Rectangle rect1 = new Rectangle(30, 30, 40, 40);
           using (SolidBrush brush = new SolidBrush(widget.RoiColor.ToGdiColor()))
           {
@@ -26,7 +26,7 @@ internal class RoiPreviewDrawer : PreviewDrawer<RoiControllerWidget>
               from.DrawRectangle(pen, rect1);
             break;
           }
-        case RoiType.HorizontalRectangle:
+        case RoiType.Cylinder:
           Rectangle rect2 = new Rectangle(20, 30, 60, 40);
           using (SolidBrush brush = new SolidBrush(widget.RoiColor.ToGdiColor()))
           {
@@ -35,7 +35,7 @@ internal class RoiPreviewDrawer : PreviewDrawer<RoiControllerWidget>
               from.DrawRectangle(pen, rect2);
             break;
           }
-        case RoiType.Circle:
+        case RoiType.Sphere:
           Rectangle rect3 = new Rectangle(20, 20, 60, 60);
           using (SolidBrush brush = new SolidBrush(widget.RoiColor.ToGdiColor()))
           {

@@ -63,7 +63,7 @@ namespace AxisTickGeneration
         private void BuildLinearTicks(out ReadOnlyCollection<MajorTick> majorTicks, out ReadOnlyCollection<MinorTick> minorTicks)
         {
             var startPower = Math.Pow(10, this.minValue);
-            var endPower = Math.Pow(10, this.etliOvD7NJ);
+            var endPower = Math.Pow(10, this.maxValue);
             var ticksToGetFragmentation = new CountTicksCalculator(endPower - startPower, this.desiredMajorTickCount, null).GetFragmentationInfo();
             var majorValues = TickSequenceGenerator.CreateAlignedSequence(startPower, ticksToGetFragmentation.MajorStepLength, endPower);
             var showMiddleTickCondition = (long)Math.Round(majorValues[0] / ticksToGetFragmentation.MajorStepLength) % 2L == 0L;
@@ -89,7 +89,7 @@ namespace AxisTickGeneration
             ReadOnlyCollection<LogTick> majorOffsets;
             ReadOnlyCollection<double> minorOffsets;
             LogTickFactory.CreateTicks((int)Math.Round(desiredMajorTickCount / rangeLength), out majorOffsets, out minorOffsets);
-            double[] decades = TickSequenceGenerator.CreateSequence(Math.Floor(minValue), 1, Math.Ceiling(etliOvD7NJ));
+            double[] decades = TickSequenceGenerator.CreateSequence(Math.Floor(minValue), 1, Math.Ceiling(maxValue));
             var majorList = new List<MajorTick>();
             var minorList = new List<MinorTick>();
             for (int i = 0; i < decades.Length - 1; i++)
@@ -112,7 +112,7 @@ namespace AxisTickGeneration
             foreach (var item in majorOffsets)
             {
                 double num = decade + item.LogValue;
-                if (num > etliOvD7NJ)
+                if (num > maxValue)
                 {
                     break;
                 }
@@ -127,7 +127,7 @@ namespace AxisTickGeneration
             foreach (var item2 in minorOffsets)
             {
                 double value2 = decade + item2;
-                if (value2 > etliOvD7NJ)
+                if (value2 > maxValue)
                 {
                     break;
                 }
@@ -222,7 +222,7 @@ namespace AxisTickGeneration
 
         private void LogarithmicScaleCalculateMainTicks(int tickNumberBetweenMainTicks, out double[] values, out bool showFirst)
         {
-            values = TickSequenceGenerator.CreateAlignedSequence(this.minValue, tickNumberBetweenMainTicks, this.etliOvD7NJ);
+            values = TickSequenceGenerator.CreateAlignedSequence(this.minValue, tickNumberBetweenMainTicks, this.maxValue);
             showFirst = (long)Math.Round(values[0] / (double)tickNumberBetweenMainTicks) % 2L == 0L;
         }
 

@@ -72,7 +72,7 @@ namespace t04cXcof4BjmhooNFha
             var region = surrogate.DrawRegion;
             if (drawInfo.OnTargetObjectScaling > 1)
             {
-                shaderAdapter.ConfigureForMarkers(drawInfo.OnTargetObjectScaling.RoundToInt(), MarkerStyle.Square3D);
+                shaderAdapter.ConfigureForMarkers(drawInfo.OnTargetObjectScaling.RoundToInt(), MarkerStyle.Square);
             }
             else
             {

@@ -5,5 +5,10 @@ public enum Types
 	Trial,
 	Basic,
 	Advanced,
-	Ultimate
+	Ultimate,
+	Gallaren,
+	ValueData,
+	TelteRels,
+	Volumes,
+	Attention
 }

@@ -6,11 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
 {
-   public interface IPositionBufferOwner
-   {
-      bool GetPositionVbb(out VertexBufferBinding r);
-   }
-
    public class SimpleBoundsComputer : IBoundsComputer
    {
       readonly IPositionBufferOwner positionBufferOwner;

@@ -6,12 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
 {
-   public interface IDrawRegionPositionBufferOwner
-   {
-      bool GetPositionVbb(out VertexBufferBinding r);
-      DrawRegion DrawRegion { get; }
-   }
-
    public class SimpleDrawRegionBoundsComputer : IBoundsComputer
    {
       readonly IDrawRegionPositionBufferOwner positionBufferOwner;

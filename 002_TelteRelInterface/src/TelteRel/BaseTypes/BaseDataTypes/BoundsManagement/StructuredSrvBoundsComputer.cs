@@ -5,11 +5,6 @@ using System.Runtime.CompilerServices;
 
 namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
 {
-   public interface IPositionSrvOwner
-   {
-      bool GetPositionSrv(out ShaderResourceView r);
-   }
-
    public class StructuredSrvBoundsComputer : IBoundsComputer
    {
       readonly IPositionSrvOwner positionSrvOwner;

@@ -82,7 +82,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
         {
             return new SceneChangesTracker(this, handler, sceneBoundsCache)
             {
-                ODAOLp6Si7 = true,
+                ResetOnVisibilityChanged = true,
             };
         }
 

@@ -1,6 +1,5 @@
 using System;
 
-using TelteRel.Interface.CameraView.Internal;
 using TelteRel.Interface.Data;
 
 namespace TelteRel.Interface.CameraView.ViewManagement
@@ -59,15 +58,15 @@ namespace TelteRel.Interface.CameraView.ViewManagement
             if (aspectRatio.HasValue)
             {
                 var ratio = aspectRatio.Value;
-                var baseValue = ratio.Values[ratio.RYRJl2pnSu];
+                var baseValue = ratio.Values[ratio.AxisIndex];
 
                 if (baseValue.HasValue)
                 {
                     var factors = new Vector3F();
-                    factors[ratio.RYRJl2pnSu] = 1f;
+                    factors[ratio.AxisIndex] = 1f;
                     var size = bounds.GetSize();
                     var baseRatio = baseValue.Value;
-                    var baseSize = size[ratio.RYRJl2pnSu];
+                    var baseSize = size[ratio.AxisIndex];
 
                     if (baseSize <= 1.401e-42f)
                     {
@@ -77,7 +76,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
                     {
                         for (var index = 0; index < 3; index++)
                         {
-                            if (index != ratio.RYRJl2pnSu)
+                            if (index != ratio.AxisIndex)
                             {
                                 var nullable = ratio.Values[index];
                                 if (nullable != null && size[index] > 1.401e-42f)
@@ -143,7 +142,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
                 target * inverseScale,
                 eye * inverseScale,
                 up * inverseScale);
-            _contextView.Camera3D.eTAJJywScI(viewInfo, scaleFactors);
+            _contextView.Camera3D.ApplyViewInfo(viewInfo, scaleFactors);
         }
     }
 }

@@ -1,4 +1,3 @@
-using RaycastVolumeLibrary.Interface.Utils;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using RaycastVolumeLibrary.Interface.Utils;
 
 namespace TelteRel.Interface.Data
 {

@@ -78,9 +78,9 @@ namespace TelteRel.Interface.CameraView.ViewManagement
             var leftBottom = viewport.LeftBottom;
             var rightTop = viewport.RightTop;
             this.baseViewOptions.Constrains = new Vector3<ViewConstrains>(
-                new ViewConstrains(ConvertNaNValues(leftBottom.X), ConvertNaNValues(rightTop.X)),
-                new ViewConstrains(ConvertNaNValues(leftBottom.Y), ConvertNaNValues(rightTop.Y)),
-                new ViewConstrains(ConvertNaNValues(leftBottom.Z), ConvertNaNValues(rightTop.Z)));
+                new ViewConstrains(ConvertNaNValues(leftBottom.X), ConvertNaNValues(rightTop.X), null),
+                new ViewConstrains(ConvertNaNValues(leftBottom.Y), ConvertNaNValues(rightTop.Y), null),
+                new ViewConstrains(ConvertNaNValues(leftBottom.Z), ConvertNaNValues(rightTop.Z), null));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -46,7 +46,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
         void IViewManager.UpdateViewRatio()
         {
             var viewport = this.ContextView.Camera2D.GetViewport();
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.ContextView.Camera2D.SetViewport(viewport);
         }
 
@@ -106,7 +106,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
             }
 
             this.CorrectByConstrains(ref viewport, null);
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.Camera2D.SetViewport(viewport);
         }
         #endregion
@@ -117,7 +117,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
         void IDefaultInteractionController.ZoomByWheel(Vector2F zoomSigns, Vector2F relativeFromZero)
         {
             var viewport = this.ContextView.Camera2D.GetViewport();
-            if (View2DHelper.ekKOTWJf5G(this.mViewOptions.FixedUnitRatio, viewport))
+            if (View2DHelper.IsUnitRatioFixed(this.mViewOptions.FixedUnitRatio, viewport))
             {
                 if (relativeFromZero.Y > 1 || (relativeFromZero.Y < 0 && zoomSigns.Y == 1))
                 {
@@ -133,12 +133,12 @@ namespace TelteRel.Interface.CameraView.ViewManagement
 
             View2DHelper.ZoomByCoeff(ref viewport, zoomSigns, relativeFromZero);
             this.CorrectByConstrains(ref viewport, null);
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.ContextView.Camera2D.SetViewport(viewport);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void IDefaultInteractionController.MoveViewport(Vector2F delta)
+        void IDefaultInteractionController.MoveViewport(in Vector2F delta)
         {
             var viewport = this.ContextView.Camera2D.GetViewport();
 
@@ -150,12 +150,12 @@ namespace TelteRel.Interface.CameraView.ViewManagement
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void IDefaultInteractionController.ZoomByRectangle(Vector2F leftBottom, Vector2F rightTop)
+        void IDefaultInteractionController.ZoomByRectangle(Vector2F leftBottom, in Vector2F rightTop)
         {
             var viewport = this.Camera2D.GetViewport();
             View2DHelper.ZoomByRectangle(ref viewport, leftBottom, rightTop);
             this.CorrectByConstrains(ref viewport, null);
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.ContextView.Camera2D.SetViewport(viewport);
         }
 
@@ -170,7 +170,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
             bounds.Item1.Y = verticalBounds.Item1.Y;
             viewport = viewport.GetFrom2D(bounds.Item1, bounds.Item2);
             this.CorrectByConstrains(ref viewport, null);
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.Camera2D.SetViewport(viewport);
         }
 
@@ -185,7 +185,7 @@ namespace TelteRel.Interface.CameraView.ViewManagement
             viewportBounds.Item1.X = horizontalBounds.Item1.X;
             viewport = viewport.GetFrom2D(viewportBounds.Item1, viewportBounds.Item2);
             this.CorrectByConstrains(ref viewport, null);
-            View2DHelper.q7NONoTdE8(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
+            View2DHelper.ApplyFixedUnitRatio(ref viewport, this.mViewOptions.FixedUnitRatio, this.mScreenRatioInfo);
             this.Camera2D.SetViewport(viewport);
         }
 

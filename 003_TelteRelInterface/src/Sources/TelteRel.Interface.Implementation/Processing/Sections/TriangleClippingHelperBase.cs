@@ -6,7 +6,7 @@ using TelteRel.Interface.Data;
 using TelteRel.Interface.Processing.Traits;
 using TelteRel.Interface.Processing.Triangulation;
 
-using static TelteRel.Interface.Utilities.ParallelProcessorHelper;
+using static TelteRel.Interface.Utilities.TaskProcessingExt;
 
 namespace TelteRel.Interface.Processing.Sections
 {
@@ -246,12 +246,12 @@ namespace TelteRel.Interface.Processing.Sections
                 return new ClippingResult<TVertex>(new List<TVertex>(), new List<int>(), new List<AbstractTriangleSection>());
 
             // not worth parallelization
-            if (!IsParallelProcessingWorthwhile(numTriangles, 500))
+            if (!NeedsSplit(numTriangles, 500))
                 // process the whole triangle array on the current thread
                 return GetClippedGeometryInternalTask(0, numTriangles);
 
             // split the triangle array into ranges
-            var ranges = GetProcessingRanges(numTriangles);
+            var ranges = MakeRanges(numTriangles);
 
             // stores range results
             var rangeResults = new ClippingResult<TVertex>[ranges.Length];

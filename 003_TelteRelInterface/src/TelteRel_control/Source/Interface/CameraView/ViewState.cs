@@ -5,8 +5,8 @@ namespace TelteRel.Interface.CameraView
     public struct ViewState
     {
         internal bool isMode2D;
-        internal Camera2D.tBEYOyhQqbZMvhcnQYD camera2DState;
-        internal Camera3D.us7asghJYnIteGu1wo8 camera3DState;
+        internal Camera2D.ProjectionTransaction camera2DState;
+        internal Camera3D.FieldOfViewVerticalCameraState camera3DState;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ViewState(ContextView view)
@@ -14,13 +14,13 @@ namespace TelteRel.Interface.CameraView
             this.isMode2D = view.Mode2D;
             if (this.isMode2D)
             {
-                this.camera2DState = new Camera2D.tBEYOyhQqbZMvhcnQYD(view.Camera2D);
+                this.camera2DState = new Camera2D.ProjectionTransaction(view.Camera2D);
                 this.camera3DState = default;
             }
             else
             {
                 this.camera2DState = default;
-                this.camera3DState = new Camera3D.us7asghJYnIteGu1wo8(view.Camera3D);
+                this.camera3DState = new Camera3D.FieldOfViewVerticalCameraState(view.Camera3D);
             }
         }
 
@@ -29,11 +29,11 @@ namespace TelteRel.Interface.CameraView
         {
             if (this.isMode2D)
             {
-                contextView.Camera2D.gHREPs7c1W(ref this.camera2DState);
+                contextView.Camera2D.InitProjection(ref this.camera2DState);
             }
             else
             {
-                contextView.Camera3D.nd6JEYqoB3(ref this.camera3DState);
+                contextView.Camera3D.RestoreState(ref this.camera3DState);
             }
         }
     }

@@ -7,7 +7,7 @@ using TelteRel.Core.DataManagement;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.PresentationData.BaseTypes;
 using BoundsManagerHost;
-using CST.Algorithms;
+using JetBrains.Annotations;
 using fy6n3wc5G1DJ5oa2mqA;
 using MGZcSqctiRBCSoh8gd5;
 

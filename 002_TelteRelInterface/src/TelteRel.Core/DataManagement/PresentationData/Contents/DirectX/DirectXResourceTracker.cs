@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using TelteRel.Core.DirectX;
-using CST.Algorithms;
+using JetBrains.Annotations;
 using FullScreenPasses;
 using Transparency.Rendering;
 

@@ -155,7 +155,7 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                 Vector3F projected = this.TransformPoint(data.Point);
                 float distanceOnScreen = this.distanceMeasurer.GetDistance(projected, this.targetPoint);
 
-                if (this.SnapMode == SnapMode.ScreenSpacePosition)
+                if (this.SnapMode == SnapMode.SnapOnly)
                 {
                     UpdateBestMatches(
                         data,

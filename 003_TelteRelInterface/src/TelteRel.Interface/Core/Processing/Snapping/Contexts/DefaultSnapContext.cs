@@ -117,7 +117,7 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                 float measureDistance = this.pointDistanceMeasurer.GetDistance(data.Point, this.Origin);
                 switch (this.SnapMode)
                 {
-                    case SnapMode.MinimalDistance:
+                    case SnapMode.SnapOnly:
                         this.CheckDistances(data, measureDistance, originDistance);
                         break;
                     default:

@@ -89,7 +89,7 @@ namespace ValueRendering.SeriesDrawing
                 Context.Draw(RenderData.Reader.VertexCount, 0);
             }
 
-            if (RenderData.MarkerStyle != MarkerStyle.Empty)
+            if (RenderData.MarkerStyle != MarkerStyle.None)
             {
                 shaderAdapter.ConfigureForMarkers((int) (RenderData.MarkerSize * drawCallInfo.OnTargetObjectScaling), RenderData.MarkerStyle);
                 Context.Draw(RenderData.Reader.VertexCount, 0);

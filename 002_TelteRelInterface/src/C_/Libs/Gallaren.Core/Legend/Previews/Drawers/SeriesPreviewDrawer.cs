@@ -39,7 +39,7 @@ public class SeriesPreviewDrawer : PreviewDrawer<Series>
   private static System.Drawing.Pen CreatePen(Series series)
   {
     System.Drawing.Pen pen;
-    if (series.PatternStyle == PatternStyle.Dashed)
+    if (series.PatternStyle == PatternStyle.DashDash)
     {
       float[] dashPattern = new float[2]{ 5f, 5f };
       pen = new System.Drawing.Pen(series.Color.ToGdiColor())

@@ -1,0 +1,11 @@
+namespace TelteRel.Interface.AxesData
+{
+    public struct TickCalculationOptions
+    {
+        public int CountMinorTicksOnSegment2 { get; set; }
+
+        public int CountMinorTicksOnSegment5 { get; set; }
+
+        public int CountMinorTicksOnSegment10 { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelteRel.Interface.CameraView.ViewManagement
+{
+	public interface ISceneChangesTrackerOptions
+	{
+		bool ResetOnDataSourceChanged { get; }
+		bool ResetOnCollectionChanged { get; }
+		bool ResetOnDataChanged { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace TelteRel.Interface.PresentationData.Container
+{
+    public interface IPointsData
+    {
+    }
+}
