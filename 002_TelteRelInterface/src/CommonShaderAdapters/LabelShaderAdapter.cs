@@ -13,23 +13,23 @@ namespace TelteRel.Core.Shaders.CommonShaderAdapters
 	{
 		internal LabelShaderAdapter(DirectXCore renderCore) : base(renderCore)
 		{
-			byte[] shaderByteCode = BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(962));
+			byte[] shaderByteCode = BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(962));
 			this.pickingVertexShader = new global::SharpDX.Direct3D11.VertexShader(base.Device, shaderByteCode, null);
-			this.pickingPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(994)), null);
-			this.pickingGeometryShader = new global::SharpDX.Direct3D11.GeometryShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1026)), null);
-			byte[] shaderByteCode2 = BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1058));
+			this.pickingPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(994)), null);
+			this.pickingGeometryShader = new global::SharpDX.Direct3D11.GeometryShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1026)), null);
+			byte[] shaderByteCode2 = BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1058));
 			this.labelVertexShader = new global::SharpDX.Direct3D11.VertexShader(base.Device, shaderByteCode2, null);
-			this.labelPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1092)), null);
-			this.labelOitPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1126)), null);
-			this.labelGeometryShader = new global::SharpDX.Direct3D11.GeometryShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1166)), null);
+			this.labelPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1092)), null);
+			this.labelOitPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1126)), null);
+			this.labelGeometryShader = new global::SharpDX.Direct3D11.GeometryShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1166)), null);
 			this.labelInputLayout = new global::SharpDX.Direct3D11.InputLayout(Device, shaderByteCode2, new InputElement[]
 			{
-				new InputElement(StringTable.CLQ5ksQDPi(764), 0, global::SharpDX.DXGI.Format.R32G32B32_Float, 0, 0)
+				new InputElement(StringTable.GetString(764), 0, global::SharpDX.DXGI.Format.R32G32B32_Float, 0, 0)
 			});
 			this.pickingInputLayout = new global::SharpDX.Direct3D11.InputLayout(Device, shaderByteCode, new InputElement[]
 			{
-				new InputElement(StringTable.CLQ5ksQDPi(764), 0, global::SharpDX.DXGI.Format.R32G32B32_Float, 0, 0),
-				new InputElement(StringTable.CLQ5ksQDPi(784), 0, global::SharpDX.DXGI.Format.R32G32B32A32_Float, 0, 1)
+				new InputElement(StringTable.GetString(764), 0, global::SharpDX.DXGI.Format.R32G32B32_Float, 0, 0),
+				new InputElement(StringTable.GetString(784), 0, global::SharpDX.DXGI.Format.R32G32B32A32_Float, 0, 1)
 			});
 			using (var device = this.Device.QueryInterface<global::SharpDX.DXGI.Device>())
 			{

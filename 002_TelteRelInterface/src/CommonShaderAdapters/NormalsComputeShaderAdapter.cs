@@ -18,9 +18,9 @@ namespace TelteRel.Core.Shaders.CommonShaderAdapters
 			this.context = device.ImmediateContext;
 			this.computeStage = device.ImmediateContext.ComputeShader;
 			this.computeParams = new ComputeConstantBuffer<ComputeParams>(device, 1);
-			this.initNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1236)), null);
-			this.indexedNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1276)), null);
-			this.nonIndexedNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1334)), null);
+			this.initNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1236)), null);
+			this.indexedNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1276)), null);
+			this.nonIndexedNormalsShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1334)), null);
 			this.scratchUavProvider = new ScratchUavProvider(device, this.computeParams);
 		}
 

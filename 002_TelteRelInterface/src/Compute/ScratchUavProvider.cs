@@ -13,7 +13,7 @@ namespace Compute
 		public ScratchUavProvider(Device device, ComputeConstantBuffer<ComputeParams> computeParams)
 		{
 			this.device = device;
-			this.initShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(1200)), null);
+			this.initShader = new global::SharpDX.Direct3D11.ComputeShader(device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(1200)), null);
 			this.computeParams = computeParams;
 		}
 

@@ -9,8 +9,8 @@ namespace FullScreenPasses
 	{
 		public FullScreenPassAdapter(DirectXCore core) : base(core)
 		{
-			this.FullScreenPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(900)), null);
-			this.FullScreenVertexShader = new global::SharpDX.Direct3D11.VertexShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.CLQ5ksQDPi(930)), null);
+			this.FullScreenPixelShader = new global::SharpDX.Direct3D11.PixelShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(900)), null);
+			this.FullScreenVertexShader = new global::SharpDX.Direct3D11.VertexShader(base.Device, BaseShaderContainer<MarkerShaderContainer>.GetShaderByteCode(StringTable.GetString(930)), null);
 		}
 
 		public void DrawFullScreen(global::SharpDX.Direct3D11.ShaderResourceView source, global::SharpDX.Viewport viewport)

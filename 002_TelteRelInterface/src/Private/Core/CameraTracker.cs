@@ -10,6 +10,13 @@ namespace TelteRel.Core
         private bool anotherThread;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public CameraTracker(ContextView view) : base(new ViewState(view))
+        {
+            this.view = view;
+            view.Changing += CameraChangingHandler;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CameraChangingHandler(ContextView v)
         {
             if (anotherThread)

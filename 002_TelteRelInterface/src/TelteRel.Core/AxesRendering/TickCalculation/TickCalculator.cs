@@ -1,5 +1,4 @@
 using TelteRel.Interface.AxesData;
-using TelteRel.Interface.ChartStyles;
 using LinearAxes;
 using System;
 using System.Runtime.CompilerServices;

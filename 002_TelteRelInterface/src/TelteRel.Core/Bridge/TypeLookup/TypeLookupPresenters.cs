@@ -6,19 +6,19 @@ namespace Presets.SeriesStyling
     {
         public static readonly Dictionary<string, Action<TelteRel.Core.Presenters.Series.SeriesSurrogate>> ResetHandlers = new Dictionary<string, Action<TelteRel.Core.Presenters.Series.SeriesSurrogate>>
         {
-            { Localization.StringTable.CLQ5ksQDPi(122), surrogate => surrogate.ResetColor() },
-            { Localization.StringTable.CLQ5ksQDPi(236), surrogate => surrogate.ResetMarkerColor() },
+            { Localization.StringTable.GetString(122), surrogate => surrogate.ResetColor() },
+            { Localization.StringTable.GetString(236), surrogate => surrogate.ResetMarkerColor() },
         };
 
         public static readonly HashSet<string> RedrawProperties = MergeWithBase(PropNamesForRedraw, new string[]
         {
-            Localization.StringTable.CLQ5ksQDPi(122),
-            Localization.StringTable.CLQ5ksQDPi(236),
-            Localization.StringTable.CLQ5ksQDPi(184),
-            Localization.StringTable.CLQ5ksQDPi(158),
-            Localization.StringTable.CLQ5ksQDPi(208),
-            Localization.StringTable.CLQ5ksQDPi(136),
-            Localization.StringTable.CLQ5ksQDPi(5100),
+            Localization.StringTable.GetString(122),
+            Localization.StringTable.GetString(236),
+            Localization.StringTable.GetString(184),
+            Localization.StringTable.GetString(158),
+            Localization.StringTable.GetString(208),
+            Localization.StringTable.GetString(136),
+            Localization.StringTable.GetString(5100),
         });
     }
 }

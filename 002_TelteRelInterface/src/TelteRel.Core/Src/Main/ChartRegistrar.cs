@@ -93,70 +93,70 @@ namespace App.ChartRegistration {
     private static void RegisterEditors() {
       EditorsRegisterer.RegisterEditorCreator<ErrorBars>((errorBars, context) => {
         PropertiesPage<ErrorBars> page = new PropertiesPage<ErrorBars>(errorBars, true);
-        page.AddProperty(item => (Enum)item.ErrorPresentaionType, StringTable.CLQ5ksQDPi(8202));
-        page.AddProperty(item => item.Color, StringTable.CLQ5ksQDPi(122));
-        page.AddNumericProperty(item => item.MainLineThickness, 0f, 10f, StringTable.CLQ5ksQDPi(8214));
-        page.AddNumericProperty(item => item.SecondaryLineThickness, 0f, 10f, StringTable.CLQ5ksQDPi(8252));
-        page.AddNumericProperty(item => item.AreaAlphaCoefficient, 0f, 1f, StringTable.CLQ5ksQDPi(8294));
+        page.AddProperty(item => (Enum)item.ErrorPresentaionType, StringTable.GetString(8202));
+        page.AddProperty(item => item.Color, StringTable.GetString(122));
+        page.AddNumericProperty(item => item.MainLineThickness, 0f, 10f, StringTable.GetString(8214));
+        page.AddNumericProperty(item => item.SecondaryLineThickness, 0f, 10f, StringTable.GetString(8252));
+        page.AddNumericProperty(item => item.AreaAlphaCoefficient, 0f, 1f, StringTable.GetString(8294));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<Label>((label, context) => {
         PropertiesPage<Label> page = new PropertiesPage<Label>(label, true);
-        page.AddProperty(item => item.Text, StringTable.CLQ5ksQDPi(6196));
-        page.AddProperty(item => item.Background, StringTable.CLQ5ksQDPi(6274));
-        page.AddProperty(item => item.FontColor, StringTable.CLQ5ksQDPi(8332));
-        page.AddProperty(item => item.BorderColor, StringTable.CLQ5ksQDPi(8356));
-        page.AddNumericProperty(item => (float)item.BorderThickness, 0f, 10f, StringTable.CLQ5ksQDPi(6324));
-        page.AddProperty(item => item.MarkerColor, StringTable.CLQ5ksQDPi(8384));
-        page.AddNumericProperty(item => item.MarkerRadius, 0, 50, StringTable.CLQ5ksQDPi(8412));
-        page.AddProperty(item => item.IsVertical, StringTable.CLQ5ksQDPi(8442));
+        page.AddProperty(item => item.Text, StringTable.GetString(6196));
+        page.AddProperty(item => item.Background, StringTable.GetString(6274));
+        page.AddProperty(item => item.FontColor, StringTable.GetString(8332));
+        page.AddProperty(item => item.BorderColor, StringTable.GetString(8356));
+        page.AddNumericProperty(item => (float)item.BorderThickness, 0f, 10f, StringTable.GetString(6324));
+        page.AddProperty(item => item.MarkerColor, StringTable.GetString(8384));
+        page.AddNumericProperty(item => item.MarkerRadius, 0, 50, StringTable.GetString(8412));
+        page.AddProperty(item => item.IsVertical, StringTable.GetString(8442));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<BasePrimitive>((primitive, context) => {
         PropertiesPage<BasePrimitive> page = new PropertiesPage<BasePrimitive>(primitive, true);
-        page.AddProperty(item => (Enum)item.PresentationType, StringTable.CLQ5ksQDPi(8164));
+        page.AddProperty(item => (Enum)item.PresentationType, StringTable.GetString(8164));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<Series>((series, context) => {
         StackPage stack = new StackPage(Orientation.Horizontal);
         PropertiesPage<Series> linePage = new PropertiesPage<Series>(series, true);
-        linePage.AddNumericProperty(item => item.Thickness, 0f, 10f, StringTable.CLQ5ksQDPi(136));
-        linePage.AddProperty(item => item.Color, StringTable.CLQ5ksQDPi(122));
-        linePage.AddProperty(item => (Enum)item.PatternStyle, StringTable.CLQ5ksQDPi(8468));
+        linePage.AddNumericProperty(item => item.Thickness, 0f, 10f, StringTable.GetString(136));
+        linePage.AddProperty(item => item.Color, StringTable.GetString(122));
+        linePage.AddProperty(item => (Enum)item.PatternStyle, StringTable.GetString(8468));
         stack.AddPage(linePage);
         PropertiesPage<Series> markerPage = new PropertiesPage<Series>(series, true);
-        markerPage.AddNumericProperty(item => (float)item.MarkerSize, 0f, 10f, StringTable.CLQ5ksQDPi(8498));
-        markerPage.AddProperty(item => item.MarkerColor, StringTable.CLQ5ksQDPi(8384));
-        markerPage.AddProperty(item => (Enum)item.MarkerStyle, StringTable.CLQ5ksQDPi(8524));
+        markerPage.AddNumericProperty(item => (float)item.MarkerSize, 0f, 10f, StringTable.GetString(8498));
+        markerPage.AddProperty(item => item.MarkerColor, StringTable.GetString(8384));
+        markerPage.AddProperty(item => (Enum)item.MarkerStyle, StringTable.GetString(8524));
         stack.AddPage(markerPage);
         return stack;
       });
       EditorsRegisterer.RegisterEditorCreator<Link>((link, context) => {
         PropertiesPage<Link> page = new PropertiesPage<Link>(link, true);
-        page.AddProperty(item => item.Color1, StringTable.CLQ5ksQDPi(8552));
-        page.AddProperty(item => item.Color2, StringTable.CLQ5ksQDPi(8578));
+        page.AddProperty(item => item.Color1, StringTable.GetString(8552));
+        page.AddProperty(item => item.Color2, StringTable.GetString(8578));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<RasterData>((rasterData, context) => {
         PropertiesPage<RasterData> page = new PropertiesPage<RasterData>(rasterData, true);
-        page.AddProperty(item => (Enum)item.InterpolationType, StringTable.CLQ5ksQDPi(8606));
+        page.AddProperty(item => (Enum)item.InterpolationType, StringTable.GetString(8606));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<Line>((line, context) => {
         PropertiesPage<Line> page = new PropertiesPage<Line>(line, true);
-        page.AddNumericProperty(item => item.Thickness, 0f, 10f, StringTable.CLQ5ksQDPi(136));
-        page.AddProperty(item => item.Color, StringTable.CLQ5ksQDPi(122));
+        page.AddNumericProperty(item => item.Thickness, 0f, 10f, StringTable.GetString(136));
+        page.AddProperty(item => item.Color, StringTable.GetString(122));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<SingleColorPoints>((points, context) => {
         PropertiesPage<SingleColorPoints> page = new PropertiesPage<SingleColorPoints>(points, true);
-        page.AddProperty(item => item.Color, StringTable.CLQ5ksQDPi(122));
+        page.AddProperty(item => item.Color, StringTable.GetString(122));
         return page;
       });
       EditorsRegisterer.RegisterEditorCreator<Marker>((marker, context) => {
         StackPage stack = new StackPage(Orientation.Vertical);
         PropertiesPage<Marker> markerPage = new PropertiesPage<Marker>(marker, true);
-        markerPage.AddNumericProperty(item => item.PixelSize, 0, int.MaxValue, StringTable.CLQ5ksQDPi(8646));
+        markerPage.AddNumericProperty(item => item.PixelSize, 0, int.MaxValue, StringTable.GetString(8646));
         stack.AddPage(markerPage);
         RenderDataEditorViewModel description = EditorsRegisterer.GetEditorDescription(context, marker.RenderData);
         stack.AddPage(description.Content);
@@ -164,10 +164,10 @@ namespace App.ChartRegistration {
       });
       EditorsRegisterer.RegisterEditorCreator<RoiControllerWidget>((widget, context) => {
         PropertiesPage<RoiControllerWidget> page = new PropertiesPage<RoiControllerWidget>(widget, true);
-        page.AddProperty(item => (Enum)item.RoiType, StringTable.CLQ5ksQDPi(8670));
-        page.AddProperty(item => item.RoiColor, StringTable.CLQ5ksQDPi(8690));
-        page.AddProperty(item => item.IsControllerVisible, StringTable.CLQ5ksQDPi(8712));
-        page.AddNumericProperty(item => item.WidgetPixelSize, 0, int.MaxValue, StringTable.CLQ5ksQDPi(8752));
+        page.AddProperty(item => (Enum)item.RoiType, StringTable.GetString(8670));
+        page.AddProperty(item => item.RoiColor, StringTable.GetString(8690));
+        page.AddProperty(item => item.IsControllerVisible, StringTable.GetString(8712));
+        page.AddNumericProperty(item => item.WidgetPixelSize, 0, int.MaxValue, StringTable.GetString(8752));
         return page;
       });
       RegisterSingleColorEditor<SingleColorPrimitive>();
@@ -255,20 +255,20 @@ namespace App.ChartRegistration {
       seriesDrawer = new SeriesPreviewDrawer();
       roiDrawer = new RoiPreviewDrawer();
       colorProperties = new HashSet<string>() {
-        StringTable.CLQ5ksQDPi(122)
+        StringTable.GetString(122)
       };
       noProperties = new HashSet<string>();
       seriesProperties = new HashSet<string>() {
-        StringTable.CLQ5ksQDPi(136),
-        StringTable.CLQ5ksQDPi(158),
-        StringTable.CLQ5ksQDPi(184),
-        StringTable.CLQ5ksQDPi(208),
-        StringTable.CLQ5ksQDPi(122),
-        StringTable.CLQ5ksQDPi(236)
+        StringTable.GetString(136),
+        StringTable.GetString(158),
+        StringTable.GetString(184),
+        StringTable.GetString(208),
+        StringTable.GetString(122),
+        StringTable.GetString(236)
       };
       roiProperties = new HashSet<string>() {
-        StringTable.CLQ5ksQDPi(262),
-        StringTable.CLQ5ksQDPi(282)
+        StringTable.GetString(262),
+        StringTable.GetString(282)
       };
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -276,8 +276,8 @@ namespace App.ChartRegistration {
     ISingleColorOwner {
       EditorsRegisterer.RegisterEditorCreator<TPrimitive>((primitive, context) => {
         PropertiesPage<TPrimitive> page = new PropertiesPage<TPrimitive>(primitive, true);
-        page.AddProperty(item => item.Color, StringTable.CLQ5ksQDPi(122));
-        page.AddProperty(item => (Enum)item.PresentationType, StringTable.CLQ5ksQDPi(8164));
+        page.AddProperty(item => item.Color, StringTable.GetString(122));
+        page.AddProperty(item => (Enum)item.PresentationType, StringTable.GetString(8164));
         return page;
       });
     }

@@ -261,7 +261,10 @@ namespace AxisTickGeneration
             for (int i = 0; i < values.Length; i++)
             {
                 double num2 = num + values[i];
-                list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
+                if (num2 >= minValue && num2 <= maxValue)
+                {
+                    list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
+                }
             }
         }
 
@@ -270,7 +273,10 @@ namespace AxisTickGeneration
             for (int i = 1; i < quantityOfPartsInMainTick; i++)
             {
                 double num2 = num + i * partQuantity;
-                list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
+                if (num2 >= minValue && num2 <= maxValue)
+                {
+                    list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
+                }
             }
         }
 

@@ -32,7 +32,7 @@ namespace Rendering.PointSeries
         {
             if (!LicenseStorage.Check(Types.Basic))
             {
-                throw new LicenseException(typeof(PointsPresenter), Localization.StringTable.CLQ5ksQDPi(5116));
+                throw new LicenseException(typeof(PointsPresenter), Localization.StringTable.GetString(5116));
             }
         }
 

@@ -17,13 +17,13 @@ namespace Registration.SurrogateRedraw
     {
         public static readonly Dictionary<string, Action<PointsSurrogate>> ResetHandlers = new Dictionary<string, Action<PointsSurrogate>>
         {
-            { Localization.StringTable.CLQ5ksQDPi(122), surrogate => surrogate.InvalidateColorBuffer() },
+            { Localization.StringTable.GetString(122), surrogate => surrogate.InvalidateColorBuffer() },
         };
 
         public static readonly HashSet<string> RedrawProperties = MergeWithBase(PropNamesForRedraw, new string[]
         {
-            Localization.StringTable.CLQ5ksQDPi(122),
-            Localization.StringTable.CLQ5ksQDPi(5100),
+            Localization.StringTable.GetString(122),
+            Localization.StringTable.GetString(5100),
         });
     }
 }

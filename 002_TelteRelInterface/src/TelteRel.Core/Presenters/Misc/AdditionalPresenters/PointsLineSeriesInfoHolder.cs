@@ -21,7 +21,7 @@ namespace Presenters.Markers
         {
             if (!LicenseStorage.Check(Types.Basic))
             {
-                throw new LicenseException(typeof(MarkerPresenter), Localization.StringTable.CLQ5ksQDPi(5116));
+                throw new LicenseException(typeof(MarkerPresenter), Localization.StringTable.GetString(5116));
             }
         }
 

@@ -69,7 +69,7 @@ namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
       {
          if (updateBounds|| isNewScales)
          {
-            hasBounds = positionDataProxy.TryGetTransformedBounds(in boundsManager.currentScales, out boundsTransformed);
+            hasBounds = positionDataProxy.TryGetTransformedBounds(in boundsManager.currentScales, ref boundsTransformed);
             updateBounds = false;
          }
          if (hasBounds)
@@ -84,7 +84,7 @@ namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
          if (boundsSelector(renderData) && (hasBounds || updateBounds))
          {
             Bounds bounds = new Bounds();
-            hasBounds = positionDataProxy.TryGetTransformedBounds(in scales, out bounds);
+            hasBounds = positionDataProxy.TryGetTransformedBounds(in scales, ref bounds);
             result.Merge(ref bounds);
          }
       }

@@ -11,7 +11,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.GetLookRight(), (Math.PI / 180.0) * rotaionAngleDegrees);
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -19,7 +19,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.GetLookRight(), -((Math.PI / 180.0) * rotaionAngleDegrees));
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -27,7 +27,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.LookUp, -((Math.PI / 180.0) * rotaionAngleDegrees));
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -35,7 +35,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.LookUp, (Math.PI / 180.0) * rotaionAngleDegrees);
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -43,7 +43,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.LookTo.GetNormalized(), -((Math.PI / 180.0) * rotaionAngleDegrees));
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -51,7 +51,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			ref ScaledViewInfo viewInfo = ref ((BaseCamera)view.Camera3D).GetViewInfo();
 			ScaledViewInfo outScaledInfo = viewInfo.RotateAroundLookAt(viewInfo.LookTo.GetNormalized(), (Math.PI / 180.0) * rotaionAngleDegrees);
-			view.Camera3D.SetScaledViewInfo(in outScaledInfo);
+			view.Camera3D.SetScaledViewInfo(ref outScaledInfo);
 		}
 	}
 }

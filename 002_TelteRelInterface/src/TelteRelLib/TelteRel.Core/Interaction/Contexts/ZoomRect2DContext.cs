@@ -75,7 +75,7 @@ namespace TelteRel.Core.Interaction.Contexts
 		{
 			Vector2F relativeLocation = arg.InteractorEventArg.RelativeLocation;
 			Vector2Int vector = firstDeviceLocation - arg.InteractorEventArg.PixelLocation;
-			AreaType type = AreaType.Round;
+			AreaType type = AreaType.Axis;
 			if (isYAxis)
 			{
 				if (isXAxis)
@@ -93,12 +93,12 @@ namespace TelteRel.Core.Interaction.Contexts
 			}
 			else
 			{
-				type = AreaType.CrossX;
+				type = AreaType.Main;
 				isInRange = Math.Abs(vector.X) < 4 || Math.Abs(vector.Y) < 4;
 			}
 			if (isInRange)
 			{
-				type = AreaType.Pan2D;
+				type = AreaType.Invalid;
 			}
 			relativeLocation = CorrectInputLocation(relativeLocation);
 			selectionRectangle.SetRectangle(type, new Margins4F(firstLocation.X, firstLocation.Y, relativeLocation.X, relativeLocation.Y));

@@ -27,7 +27,7 @@ namespace Motion.Camera
 			Vector3F axis = Vector3F.Cross(start, end).GetNormalized();
 			double angle = -Math.Acos(Math.Min(Vector3F.Dot(start, end), 1f));
 			ScaledViewInfo rotated = viewInfo.RotateAroundLookAt(axis, angle);
-			camera.SetScaledViewInfo(in rotated);
+			camera.SetScaledViewInfo(ref rotated);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -35,7 +35,7 @@ namespace rcAgeNoeFsiUKCnS0Iw
         {
             collectionAccess = RenderCollection.GetCollectionAccess();
             if (!TelteRel.Core.LicenseStorage.LicenseStorage.Check(TelteRel.Core.LicenseStorage.Types.Basic))
-                throw new LicenseException(typeof(ContourLinesPresenter), StringTable.CLQ5ksQDPi(5116));
+                throw new LicenseException(typeof(ContourLinesPresenter), StringTable.GetString(5116));
         }
 
         public ContourLinesPresenter(TriangleContoursRenderData renderData, TelteRel.Core.DataManagement.PresenterCreationArg creationArg, TelteRel.Core.DataManagement.ParentInfo parentInfo) : base(renderData, creationArg, parentInfo)
@@ -75,12 +75,12 @@ namespace rcAgeNoeFsiUKCnS0Iw
             string propertyName = e.PropertyName;
             if (propertyName == null)
                 return;
-            if (propertyName == StringTable.CLQ5ksQDPi(5242))
+            if (propertyName == StringTable.GetString(5242))
             {
                 UnsubscribeContoursSource();
                 ClearContours();
             }
-            else if (propertyName == StringTable.CLQ5ksQDPi(5274))
+            else if (propertyName == StringTable.GetString(5274))
             {
                 UnsubscribeDataSource();
             }
@@ -91,18 +91,18 @@ namespace rcAgeNoeFsiUKCnS0Iw
             string propertyName = e.PropertyName;
             if (propertyName == null)
                 return;
-            if (propertyName == StringTable.CLQ5ksQDPi(5242))
+            if (propertyName == StringTable.GetString(5242))
             {
                 AddAllContours();
                 SubscribeContoursSource();
             }
-            else if (propertyName == StringTable.CLQ5ksQDPi(5274))
+            else if (propertyName == StringTable.GetString(5274))
             {
                 if (entries.Count != 0)
                     MarkAllDirty(entries.Keys.ToArray());
                 SubscribeDataSource();
             }
-            else if (propertyName == StringTable.CLQ5ksQDPi(5298))
+            else if (propertyName == StringTable.GetString(5298))
             {
                 foreach (var entry in entries.Values)
                     entry.Line.PickingAdditionalThickness = renderData.PickingAdditionalThickness;
@@ -144,14 +144,14 @@ namespace rcAgeNoeFsiUKCnS0Iw
         private void OnContoursSourcePropertyChanging(object sender, PropertyChangingEventArgs e)
         {
             string propertyName = e.PropertyName;
-            if (propertyName != null && propertyName == StringTable.CLQ5ksQDPi(5354))
+            if (propertyName != null && propertyName == StringTable.GetString(5354))
                 UnsubscribeContoursCollection();
         }
 
         private void OnContoursSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             string propertyName = e.PropertyName;
-            if (propertyName != null && propertyName == StringTable.CLQ5ksQDPi(5354))
+            if (propertyName != null && propertyName == StringTable.GetString(5354))
                 SubscribeContoursCollection();
         }
 
@@ -293,7 +293,7 @@ namespace rcAgeNoeFsiUKCnS0Iw
         {
             var contour = sender as Contour;
             string propertyName = e.PropertyName;
-            if (propertyName != null && propertyName == StringTable.CLQ5ksQDPi(5374))
+            if (propertyName != null && propertyName == StringTable.GetString(5374))
                 MarkDirty(contour);
         }
 

@@ -8,8 +8,8 @@ namespace Registration.MarkerRedraw
         public static readonly HashSet<string> MarkerRedrawProperties = MergeWithBase(PropNamesForRedraw,
             new[]
             {
-                Localization.StringTable.CLQ5ksQDPi(5162),
-                Localization.StringTable.CLQ5ksQDPi(5184),
+                Localization.StringTable.GetString(5162),
+                Localization.StringTable.GetString(5184),
             });
     }
 }

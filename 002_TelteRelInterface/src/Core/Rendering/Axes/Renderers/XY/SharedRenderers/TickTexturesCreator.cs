@@ -23,7 +23,7 @@ namespace AxisTickLabels
             {
                 FontColor = Colors.Black,
                 FontSize = 14f,
-                FontFamily = StringTable.CLQ5ksQDPi(8062),
+                FontFamily = StringTable.GetString(8062),
                 Background = Colors.Transparent,
                 BorderThickness = 0,
                 MarkerRadius = 0,
