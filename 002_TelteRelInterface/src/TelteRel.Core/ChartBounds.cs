@@ -1,6 +1,4 @@
 using TelteRel.Interface.CameraView;
-using TelteRel.Interface.WorkSpace;
-using TelteRel.Interface.WorkSpace.Camera;
 using TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement;
 
 namespace ChartBounds

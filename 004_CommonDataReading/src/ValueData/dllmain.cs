@@ -35,10 +35,10 @@ namespace ValueChartRegistration
         private static readonly HashSet<string> STANDARD_COLOR = new HashSet<string>();
         private static readonly HashSet<string> STANDART_SERIES_COLORS = new HashSet<string>
         {
-            StringLookup.BNZlQkaJy5(0),
-            StringLookup.BNZlQkaJy5(22),
-            StringLookup.BNZlQkaJy5(48),
-            StringLookup.BNZlQkaJy5(72)
+            StringLookup.GetString(0),
+            StringLookup.GetString(22),
+            StringLookup.GetString(48),
+            StringLookup.GetString(72)
         };
 
         public override void Register(RegisterDependantAssembley o)
@@ -110,7 +110,7 @@ namespace ValueChartRegistration
         private static BuildedItem BuildValueRasterProperties(ValueRasterData o, object v)
         {
             var page = new PropertiesPage<ValueRasterData>(o, true);
-            page.AddProperty(p => p.InterpolationType, StringLookup.BNZlQkaJy5(1810));
+            page.AddProperty(p => p.InterpolationType, StringLookup.GetString(1810));
             return page;
         }
 
@@ -119,13 +119,13 @@ namespace ValueChartRegistration
             var page = new StackPage(Orientation.Vertical);
 
             var linePage = new PropertiesPage<ValueSeries>(o, true);
-            linePage.AddNumericProperty(p => p.Thickness, 0f, 10f, StringLookup.BNZlQkaJy5(0));
-            linePage.AddProperty(p => p.PatternStyle, StringLookup.BNZlQkaJy5(1850));
+            linePage.AddNumericProperty(p => p.Thickness, 0f, 10f, StringLookup.GetString(0));
+            linePage.AddProperty(p => p.PatternStyle, StringLookup.GetString(1850));
             page.AddPage(linePage);
 
             var markerPage = new PropertiesPage<ValueSeries>(o, true);
-            markerPage.AddNumericProperty(p => (float)p.MarkerSize, 0f, 10f, StringLookup.BNZlQkaJy5(1880));
-            markerPage.AddProperty(p => p.MarkerStyle, StringLookup.BNZlQkaJy5(1906));
+            markerPage.AddNumericProperty(p => (float)p.MarkerSize, 0f, 10f, StringLookup.GetString(1880));
+            markerPage.AddProperty(p => p.MarkerStyle, StringLookup.GetString(1906));
             page.AddPage(markerPage);
 
             return page;
@@ -134,7 +134,7 @@ namespace ValueChartRegistration
         private static BuildedItem BuildValueSurfaceProperties(ValueSurface o, object v)
         {
             var page = new PropertiesPage<ValueSurface>(o, true);
-            page.AddProperty(p => p.PresentationType, StringLookup.BNZlQkaJy5(1934));
+            page.AddProperty(p => p.PresentationType, StringLookup.GetString(1934));
             return page;
         }
 

@@ -153,14 +153,14 @@ namespace InteractionListeners
         {
             if (!chartEventArg.InteractorEventArg.IsHandled)
             {
-                DispatchShortAction(chartEventArg, ShotInteractionsActionTypes.MouseDoubleClickAction);
+                DispatchShortAction(chartEventArg, ShotInteractionsActionTypes.MouseDoubleClick);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseWheel(IChartEventArg chartEventArg) 
         {
-            DispatchShortAction(chartEventArg, ShotInteractionsActionTypes.MouseWheelAction);
+            DispatchShortAction(chartEventArg, ShotInteractionsActionTypes.MouseWheel);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -33,7 +33,7 @@ namespace CameraChartEvents
 
         public ScaledViewInfo GetViewInfo() => contextView.CurrentCamera.GetViewInfo();
 
-        public Vector3F? CrossWithPlane(Vector2F screenLocation, (Vector3F OnThePlane, Vector3F OrthogonalVector) customPlane, out bool isTooFar)
+        public Vector3F? CrossWithPlane(Vector2F screenLocation, (Vector3F point, Vector3F normal) customPlane, out bool isTooFar)
         {
             var lookAtScreenLocation = CrossWithLookAtPlane(screenLocation);
 
@@ -45,7 +45,7 @@ namespace CameraChartEvents
 
             return IntersectWithPlane(worldCameraPosition,
                                       lookAtScreenLocation, 
-                                      customPlane.OnThePlane, customPlane.OrthogonalVector, out isTooFar);
+                                      customPlane.point, customPlane.normal, out isTooFar);
         }
 
         public Vector3F? CrossWithLookAtPlane(Vector2F screenLocation, Vector3F lookAtPlaneOnThePoint, out bool isTooFar)

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace TelteRel.Interface.Data
 {
     [StructLayout(LayoutKind.Sequential)]
-    public struct Color4
+    public struct Color4 : IEquatable<Color4>
     {
         public byte Red;
 

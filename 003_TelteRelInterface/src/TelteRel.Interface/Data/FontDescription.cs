@@ -1,6 +1,8 @@
+using System;
+
 namespace TelteRel.Interface.Data
 {
-	public struct FontDescription
+	public struct FontDescription : IEquatable<FontDescription>
 	{
 		public readonly string FontFamily;
 		public readonly float Size;
@@ -16,6 +18,11 @@ namespace TelteRel.Interface.Data
 			FontFamily = fontFamily;
 			Size = size;
 			IsBold = isBold;
+		}
+
+		public bool Equals(FontDescription other)
+		{
+			return FontFamily == other.FontFamily && Size == other.Size && IsBold == other.IsBold;
 		}
 
 		public static FontDescription GetSystemFont()

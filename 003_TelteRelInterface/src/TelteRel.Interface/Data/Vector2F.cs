@@ -31,6 +31,12 @@ namespace TelteRel.Interface.Data
             return X * X + Y * Y;
         }
 
+        public void IsAbsGreaterThanOne(out bool x, out bool y)
+        {
+            x = Math.Abs(X) > 1f;
+            y = Math.Abs(Y) > 1f;
+        }
+
         public bool Equals(Vector2F v)
         {
             return X == v.X && Y == v.Y;

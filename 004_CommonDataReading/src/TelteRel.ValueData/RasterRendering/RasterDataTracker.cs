@@ -18,7 +18,7 @@ namespace RasterRendering
 		static RasterDataTracker()
 		{
 			if (!LicenseStorage.Check(Types.ValueData))
-				throw new LicenseException(typeof(RasterDataTracker), StringLookup.BNZlQkaJy5(964));
+				throw new LicenseException(typeof(RasterDataTracker), StringLookup.GetString(964));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,7 +25,7 @@ namespace ValuePointsRendering
 		static ValuePointsTracker()
 		{
 			if (!LicenseStorage.Check(Types.ValueData))
-				throw new LicenseException(typeof(ValuePointsTracker), StringLookup.BNZlQkaJy5(964));
+				throw new LicenseException(typeof(ValuePointsTracker), StringLookup.GetString(964));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -349,7 +349,7 @@ namespace TelteRel.Core.DirectX.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static VertexBufferBinding CreateVbbColor(Device device, TelteRel.Interface.Data.Color4 color)
+        public static VertexBufferBinding CreateVbbColor(this Device device, TelteRel.Interface.Data.Color4 color)
         {
             Color4 dxColor = color.ToColor4();
 

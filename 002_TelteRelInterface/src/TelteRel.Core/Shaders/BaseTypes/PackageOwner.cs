@@ -3,7 +3,6 @@ namespace TelteRel.Core.Shaders.BaseTypes
 	#region Using
 
 	using PackageTool;
-	using global::TelteRel.Core.Utils;
 
 	#endregion
 

@@ -20,5 +20,5 @@ internal class VertexPointsData : IPointsData, IDisposable
 
   public int Count() => this.count;
 
-  public void Dispose() => SharpdxExt.DisposeAndNullBuffer<VertexBufferBinding>(ref this.binding);
+  public void Dispose() => SharpdxExt.DisposeAndNullBuffer(ref this.binding);
 }

@@ -261,10 +261,7 @@ namespace AxisTickGeneration
             for (int i = 0; i < values.Length; i++)
             {
                 double num2 = num + values[i];
-                if (num2 >= minValue && num2 <= maxValue)
-                {
-                    list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
-                }
+                list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
             }
         }
 
@@ -273,10 +270,7 @@ namespace AxisTickGeneration
             for (int i = 1; i < quantityOfPartsInMainTick; i++)
             {
                 double num2 = num + i * partQuantity;
-                if (num2 >= minValue && num2 <= maxValue)
-                {
-                    list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
-                }
+                list.Add(new MinorTick(Math.Pow(10, num2), toAxisPosition(num2)));
             }
         }
 

@@ -8,7 +8,7 @@ namespace App.Meshes
 {
     internal class MeshAccessor : Mesh
     {
-        public MeshAccessor() : base(vertices: null, normals: null, faceIndices: null, edgeIndices: null)
+        public MeshAccessor() : base(positions: null, normals: null, indices: null, alternateIndices: null)
         {
             
         }

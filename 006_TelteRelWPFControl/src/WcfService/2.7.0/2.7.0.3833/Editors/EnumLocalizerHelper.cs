@@ -17,7 +17,7 @@ namespace TelteRel.WpfControl.Editors
         {
             if (!enumType.IsEnum)
             {
-                throw new ArgumentException(TemplatePartNames.PartNameLookup.Py41odjqhR(7774));
+                throw new ArgumentException(TemplatePartNames.PartNameLookup.GetName(7774));
             }
             var typeInfo = enumType.GetTypeInfo();
             var names = Enum.GetNames(enumType);

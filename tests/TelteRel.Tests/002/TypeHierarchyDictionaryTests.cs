@@ -1,0 +1,27 @@
+using TelteRel.Core.CommonInfrastructure;
+using TelteRel.Interface.PresentationData;
+using TelteRel.Interface.PresentationData.BaseTypes;
+using Xunit;
+
+namespace TelteRel.Tests
+{
+	public class TypeHierarchyDictionaryTests
+	{
+		[Fact]
+		public void LookupFindsTheValueOfTheNearestRegisteredBaseType()
+		{
+			var creators = new TypeHierarchyDictionary<string>(typeof(RenderData));
+			Assert.False(creators.TryGetValue<Series>(out _));
+
+			creators.AddOrUpdate<RenderData>("render data");
+			Assert.True(creators.TryGetValue<Series>(out var value));
+			Assert.Equal("render data", value);
+
+			creators.AddOrUpdate<SeriesBase>("series");
+			Assert.True(creators.TryGetValue<Series>(out value));
+			Assert.Equal("series", value);
+			Assert.True(creators.TryGetValue<RenderData>(out value));
+			Assert.Equal("render data", value);
+		}
+	}
+}
