@@ -15,7 +15,7 @@ namespace TelteRel.Interface.Processing {
             }
 
             var t0 = GetBoundaryIndex(positions, index, count, axisIndex, from);
-            var t1 = GetBoundaryIndex(positions, t0, count - t0, axisIndex, to);
+            var t1 = GetBoundaryIndex(positions, t0, count - (t0 - index), axisIndex, to);
 
             var start = Math.Min(t0, t1);
             var end = Math.Max(t0, t1);
@@ -33,7 +33,7 @@ namespace TelteRel.Interface.Processing {
             var right = left + size - 1;
             var m = -1;
             if (a[1][axisIdx] - a[0][axisIdx] > 0) {
-                if (a[p][axisIdx] >= k) return 0;
+                if (a[p][axisIdx] >= k) return p;
                 if (a[p + size - 1][axisIdx] <= k) return p + size - 1;
                 while (!found && left <= right) {
                     m = (left + right) / 2;
@@ -46,7 +46,7 @@ namespace TelteRel.Interface.Processing {
                         found = true;
                 }
             } else {
-                if (a[p][axisIdx] <= k) return 0;
+                if (a[p][axisIdx] <= k) return p;
                 if (a[p + size - 1][axisIdx] >= k) return p + size - 1;
                 while (!found && left <= right) {
                     m = (left + right) / 2;

@@ -97,15 +97,6 @@ namespace TelteRel.Interface.Processing.Sections
 
             if (ins1.HasValue && ins2.HasValue && ins3.HasValue)
             {
-                // The plane passes through a vertex, found by both of its edges: keep it once
-                float d0 = Math.Abs((positionTriangle.Vertex0 - plane.Origin).Dot(plane.Normal));
-                float d1 = Math.Abs((positionTriangle.Vertex1 - plane.Origin).Dot(plane.Normal));
-                float d2 = Math.Abs((positionTriangle.Vertex2 - plane.Origin).Dot(plane.Normal));
-                if (d0 <= d1 && d0 <= d2) ins1 = null; else if (d1 <= d2) ins2 = null; else ins3 = null;
-            }
-
-            if (ins1.HasValue && ins2.HasValue && ins3.HasValue)
-            {
                 return new TriangleSectionEntireTriangle<TVertex>
                 {
                     TriangleIndex = triangleIndex,

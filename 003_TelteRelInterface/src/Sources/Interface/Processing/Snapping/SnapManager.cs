@@ -55,9 +55,9 @@ namespace TelteRel.Interface.Processing.Snapping {
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set {
                 if (currentSnapData.Equals(value)) { return; }
-                OnPropertyChanging(nameof(currentSnapData));
+                OnPropertyChanging(nameof(CurrentSnapData));
                 currentSnapData = value;
-                OnPropertyChanged(nameof(currentSnapData));
+                OnPropertyChanged(nameof(CurrentSnapData));
             }
         }
 

@@ -203,6 +203,8 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                 isOrigin2D = this.isOrigin2D,
                 radius = this.radius,
                 snapMode = this.snapMode,
+                distanceMeasurer = this.distanceMeasurer,
+                defaultDistance = this.defaultDistance,
             };
 
         private void RaiseChangeEvent() => this.changeEventHandler?.Invoke(this, null);

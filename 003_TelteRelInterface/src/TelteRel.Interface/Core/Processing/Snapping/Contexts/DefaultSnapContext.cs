@@ -181,7 +181,9 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                     Origin = this.Origin,
                     Result = null,
                     snapDistance = this.snapDistance,
-                    snapMode = this.SnapMode
+                    snapMode = this.SnapMode,
+                    pointDistanceMeasurer = this.pointDistanceMeasurer,
+                    snapDefaultDistance = this.snapDefaultDistance
                 };
         }
     }
