@@ -109,12 +109,12 @@ namespace Charts.Axes2D.Rendering
         {
             layoutState = layout;
             viewportRect = layout.GetViewportRect();
-            renderSize = layout.GetRenderSize();
+            renderSize = layout.GetContentSize();
             scaledViewportRect = new PointAndSizeF(viewportRect.Left / layout.GetTargetObjectScaling(), viewportRect.Top / layout.GetTargetObjectScaling(),
                 viewportRect.Width / layout.GetTargetObjectScaling(), viewportRect.Height / layout.GetTargetObjectScaling());
             UpdateTicks(viewport);
-            DataStore.SetWorldTransform(Matrix4F.Identity);
-            DataStore.SetViewProjection(NormalizedToClipTransform);
+            DataStore.SetCustomTransform(Matrix4F.Identity);
+            DataStore.SetViewTransform(NormalizedToClipTransform);
             DrawGridStripes();
         }
 
@@ -168,7 +168,7 @@ namespace Charts.Axes2D.Rendering
                 return;
             }
             var thickness = 1f * layoutState.GetTargetObjectScaling();
-            DataStore.DrawRectangle(new PointAndSizeF(viewportRect.Left - thickness / 2f,
+            DataStore.DrawRect(new PointAndSizeF(viewportRect.Left - thickness / 2f,
                 viewportRect.Top - thickness / 2f, viewportRect.Width + thickness,
                 viewportRect.Height + thickness), BorderColor, thickness);
         }
@@ -190,7 +190,7 @@ namespace Charts.Axes2D.Rendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawGridLines()
         {
-            ClipHelpers.ClipRegion.SetClip(viewportRect);
+            SetClip(viewportRect);
 
             DrawMajorGridLines();
             DrawMinorGridLines();
@@ -217,8 +217,8 @@ namespace Charts.Axes2D.Rendering
             {
                 return;
             }
-            ClipHelpers.ClipRegion.SetClip(viewportRect);
-            DataStore.DrawTriangles(vertexBufferCache.UpdateVertices(stripeVertices.Values), indexBufferCache.UpdateIndices(
+            SetClip(viewportRect);
+            DataStore.RenderDataAreaBoundLines(vertexBufferCache.UpdateVertices(stripeVertices.Values), indexBufferCache.UpdateIndices(
                     stripeIndices.Values), stripeIndexCount,
                 Settings.Axes2D.CartesianSettings.GridStripeColor, false);
         }
@@ -231,8 +231,8 @@ namespace Charts.Axes2D.Rendering
             axisLayout.BottomThickness = horizontalAxis.AxisThickness * layoutState.GetTargetObjectScaling();
             axisLayout.LeftThickness = verticalAxis.AxisThickness * layoutState.GetTargetObjectScaling();
 
-            DataStore.SetWorldTransform(Matrix4F.Identity);
-            DataStore.SetViewProjection(NormalizedToClipTransform);
+            DataStore.SetCustomTransform(Matrix4F.Identity);
+            DataStore.SetViewTransform(NormalizedToClipTransform);
 
             DrawGridLines();
             DrawBorder();
@@ -623,7 +623,7 @@ namespace Charts.Axes2D.Rendering
                 scaledViewportRect.Top + offset + direction * (horizontalAxis.AxisThickness +
                                                   Settings.Axes2D.CartesianSettings.HorizontalTitleOffset));
             textDraw.SetColor(color);
-            DataStore.DrawText(ref textDraw, layoutState.GetTargetObjectScaling());
+            DataStore.DrawLabel(ref textDraw, layoutState.GetTargetObjectScaling());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -642,15 +642,15 @@ namespace Charts.Axes2D.Rendering
                                            Settings.Axes2D.CartesianSettings.VerticalTitleOffset),
                 scaledViewportRect.Top + scaledViewportRect.Height / 2f);
             textDraw.SetColor(color);
-            DataStore.DrawText(ref textDraw, layoutState.GetTargetObjectScaling());
+            DataStore.DrawLabel(ref textDraw, layoutState.GetTargetObjectScaling());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawAxisLines(ref AxisLayoutState axisLayout)
         {
-            DataStore.FillRectangle(new PointAndSizeF(viewportRect.Left, viewportRect.Top + viewportRect.Height,
+            DataStore.FillRect(new PointAndSizeF(viewportRect.Left, viewportRect.Top + viewportRect.Height,
                 viewportRect.Width + 1f, axisLayout.BottomThickness), horizontalAxis.AxisColor);
-            DataStore.FillRectangle(new PointAndSizeF(viewportRect.Left - axisLayout.LeftThickness, viewportRect.Top - 1f,
+            DataStore.FillRect(new PointAndSizeF(viewportRect.Left - axisLayout.LeftThickness, viewportRect.Top - 1f,
                 axisLayout.LeftThickness, viewportRect.Height + 1f), verticalAxis.AxisColor);
         }
 
@@ -675,7 +675,7 @@ namespace Charts.Axes2D.Rendering
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ClipHorizontalTicks(float height, float offset, float direction, ref AxisLayoutState axisLayout) => ClipHelpers.ClipRegion.SetClip(new PointAndSizeF(
+        private void ClipHorizontalTicks(float height, float offset, float direction, ref AxisLayoutState axisLayout) => SetClip(new PointAndSizeF(
             viewportRect.Left, viewportRect.Top + offset + direction * axisLayout.BottomThickness, viewportRect.Width, height));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -754,7 +754,7 @@ namespace Charts.Axes2D.Rendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClipVerticalTicks(float width, float offset, float direction, ref AxisLayoutState axisLayout)
         {
-            ClipHelpers.ClipRegion.SetClip(new PointAndSizeF(viewportRect.Left + offset + direction * axisLayout.LeftThickness,
+            SetClip(new PointAndSizeF(viewportRect.Left + offset + direction * axisLayout.LeftThickness,
                 viewportRect.Top, width, viewportRect.Height));
         }
 

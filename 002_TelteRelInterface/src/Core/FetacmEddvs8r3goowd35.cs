@@ -1,6 +1,5 @@
 using TelteRel.Core.BaseTypes.BaseUtilTypes;
 using TelteRel.Core.DirectX;
-using LAdNjiZEd2pJXp7mNj3;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -54,7 +54,7 @@ internal class PrimitiveRenderer : IDisposable
     internal void FillMargins(Margins4F rect, Color4 color)
     {
         _rectangleSolidColorBrush.Color = color.ToColor4();
-        _direct2DCore.DeviceContext.FillRectangle(rect.ToRawRectangle(), _rectangleSolidColorBrush);
+        _direct2DCore.DeviceContext.FillRectangle(new SharpDX.Mathematics.Interop.RawRectangleF(rect.Left, rect.Top, rect.Right, rect.Bottom), _rectangleSolidColorBrush);
     }
 
 

@@ -165,7 +165,7 @@ namespace TelteRel.ValueData.DataReaders
         public void UpdatePositions(Vector3F[] newPositions, int sourceIndex, int length, int destinationIndex)
         {
             Array.Copy(newPositions, sourceIndex, positions, destinationIndex, length);
-            OnDataChanged(new PositionsWriter(this, sourceIndex, length, destinationIndex));
+            OnDataChanged(new PositionsWriter(this, destinationIndex, length, destinationIndex));
             RecalculateData();
         }
 
@@ -179,7 +179,7 @@ namespace TelteRel.ValueData.DataReaders
         public void UpdateValues(float[] newValues, int sourceIndex, int length, int destinationIndex)
         {
             Array.Copy(newValues, sourceIndex, values, destinationIndex, length);
-            OnDataChanged(new ValuesWriter(this, sourceIndex, length, destinationIndex));
+            OnDataChanged(new ValuesWriter(this, destinationIndex, length, destinationIndex));
             RecalculateData();
         }
 
@@ -189,7 +189,7 @@ namespace TelteRel.ValueData.DataReaders
         public void UpdateVertexMasks(VertexMask[] newMasks, int sourceIndex, int length, int destinationIndex)
         {
             Array.Copy(newMasks, sourceIndex, vertexMasks, destinationIndex, length);
-            OnDataChanged(new VertexMasksWriter(this, sourceIndex, length, destinationIndex));
+            OnDataChanged(new VertexMasksWriter(this, destinationIndex, length, destinationIndex));
         }
 
         public List<AbstractTriangleSection>[] GetSections(IEnumerable<float> levels)

@@ -10,6 +10,7 @@ namespace TelteRel.ValueData.Legend
     using TelteRel.Interface.Data;
     using TelteRel.Interface.PresentationData;
     using System;
+    using Graphics = System.Drawing.Graphics;
 
     /// <summary>
     /// Default preview factory for <see cref="ValueSeries"/>.

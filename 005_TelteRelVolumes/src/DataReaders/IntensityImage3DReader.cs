@@ -9,6 +9,15 @@ namespace TelteRel.Volumes.DataReaders
         private readonly int rowPitch;
         private readonly int depthSlice;
 
+        public unsafe ArrayIntensityImage3DReader(T[] data, int width, int height, Intensity3DFormat format, DenormalizationRange? valueRange)
+            : base(new IntensityImage3DDescription(width, height, data.Length / (width * height), format))
+        {
+            this.data = data;
+            rowPitch = width * sizeof(T);
+            depthSlice = rowPitch * height;
+            DenormalizationRange = valueRange;
+        }
+
         public override void InitializeResource(IResourceWriter3D resourceWriter)
         {
             resourceWriter.UpdateResource(data, rowPitch, depthSlice);

@@ -2,6 +2,6 @@ namespace BufferContracts
 {
     internal interface IBufferBindingProvider
     {
-        void GetBufferBinding(out pE1bTHcuxcBlayHturA.BufferBinding binding);
+        void GetBufferBinding(out BufferBindings.BufferBinding binding);
     }
 }

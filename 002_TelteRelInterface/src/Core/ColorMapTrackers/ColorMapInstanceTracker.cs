@@ -1,3 +1,4 @@
+using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Interface.Data;
 
@@ -5,6 +6,11 @@ namespace ColorMapTrackers;
 
 internal class ColorMapInstanceTracker : BaseSurrogateTracker<ColorMapContainer, ColorMapSurrogate, ColorMap>
 {
+    public ColorMapInstanceTracker(ColorMapContainer container, ChartCore chartCore, IPresentationTracker presentationTracker)
+        : base(container, chartCore, presentationTracker, x => x.ColorMap)
+    {
+    }
+
     protected override void ResetInner(ColorMap lastObject, ColorMapSurrogate lastSurrogate)
     {
         lastObject.Changed -= HandleColorMapChanged;

@@ -3,7 +3,6 @@ using TelteRel.Core.BaseTypes.BaseDataTypes;
 using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters;
 using TelteRel.Core.RenderingCommon;
-using TelteRel.Core.Shaders.Managers;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.PresentationData.Container;
 using LineRendering;

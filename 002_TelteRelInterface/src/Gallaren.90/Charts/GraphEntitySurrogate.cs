@@ -6,33 +6,16 @@ using InstancedBoundsComputers;
 using TelteRel.Core;
 using TelteRel.Core.CommonInfrastructure;
 using TelteRel.Core.DataManagement;
-using TelteRel.Core.DirectX.Shaders.Input;
-using TelteRel.Core.DirectX.RenderStates;
 using TelteRel.Core.BaseTypes.BaseDataTypes;
 using TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement;
 using TelteRel.Core.BaseTypes.BaseUtilTypes;
-using TelteRel.Core.BatchingRendering;
 
-using TelteRel.Core.DirectX.DataWrappers;
-using TelteRel.Core.DirectX.Drawing;
-using TelteRel.Core.DirectX.DrawTypes;
-using TelteRel.Core.DirectX.Fsd;
-using TelteRel.Core.DirectX.InputValues;
-using TelteRel.Core.DirectX.MemoryManagement;
-using TelteRel.Core.DirectX.Observers;
-using TelteRel.Core.DirectX.Ppll;
-using TelteRel.Core.DirectX.Resources;
-using TelteRel.Core.DirectX.Shaders;
-using TelteRel.Core.DirectX.Shaders.Dispacthers;
 using TelteRel.Core.DirectX.Utils;
 using TelteRel.Core.Presenters;
 using TelteRel.Core.Presenters.Primitives;
-using TelteRel.Core.RenderStateTransiter;
 
 using TelteRel.Interface;
-using TelteRel.Interface.Abstractions;
 using TelteRel.Interface.Data;
-using TelteRel.Interface.Drawing;
 using TelteRel.Interface.Utilities;
 using TelteRel.Interface.PresentationData;
 using TelteRel.Interface.PresentationData.Collections;
@@ -105,10 +88,18 @@ namespace PrimitiveCollectionSurrogates
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public void InvalidateBuffers()
+        {
+            ReleaseTransformViews();
+            InitialBoundsCache.RaiseBoundsChanged();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDisposing()
         {
             base.OnDisposing();
             Meshes.Dispose();
+            ReleaseTransformViews();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -151,7 +142,7 @@ namespace PrimitiveCollectionSurrogates
                     if (matrices.Length % val != 0)
                     {
                         chunkSize++;
-                        val = matrices.Length.GetBiggerOrEqualMultiplier(chunkSize);
+                        val = MathExt.GetBiggerOrEqualMultiplier(matrices.Length, chunkSize);
                     }
 
                     Parallel.For(0, val, parallelOptions, InvertChunk);

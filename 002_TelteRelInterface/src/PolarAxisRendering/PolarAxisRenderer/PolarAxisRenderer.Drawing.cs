@@ -21,14 +21,14 @@ namespace PolarAxisRendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Update()
         {
-            ClipHelpers.ClipRegion.dErvy20Bmf(screenRect);
+            SetClip(screenRect);
             Vector2F direction = new Vector2F(-Math.Sign(scale.X * scale.Y) * middleAnglePoint.Sin,
                                             middleAnglePoint.Cos);
-            DataStore.GmjnoiRXiq(Matrix4F.Identity);
-            DataStore.kH3nlU6naw(in viewMatrix);
-            GHFEWNQSTy(anglePoints);
+            DataStore.SetCustomTransform(Matrix4F.Identity);
+            DataStore.SetViewTransform(in viewMatrix);
+            DrawAngleGridLines(anglePoints);
             DrawGrid();
-            DataStore.kH3nlU6naw(in screenMatrix);
+            DataStore.SetViewTransform(in screenMatrix);
             DrawRadiusMinorTicks(middleAnglePoint, direction);
             DrawRadiusLabels(middleAnglePoint, direction);
             DrawAngleLabels(direction);
@@ -63,6 +63,22 @@ namespace PolarAxisRendering
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        private unsafe void DrawAngleGridLines(PolarPoint[] points)
+        {
+            int count = 2 * points.Length;
+            Vector2F* vertices = stackalloc Vector2F[count];
+            float start = (float)angleRange.GetRadialStart();
+            for (int i = 0; i < points.Length; i++)
+            {
+                vertices[2 * i] = new Vector2F(start * points[i].Cos, start * points[i].Sin);
+                vertices[2 * i + 1] = new Vector2F(maxRadius * points[i].Cos, maxRadius * points[i].Sin);
+            }
+            DataStore.DrawLines(
+                vertexCache.UpdateVertices(vertices, count),
+                null, count, radiusAxis.AxisColor, radiusAxis.AxisThickness, false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private unsafe void DrawRadiusMinorTicks(PolarPoint point, Vector2F direction)
         {
             int count = 2 * radiusTicks.MinorTicks.Count;
@@ -78,7 +94,7 @@ namespace PolarAxisRendering
                 vertices[2 * i] = new Vector2F(position.X + offsetX, position.Y + offsetY);
                 vertices[2 * i + 1] = new Vector2F(position.X - offsetX, position.Y - offsetY);
             }
-            DataStore.Pu7K65dBxP(
+            DataStore.DrawLines(
                 vertexCache.UpdateVertices(vertices, count),
                 null, count, radiusAxis.MinorTickColor, radiusAxis.MinorTickThickness, false);
         }
@@ -100,7 +116,7 @@ namespace PolarAxisRendering
                     tick.Value.ToString(radiusAxis.TickLabelFormat),
                     ToLabelPosition(tick.Value, point.Sin, point.Cos) + offset, alignment);
             }
-            DataStore.OsGKQS7ckr(labels, radiusTicks.MajorTicks.Count,
+            DataStore.DrawLabels(labels, radiusTicks.MajorTicks.Count,
                 new TextStyle(
                     radiusAxis.TickLabelFont, radiusAxis.TickLabelColor, false), layoutState.GetTargetObjectScaling());
         }
@@ -118,7 +134,7 @@ namespace PolarAxisRendering
                     ToLabelPosition(radius, anglePoints[i].Sin, anglePoints[i].Cos),
                     new Vector2F(direction.X > 0 ? -1 : 0, direction.Y < 0 ? -1 : 0));
             }
-            DataStore.OsGKQS7ckr(labels, anglePoints.Length,
+            DataStore.DrawLabels(labels, anglePoints.Length,
                 new TextStyle(
                     angleAxis.TickLabelFont, angleAxis.TickLabelColor, false), layoutState.GetTargetObjectScaling());
         }

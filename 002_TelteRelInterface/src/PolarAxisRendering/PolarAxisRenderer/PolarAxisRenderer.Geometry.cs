@@ -74,8 +74,8 @@ internal partial class PolarAxisRenderer
     private void DrawCircle(float radius, float thickness, Color4 color, ref BufferBatch batch)
     {
         Matrix4F world = Matrix4F.Scaling(radius, radius, radius) * viewMatrix;
-        DataStore.kH3nlU6naw(in world);
-        DataStore.Pu7K65dBxP(
+        DataStore.SetViewTransform(in world);
+        DataStore.DrawLines(
             in batch.Binding, null, batch.VertexCount, color, thickness, true);
     }
 
@@ -88,8 +88,8 @@ internal partial class PolarAxisRenderer
         {
             matrices[index++] = Matrix4F.Scaling(radius, radius, radius);
         }
-        DataStore.kH3nlU6naw(in viewMatrix);
-        DataStore.wh7KzjFsF3(
+        DataStore.SetViewTransform(in viewMatrix);
+        DataStore.DrawTexturedTriangles(
             in batch.Binding, null,
             matrixBufferCache.UpdateData(matrices, matrices.Length), batch.VertexCount, count, color, thickness, true);
     }

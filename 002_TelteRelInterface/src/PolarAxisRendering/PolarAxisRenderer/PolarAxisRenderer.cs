@@ -73,7 +73,7 @@ context.Viewport = viewport;
 radiusAxis = Settings.Axes2D.R;
 angleAxis = context.Viewport.VerticalIndex == 2 ? Settings.Axes2D.Theta : Settings.Axes2D.Phi;
 layoutState = layout;
-screenRect = new PointAndSizeF(0f, 0f, layout.XwanSem0C1().X, layout.XwanSem0C1().Y);
+screenRect = new PointAndSizeF(0f, 0f, layout.GetContentSize().X, layout.GetContentSize().Y);
 Vector3F corner = context.Viewport.LeftBottom;
 float minX = corner[context.Viewport.HorizontalIndex];
 corner = context.Viewport.RightTop;
@@ -89,11 +89,11 @@ angleRange = new AngleRange(minX, maxX, minY, maxY);
 origin = new Vector2F(-minX / context.Extent.X * screenRect.Width, -minY / context.Extent.Y * screenRect.Height);
 if (Settings.Axes2D.R.MaxRadius.HasValue)
 {
-maxRadius = (float)(Settings.Axes2D.R.MaxRadius.Value + (angleRange.pXMLbawLEv() - angleRange.GetRadialStart()) * 0.04);
+maxRadius = (float)(Settings.Axes2D.R.MaxRadius.Value + (angleRange.GetRadialEnd() - angleRange.GetRadialStart()) * 0.04);
 }
 else
 {
-maxRadius = (float)angleRange.pXMLbawLEv();
+maxRadius = (float)angleRange.GetRadialEnd();
 }
 screenMatrix = CreateScreenMatrix(ref context);
 context.Center = context.Viewport.GetCenter();
@@ -104,7 +104,7 @@ CalculateTicks();
 [MethodImpl(MethodImplOptions.NoInlining)]
 private void CalculateTicks()
 {
-float maxValue = Math.Min(maxRadius, (float)angleRange.pXMLbawLEv());
+float maxValue = Math.Min(maxRadius, (float)angleRange.GetRadialEnd());
 radiusTickCache.UpdateTicks(
 new AxisCalculationDescription(CreateTickOptions(radiusAxis), angleRange.GetRadialStart(), maxValue,
 (int)((screenRect.Width + screenRect.Height) / 2f / radiusAxis.DesiredUnitsPerTick)),

@@ -17,6 +17,8 @@ using Rendering.Series;
 using SharpDX.Direct3D11;
 using System;
 using System.Runtime.CompilerServices;
+using ChartLayout;
+using TelteRel.Core.RenderingCommon;
 
 namespace Axes3DPresenters
 {
@@ -25,6 +27,7 @@ namespace Axes3DPresenters
         private readonly ScalableAxisPresenter scalable;
         private readonly RadiusAxisPresenter radial;
         private readonly AngleAxisPresenter angle;
+        private readonly SingleColorVbbCache colorCache;
 
         private readonly Vector3F[][] directions = new Vector3F[][]
         {
@@ -82,6 +85,7 @@ namespace Axes3DPresenters
             scalable = new ScalableAxisPresenter(chart);
             radial = new RadiusAxisPresenter(chart);
             angle = new AngleAxisPresenter(chart);
+            colorCache = new SingleColorVbbCache(chart.RenderCore.Device);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -90,6 +94,89 @@ namespace Axes3DPresenters
             scalable.Dispose();
             radial.Dispose();
             angle.Dispose();
+            colorCache.Dispose();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void RenderAxes(LayoutState layoutState, ref Bounds boundsRange, Camera3D camera, DrawCallInfo drawCallInfo)
+        {
+            CreateDataSources(in boundsRange);
+            if (r <= float.Epsilon || deltaScaleAxis <= float.Epsilon)
+            {
+                return;
+            }
+
+            float scaling = layoutState.GetTargetObjectScaling();
+            var gridSettings = axesSettings.Axes3D.CartesianSettings;
+            var radiusAxis = axesSettings.Axes3D.R;
+            var angleAxis = axesSettings.Axes3D.Phi;
+            var scalableAxis = screenScaleAxis!;
+            var radialPlane = initialRadialRotation * regularAligmentTranslation;
+            int diagonal = ChooseDiagonal(camera);
+
+            if (gridSettings.IsMajorGridLinesVisible)
+            {
+                float width = gridSettings.MajorGridLinesThickness * scaling;
+                ref var gridColor = ref colorCache.UpdateColor(gridSettings.MajorGridLinesColor);
+
+                renderContext.SetCustomTransform(ref radialPlane, false);
+                renderContext.DrawTexturedCircles(in gridColor, radial.GetTickView(out int radialCount), width, radialCount);
+
+                renderContext.SetCustomTransform(ref regularScaleCalibrationMatrix, false);
+                renderContext.DrawTexturedLine(in gridColor, angle.GetSpokeView(out int spokeCount), width, spokeCount);
+
+                renderContext.SetCustomTransform(ref circularGridCalibrationMatrix, false);
+                renderContext.DrawTexturedCircles(in gridColor, scalable.GetTickView(out int scalableCount), width, scalableCount);
+            }
+
+            ref var radiusColor = ref colorCache.UpdateColor(radiusAxis.AxisColor);
+            float radiusWidth = radiusAxis.AxisThickness * scaling;
+            renderContext.SetCustomTransform(ref regularScaleCalibrationMatrix, false);
+            renderContext.DrawTexturedCircle(in radiusColor, radiusWidth);
+            renderContext.DrawUnitXLine(in radiusColor, radiusWidth);
+            renderContext.SetCustomTransform(ref circularScaleCalibrationMatrix, false);
+            renderContext.DrawTexturedCircle(in radiusColor, radiusWidth);
+
+            var scalableLine = rotationYNeg * defaultAnglesTranslations[diagonal] * circularGridCalibrationMatrix;
+            renderContext.SetCustomTransform(ref scalableLine, false);
+            renderContext.DrawUnitXLine(in colorCache.UpdateColor(scalableAxis.AxisColor), scalableAxis.AxisThickness * scaling);
+
+            if (radiusAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(radial, radialPlane, new Vector2F(0f, -1f), scaling, 0f);
+            }
+
+            if (angleAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(angle, regularScaleCalibrationMatrix, new Vector2F(0f, 0f), scaling, 0f);
+            }
+
+            if (scalableAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(scalable, defaultAnglesTranslations[diagonal] * scalableRotationMatrix, new Vector2F(-1f, 0f), scaling, scalableAxis.AxisLabelsPixelOffset);
+            }
+
+            DrawAxisTitle(radial, textConditioningMatrix * regularScaleCalibrationMatrix, new Vector2F(0f, -1f), scaling, radiusAxis.TitlePixelOffset);
+            DrawAxisTitle(angle, Matrix4F.Translation(0f, -1f, 0f) * regularScaleCalibrationMatrix, new Vector2F(0f, -1f), scaling, 0f);
+            DrawAxisTitle(scalable, Matrix4F.Translation(0f, 0f, 0.5f) * defaultAnglesTranslations[diagonal] * circularGridCalibrationMatrix,
+                new Vector2F(-1f, 0f), scaling, scalableAxis.TitlePixelOffset);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int ChooseDiagonal(Camera3D camera)
+        {
+            var center = Vector3F.Zero * regularScaleCalibrationMatrix;
+            var cameraDirection = camera.GetViewInfo().Position - center;
+            for (int i = 0; i < defaultAnglesTranslations.Length; i++)
+            {
+                var point = Vector3F.Zero * (defaultAnglesTranslations[i] * regularScaleCalibrationMatrix);
+                if (CheckTransStreamAndCameraPosition(point - center, cameraDirection))
+                {
+                    return i;
+                }
+            }
+
+            return 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,8 +22,8 @@ namespace ScaleBarRendering
         /// <param name="theScaleBarOptions">Настройки масштабной линейки.</param>
         public ScaleBarRenderer(ChartCore theChartCore, ScaleBarOptions theScaleBarOptions)
         {
-             _commonFontContainer = theChartCore.CommonFontContainer;
-             _line2DInstancedRenderer = theChartCore.Line2DInstancedRenderer;
+             _commonFontContainer = theChartCore.RenderingDevice;
+             _line2DInstancedRenderer = theChartCore.PrimitiveRenderer;
              _scaleBarOptions = theScaleBarOptions;
         }
 
@@ -34,7 +34,7 @@ namespace ScaleBarRendering
                 return;
 
             var _rcCountTicksCalculator = theLayout.GetViewportRect();
-            _commonFontContainer.Set(_rcCountTicksCalculator);
+            _commonFontContainer.UpdateViewports(_rcCountTicksCalculator);
             _line2DInstancedRenderer.SetViewTransform(Matrix4F.Identity);
 
             var theCameraViewInfo = ((BaseCamera)theCamera).GetViewInfo();

@@ -104,11 +104,11 @@ namespace TelteRel.Core.RenderingCommon
             #region Opaque
             {
 
-                renderingContext.renderTargetManager.ClearRenderTargetView(SharpDxConverters.ToColor4(backgroundColor));
+                renderingContext.renderTargetManager.BeginRender(SharpDxConverters.ToColor4(backgroundColor));
                 renderingContext.dataPresentation.GraphicsResources.RenderingDevice.SetBlendState(BlendStateType.Enabled);
                 renderingContext.dataPresentation.GraphicsResources.RenderingDevice.SetDepthStencilState(DepthStencilType.Off);
                 renderingContext.dataPresentation.GraphicsResources.RenderingDevice.SetRasterizerState(RasterizerType.FillSolidMultisampledCullNone);
-                renderingContext.dataPresentation.DataPrimitives.RenderBoundaryPlanes(renderingArgument, _drawCallInfo);
+                renderingContext.dataPresentation.DataPrimitives.Draw(renderingArgument, _drawCallInfo);
 
                 //OPAQUe
                 if (_drawCallInfo.Mode2D)
@@ -124,17 +124,17 @@ namespace TelteRel.Core.RenderingCommon
 
                 renderingContext.dataPresentation.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.PixelSize.Set(ref renderingArgument.PixelScale);
 
-                renderingContext.dataPresentation.GraphicsResources.RenderingDevice.SetViewport(renderingArgument.GetViewportRect());
+                renderingContext.dataPresentation.GraphicsResources.RenderingDevice.UpdateViewports(renderingArgument.GetViewportRect());
 
                 renderingContext.dataPresentation.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.ViewParamsConstBuffer.Set(ref _viewParams);
                 renderingContext.dataPresentation.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.SetEnvironmentTexture(renderingContext.dataPresentation.EnvironmentTexture?.GetTextureSrv());
-                foreach (var presenter in renderingContext.dataPresentation.DataPresentationContent.Presenters)
+                foreach (var presenter in renderingContext.dataPresentation.DataPresentationContent.presenterValues)
                 {
                     presenter.RenderOpaque(_drawCallInfo, fastGeometryHandler);
                 }
                 if (!_drawCallInfo.Mode2D)
                 {
-                    renderingContext.dataPresentation.OtherPrimitives().RenderAdditionalContent(renderingArgument, renderingContext.dataPresentation.ChartCameras, contextView, _drawCallInfo);
+                    renderingContext.dataPresentation.OtherPrimitives().Render(renderingArgument, renderingContext.dataPresentation.BoundsOwner, contextView, _drawCallInfo);
                 }
             }
             #endregion
@@ -153,14 +153,14 @@ namespace TelteRel.Core.RenderingCommon
             {
 
                 renderingContext.dataPresentation.GraphicsResources.RenderingDevice.SetDepthStencilState(DepthStencilType.Off);
-                renderingContext.dataPresentation.DataPrimitives.RenderImplotPrimitives(contextView, renderingArgument);
+                renderingContext.dataPresentation.DataPrimitives.Flush(contextView, renderingArgument);
                 renderingContext.dataPresentation.SelectionPrimitives.RenderRectangle(renderingContext.SelectionRectangle, renderingArgument);
 
             }
             else if (contextView.Camera3D.IsOrthogonal
                 && renderingContext.dataPresentation.AxesSettings.ScaleBar.IsVisibleForOrthogonalProjection)
             {
-                renderingContext.dataPresentation.ScaleBarRenderer.Render(contextView.Camera3D, renderingArgument, _drawCallInfo);
+                renderingContext.dataPresentation.ScaleBarRenderer.Draw(contextView.Camera3D, renderingArgument, _drawCallInfo);
             }
 
             renderingContext.renderTargetManager.FinishRender();
@@ -199,10 +199,10 @@ namespace TelteRel.Core.RenderingCommon
 
             renderingContext.DataPresentationCore.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.LightParams.Set(ref _basicLight);
             renderingContext.DataPresentationCore.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.PixelSize.Set(ref renderingArgument.PixelScale);
-            renderingContext.DataPresentationCore.GraphicsResources.RenderingDevice.SetViewport(renderingArgument.GetViewportRect());
+            renderingContext.DataPresentationCore.GraphicsResources.RenderingDevice.UpdateViewports(renderingArgument.GetViewportRect());
             renderingContext.DataPresentationCore.GraphicsResources.ShaderAdaptersManager.CommonShaderAdapter.ViewParamsConstBuffer.Set(ref _viewParams);
 
-            foreach (var presenter in renderingContext.DataPresentationCore.DataPresentationContent.Presenters)
+            foreach (var presenter in renderingContext.DataPresentationCore.DataPresentationContent.presenterValues)
             {
                 presenter.RenderPickmap(_drawCallInfo);
             }
@@ -216,7 +216,7 @@ namespace TelteRel.Core.RenderingCommon
         {
             var dataScales = dataPresentationCore.DataScales3;
             UpdateConstantBuffers(dataScales, dataPresentationCore, _drawCallInfo);
-            var camBounds = dataPresentationCore.ChartCameras.GetUnifiedCameraBounds(in dataScales);
+            var camBounds = dataPresentationCore.BoundsOwner.GetBounds(in dataScales);
 
             _viewParams.Scales = dataPresentationCore.DataScales;
 
@@ -267,7 +267,7 @@ namespace TelteRel.Core.RenderingCommon
         private static LayoutState GetRenderingArgument(AxesSettings axesSettings, ContextView contextView, float objectScaling, ref BufferBinding viewport)
         {
             var ams = ViewAreaInfo.GetPlotMargins(contextView, axesSettings);
-            var converterMargins = ams.ScaleAll(objectScaling * viewport.HorzVertFactor2);
+            var converterMargins = new Margins4F(ams.Left * objectScaling * viewport.HorzVertFactor2, ams.Top * objectScaling * viewport.HorzVertFactor2, ams.Right * objectScaling * viewport.HorzVertFactor2, ams.Bottom * objectScaling * viewport.HorzVertFactor2);
 
             float onTargetObjectScaling = objectScaling * viewport.HorzVertFactor2;
             float w2 = viewport.Width - converterMargins.Left - converterMargins.Right;

@@ -57,7 +57,7 @@ namespace AxesRendering
                         }
                         break;
 
-                    case  TelteRel.Interface.AxesData.CoordinateSystem.Cartesian3D:
+                    case  TelteRel.Interface.AxesData.CoordinateSystem.Spherical:
                         _axisDrawer = null;
                         return;
 

@@ -6,6 +6,6 @@ namespace Imaging
     {
         void SetTexture(Texture2D texture);
         void Reset();
-        void SetEnabled(bool enabled);
+        void SetDisposePending(bool disposing);
     }
 }

@@ -82,6 +82,11 @@ namespace TelteRel.Interface.Data
             return new Vector2F(v.X * val, v.Y * val);
         }
 
+        public static Vector2F operator *(Vector2F v1, Vector2F v2)
+        {
+            return new Vector2F(v1.X * v2.X, v1.Y * v2.Y);
+        }
+
         public static Vector2F operator /(Vector2F v, float val)
         {
             return new Vector2F(v.X / val, v.Y / val);

@@ -1,5 +1,4 @@
 using TelteRel.Core.BaseTypes;
-using TelteRel.Interface.DataModel;
 using System.Runtime.CompilerServices;
 
 namespace DataRegistration

@@ -305,7 +305,7 @@ namespace TelteRel.ValueData.DataReaders
             UpdatePositions(destinationIndex, length);
             UpdateNormals(destinationIndex, length);
 
-            OnValuesChanged(new ValuesAndNormalsWriter(this, sourceIndex, length, 
+            OnValuesChanged(new ValuesAndNormalsWriter(this, destinationIndex, length, 
                                                        destinationIndex));
         }
 
@@ -332,7 +332,7 @@ namespace TelteRel.ValueData.DataReaders
                                       int length, int destinationIndex)
         {
             Array.Copy(newMasks, sourceIndex, vertexMasks, destinationIndex, length);
-            OnDataChanged(new MaskRangeWriter(this, sourceIndex, length, 
+            OnDataChanged(new MaskRangeWriter(this, destinationIndex, length, 
                                               destinationIndex));
         }
 

@@ -6,6 +6,7 @@ using TelteRel.Core.Presenters.Raster;
 using TelteRel.Interface.DataReaders;
 using System.Runtime.CompilerServices;
 using ResourceStrings;
+using ValueRendering.Raster;
 
 namespace RasterRendering
 {
@@ -19,6 +20,21 @@ namespace RasterRendering
 		{
 			if (!LicenseStorage.Check(Types.ValueData))
 				throw new LicenseException(typeof(RasterDataTracker), StringLookup.GetString(964));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RasterDataTracker(ValueRasterData renderData, PresenterCreationArg presenterCreationArg, ParentInfo parentInfo)
+			: base(renderData, presenterCreationArg, parentInfo, RasterDataBaseRegistrationHelper.PropNamesForRedraw)
+		{
+			surrogateTracker = new ValueBaseSurrogateReaderTracker<ValueRasterData, Image2DReaderSurrogate, IDataWriter2D, IValueDataReader<IDataWriter2D>>(
+				renderData, presenterCreationArg, x => x.Reader);
+			surrogateTracker.Activate();
+
+			colorMapTracker = new ColorMapContainerSurrogateTracker(renderData, presenterCreationArg);
+			colorMapTracker.Activate();
+
+			DataRenderer = new ValueRasterRenderer(renderData, DataIndex, presenterCreationArg,
+				GeometrySurrogateTracker, BumpReaderSurrogateTracker, surrogateTracker, colorMapTracker);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

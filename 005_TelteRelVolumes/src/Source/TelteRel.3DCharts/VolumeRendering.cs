@@ -69,7 +69,7 @@ static VolumeRenderingRegistrar(){
 SingleColorDrawer=new TelteRel.Core.Legend.Previews.Drawers.SingleColorPreviewDrawer(new System.Func<System.Drawing.Bitmap>(VolumeRenderingRegistrar.RegistrationFactories.Instance.CreatePreviewBitmap));
 ColorLegendDrawer=new TelteRel.Core.Legend.Previews.Drawers.ColorLegendPreviewDrawer<System.ComponentModel.INotifyPropertyChanged>();
 ColorLegendTrackedProperties=new System.Collections.Generic.HashSet<string>();
-SingleColorTrackedProperties=new System.Collections.Generic.HashSet<string>{StringTable.ResourceStrings.dQAWbt56et(0)};
+SingleColorTrackedProperties=new System.Collections.Generic.HashSet<string>{StringTable.ResourceStrings.GetString(0)};
 }
 public class SurrogateKey{
 public static  VolumeRenderingRegistrar.SurrogateKey Instance;
@@ -189,18 +189,18 @@ return presenter;
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal  TelteRel.Core.Editors.PropertiesItems.BuildedItem BuildRenderDataEditor(TelteRel.Volumes.PresentationData.VolumeRenderData data,object context){
 var page= new  TelteRel.Core.Editors.Pages.PropertiesPage<TelteRel.Volumes.PresentationData.VolumeRenderData>(data,true);
-var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRenderData),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRenderData,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2284));
+var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRenderData),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRenderData,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2284));
 return page;
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal  TelteRel.Core.Editors.PropertiesItems.BuildedItem BuildRayCastingEditor(TelteRel.Volumes.PresentationData.VolumeRayCasting data,object context){
 var stack= new  TelteRel.Core.Editors.Pages.StackPage(TelteRel.Core.Editors.Pages.Orientation.Vertical);
 var settingsPage= new  TelteRel.Core.Editors.Pages.PropertiesPage<TelteRel.Volumes.PresentationData.VolumeRayCasting>(data,true);
-var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-settingsPage.AddNumericProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRayCasting,System.Single>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting).GetMethod("get_ValueScale")),item),0f,1f,StringTable.ResourceStrings.dQAWbt56et(2324));
-item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-settingsPage.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2284));
+var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting),StringTable.ResourceStrings.GetString(2278));
+settingsPage.AddNumericProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRayCasting,System.Single>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting).GetMethod("get_ValueScale")),item),0f,1f,StringTable.ResourceStrings.GetString(2324));
+item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeRayCasting),StringTable.ResourceStrings.GetString(2278));
+settingsPage.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2284));
 stack.AddPage(settingsPage);
 var transferFunctionPage= new  TelteRel.Core.Editors.Pages.PropertiesPage<TelteRel.Volumes.PresentationData.VolumeRayCasting>(data,true);
 transferFunctionPage.AddTransferFunctionProperty<TelteRel.Volumes.PresentationData.VolumeRayCasting>(data);
@@ -210,23 +210,23 @@ return stack;
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal  TelteRel.Core.Editors.PropertiesItems.BuildedItem BuildIPRayCastingEditor(TelteRel.Volumes.PresentationData.VolumeIPRayCasting data,object context){
 var page= new  TelteRel.Core.Editors.Pages.PropertiesPage<TelteRel.Volumes.PresentationData.VolumeIPRayCasting>(data,true);
-var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIPRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting).GetMethod("get_ProjectionType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2350));
-item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIPRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2284));
+var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIPRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting).GetMethod("get_ProjectionType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2350));
+item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIPRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIPRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2284));
 return page;
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal  TelteRel.Core.Editors.PropertiesItems.BuildedItem BuildIsoRayCastingEditor(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting data,object context){
 var page= new  TelteRel.Core.Editors.Pages.PropertiesPage<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting>(data,true);
-var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,TelteRel.Interface.Data.Color4>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_Color")),item),StringTable.ResourceStrings.dQAWbt56et(0));
-item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddNumericProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Single>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_IsoValue")),item),float.MinValue,float.MaxValue,StringTable.ResourceStrings.dQAWbt56et(2384));
-item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_IntersectionType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2406));
-item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.dQAWbt56et(2278));
-page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.dQAWbt56et(2284));
+var item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,TelteRel.Interface.Data.Color4>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_Color")),item),StringTable.ResourceStrings.GetString(0));
+item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddNumericProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Single>>(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_IsoValue")),item),float.MinValue,float.MaxValue,StringTable.ResourceStrings.GetString(2384));
+item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting).GetMethod("get_IntersectionType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2406));
+item=System.Linq.Expressions.Expression.Parameter(typeof(TelteRel.Volumes.PresentationData.VolumeIsoRayCasting),StringTable.ResourceStrings.GetString(2278));
+page.AddProperty(System.Linq.Expressions.Expression.Lambda<System.Func<TelteRel.Volumes.PresentationData.VolumeIsoRayCasting,System.Enum>>(System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Property(item,typeof(TelteRel.Volumes.PresentationData.VolumeRenderData).GetMethod("get_InterpolationType")),typeof(System.Enum)),item),StringTable.ResourceStrings.GetString(2284));
 return page;
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

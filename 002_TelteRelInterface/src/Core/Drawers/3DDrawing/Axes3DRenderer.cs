@@ -232,6 +232,32 @@ namespace Axes3DRendering
             return headPoint?.headVector;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static unsafe void CalculateAnchorPoints(Vector3F headVector, Camera3D camera, ref BoundsTransform ctx, AxisAnchorPoints* anchors)
+        {
+            var lookUp = camera.GetViewInfo().LookUp;
+            for(int i = 0; i < 3; i++)
+            {
+                int j = (i + 1) % 3;
+                int k = (i + 2) % 3;
+
+                var first = new Vector3F { [j] = 1 - headVector[j], [k] = headVector[k] };
+                var second = new Vector3F { [j] = headVector[j], [k] = 1 - headVector[k] };
+
+                var firstMiddle = first;
+                firstMiddle[i] = 0.5f;
+                var secondMiddle = second;
+                secondMiddle[i] = 0.5f;
+
+                var firstPoint = ctx.TransformPoint(ref firstMiddle);
+                var secondPoint = ctx.TransformPoint(ref secondMiddle);
+
+                bool isFirstLower = firstPoint.Dot(lookUp) <= secondPoint.Dot(lookUp);
+                anchors[i].AxisOrigin = isFirstLower ? first : second;
+                anchors[i].TitleOffset = isFirstLower ? firstPoint : secondPoint;
+            }
+        }
+
         private struct AxisAnchorPoints
         {
             public Vector3F TitleOffset;
@@ -402,7 +428,7 @@ namespace Axes3DRendering
 
                 commands.TickMarkBinding = tickMarkBinding;
                 commands.TitleTexture = titleLabel.CachedTextureRef();
-                commands.LabelTextures = labelTextures.GetTextures();
+                commands.LabelTextures = labelTextures.TicksTextures;
                 commands.IsVisible = true;
             }
 

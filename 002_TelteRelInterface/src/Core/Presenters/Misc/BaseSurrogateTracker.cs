@@ -6,10 +6,8 @@ using TelteRel.Core.BaseTypes.BaseDataTypes;
 using TelteRel.Core.CommonInfrastructure;
 using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters.RenderDataBoundsTracking;
-using TelteRel.Core.Structures;
 using TelteRel.Interface;
 using TelteRel.Interface.DataReaders;
-using TelteRel.Interface.Infrastructure;
 using TelteRel.Interface.PresentationData.BaseTypes;
 
 namespace TelteRel.Core.Presenters.Misc;
@@ -200,7 +198,6 @@ public class PositionBaseSurrogateReaderTracker<TData, TSurrogate, TWriter, TIns
 
     public override void Dispose()
     {
-        BoundsTracker.Dispose();
         base.Dispose();
     }
 

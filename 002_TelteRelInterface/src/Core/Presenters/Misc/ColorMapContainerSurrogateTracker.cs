@@ -8,7 +8,7 @@ namespace TelteRel.Core.Presenters.Misc;
 
 public class ColorMapContainerSurrogateTracker : BaseTracker<IColorMapOwner, ColorMapContainer>
 {
-    private static readonly OneAxisBounds ToDefaultValueRange = new OneAxisBounds(0f, 1f);
+    private static readonly OneAxisBounds ToDefaultValueRange = new OneAxisBounds(0f, 1f, 0f, 1f);
     private readonly ChartCore chartCore;
     private readonly IPresentationTracker presentationTracker;
     private readonly IColorMapExtractor colorMapPresenter;
@@ -16,6 +16,15 @@ public class ColorMapContainerSurrogateTracker : BaseTracker<IColorMapOwner, Col
     private ColorMapInstanceTracker colorMapSurrogateTracker;
 
     public ColorMapSurrogate Surrogate => colorMapSurrogateTracker.Surrogate;
+
+    public ColorMapContainerSurrogateTracker(IColorMapOwner data, PresenterCreationArg presenterCreationArg)
+        : base(data, x => x.ColorMapContainer)
+    {
+        chartCore = presenterCreationArg.ChartCore;
+        presentationTracker = presenterCreationArg.PresentationTracker;
+        colorMapPresenter = presenterCreationArg.ColorMapExtractor;
+        colorMapShaderAdapter = chartCore.ShaderAdaptersManager.ColorMapShaderAdapter;
+    }
 
     public void SetupRenderSettings(in OneAxisBounds? fallbackRange = null)
     {

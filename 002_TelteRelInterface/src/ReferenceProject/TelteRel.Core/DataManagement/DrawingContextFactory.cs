@@ -7,7 +7,7 @@ using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Interaction;
 using JetBrains.Annotations;
 using InteractionListeners;
-using Oc5lyYC0d2WQMB33AMJ;
+using InteractionBindings;
 using ReadbackRendering;
 using SharedTextureRendering;
 using XZ1UqAcv5k69w7SfjM2;
@@ -56,7 +56,7 @@ namespace TelteRel.Core.DataManagement
 
             renderingContext = new RenderingContext(
                 dataPresentationCore,
-                new WindowHandleRenderer(
+                new SwapChainRenderingManager(
                     controlHandle,
                     dataPresentationCore._directX.RenderCore,
                     renderTargetDescription,
@@ -82,16 +82,16 @@ namespace TelteRel.Core.DataManagement
                 renderingContext.resultInfoSource,
                 dataPresentationCore);
 
-            var boundsOwnerProvider = new InteractionBinder(interactionContext);
+            var interactionResolver = new InteractionResolver();
 
             actionController = new ActionController(
-                new ChartEventListener(interactionContext, boundsOwnerProvider.BoundsOwner),
+                new ChartEventListener(interactionContext, interactionResolver),
                 pickingContext,
                 renderingContext.MapFromClipSpace,
                 renderingContext.View,
                 renderingContext.resultInfoSource,
                 dataPresentationCore,
-                boundsOwnerProvider.BoundsOwner);
+                interactionResolver);
 
             dataPresentationCore.RenderingContextManager.Add(renderingContext);
         }

@@ -94,7 +94,7 @@ namespace TelteRel.Core.DataManagement
 
             var bounds = viewport.GetBounds2D();
 
-            return bounds.Item1 + (bounds.Item2 - bounds.Item1) * vector;
+            return bounds.Item1 + new Vector2F((bounds.Item2.X - bounds.Item1.X) * vector.X, (bounds.Item2.Y - bounds.Item1.Y) * vector.Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

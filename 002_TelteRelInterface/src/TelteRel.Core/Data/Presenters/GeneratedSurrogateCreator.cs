@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TelteRel.Core.Presenters;
 using TelteRel.Core.Presenters.Primitives;
 using TelteRel.Interface.PresentationData.Collections;
+using TelteRel.Interface.PresentationData.Primitives;
 using App.Surrogates.SingleColor;
 using RegistrationHelpers;
 using RedrawRegistration;
@@ -18,13 +19,13 @@ namespace App.Registration.Primitives
         public static readonly Dictionary<string, Action<SingleColorSurrogate>> ActionsByKey =
             new()
             {
-                [nameof(SingleColorPrimitiveCollection)] = b => b.MarkBufferStale(),
-                ["IPrimitiveWithOpacityChange"] = b => b.ValidateSurrogate(),
+                [nameof(SingleColorPrimitiveCollection.Color)] = b => b.MarkBufferStale(),
+                [nameof(SingleColorPrimitiveCollection.Transforms)] = b => b.InvalidateBuffers(),
             };
 
         public static readonly HashSet<string> LoadedKeys = BaseRegistrationHelper.MergeWithBase(
             RedrawRegistrationHelper.RedrawPropNames,
-            nameof(SingleColorPrimitiveCollection));
+            nameof(SingleColorPrimitiveCollection.Color));
 
         #endregion
     }
@@ -39,12 +40,12 @@ namespace App.Registration.SingleColor
         public static readonly Dictionary<string, Action<SingleColorPrimitiveSurrogate>> ActionsByKey =
             new()
             {
-                ["ISurroundableSurrogate"] = b => b.InvalidateColor(),
+                [nameof(SingleColorPrimitive.Color)] = b => b.InvalidateColor(),
             };
 
         public static readonly HashSet<string> LoadedKeys = BaseRegistrationHelper.MergeWithBase(
             RedrawRegistry.RedrawPropertyNames,
-            "ISurroundableSurrogate");
+            nameof(SingleColorPrimitive.Color));
 
         #endregion
 

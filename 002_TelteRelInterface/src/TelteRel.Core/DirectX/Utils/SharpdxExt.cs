@@ -144,7 +144,7 @@ namespace TelteRel.Core.DirectX.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static Texture2D CreateTexture2DSrvRtvEmpty(Device device,
+        public static Texture2D CreateTexture2DSrvRtvEmpty(this Device device,
             int width,
             int height)
         {
@@ -250,8 +250,8 @@ namespace TelteRel.Core.DirectX.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static VertexBufferBinding CreateVbbPosition(Device device,
-            Vector3F[] positions)
+        public static VertexBufferBinding CreateVbbPosition(this Device device,
+            params Vector3F[] positions)
         {
             VbbPositionBufferDescription.SizeInBytes = 12 * positions.Length;
             Buffer buffer = Buffer.Create(device, positions, VbbPositionBufferDescription);
@@ -285,7 +285,7 @@ namespace TelteRel.Core.DirectX.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static unsafe VertexBufferBinding CreateVbb<T>(Device device,
+        public static unsafe VertexBufferBinding CreateVbb<T>(this Device device,
             T[] array)
             where T : unmanaged
         {
@@ -382,8 +382,8 @@ namespace TelteRel.Core.DirectX.Utils
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static ShaderResourceView CreateStructuredSrv<T>(Device device,
-            T[] data)
+        public static ShaderResourceView CreateStructuredSrv<T>(this Device device,
+            params T[] data)
             where T : struct
         {
             int stride = Utilities.SizeOf<T>();

@@ -6,7 +6,6 @@ using TelteRel.Interface.AxesData.Axes3D;
 using TelteRel.Interface.AxesData.Common;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
-using TelteRel.Interface.RenderTypes;
 using Axes.Labels;
 using AxesRenderingCore;
 using AxisTickCaching;
@@ -16,6 +15,8 @@ using Rendering.Series;
 using SharpDX.Direct3D11;
 using System;
 using System.Linq;
+using ChartLayout;
+using TelteRel.Core.RenderingCommon;
 
 namespace Polar3D
 {
@@ -34,6 +35,7 @@ namespace Polar3D
         private readonly AnglePresenter AxisPhi;
         private readonly ThetaPresenter AxisTheta;
         private readonly RadiusPresenter AxisR;
+        private readonly SingleColorVbbCache colorCache;
 
         private float lastRadius;
         private Bounds lastCameraBounds;
@@ -58,6 +60,7 @@ namespace Polar3D
             AxisPhi = new AnglePresenter(parentChart);
             AxisTheta = new ThetaPresenter(parentChart);
             AxisR = new RadiusPresenter(parentChart);
+            colorCache = new SingleColorVbbCache(parentChart.RenderCore.Device);
         }
 
         public override void Dispose()
@@ -65,6 +68,66 @@ namespace Polar3D
             AxisPhi.Dispose();
             AxisTheta.Dispose();
             AxisR.Dispose();
+            colorCache.Dispose();
+        }
+
+        public override void RenderAxes(LayoutState layoutState, ref Bounds boundsRange, Camera3D camera, DrawCallInfo drawCallInfo)
+        {
+            UpdateRendering(in boundsRange);
+            if (lastRadius <= float.Epsilon)
+            {
+                return;
+            }
+
+            float scaling = layoutState.GetTargetObjectScaling();
+            var gridSettings = axesSettings.Axes3D.CartesianSettings;
+            var radiusAxis = axesSettings.Axes3D.R;
+            var phiAxis = axesSettings.Axes3D.Phi;
+            var thetaAxis = axesSettings.Axes3D.Theta;
+
+            if (gridSettings.IsMajorGridLinesVisible)
+            {
+                float width = gridSettings.MajorGridLinesThickness * scaling;
+                ref var gridColor = ref colorCache.UpdateColor(gridSettings.MajorGridLinesColor);
+
+                renderContext.SetCustomTransform(ref MatPhi, false);
+                renderContext.DrawTexturedCircles(in gridColor, AxisPhi.GetTexture(out int phiCount), width, phiCount);
+
+                renderContext.SetCustomTransform(ref MatTheta, false);
+                renderContext.DrawTexturedCircles(in gridColor, AxisTheta.GetTexture(out int thetaCount), width, thetaCount);
+            }
+
+            ref var radiusColor = ref colorCache.UpdateColor(radiusAxis.AxisColor);
+            float radiusWidth = radiusAxis.AxisThickness * scaling;
+            renderContext.SetCustomTransform(ref RadiusMat, false);
+            renderContext.DrawTexturedCircle(in radiusColor, radiusWidth);
+            renderContext.SetCustomTransform(ref MatR, false);
+            renderContext.DrawUnitXLine(in radiusColor, radiusWidth);
+
+            if (radiusAxis.MaxRadius.HasValue)
+            {
+                renderContext.SetCustomTransform(ref RadiusMat, false);
+                renderContext.DrawTexturedCircle(in colorCache.UpdateColor(radiusAxis.MaxRadiusColor), radiusWidth);
+            }
+
+            if (radiusAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(AxisR, Pimreal, new Vector2F(-1f, 0f), scaling, 0f);
+            }
+
+            if (phiAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(AxisPhi, RadiusMat, new Vector2F(0f, 0f), scaling, 0f);
+            }
+
+            if (thetaAxis.TickLabelsVisible)
+            {
+                DrawTickLabels(AxisTheta, MatTheta, new Vector2F(0f, 0f), scaling, 0f);
+            }
+
+            DrawAxisTitle(AxisR, Matrix4F.Translation(0.5f, 0f, 0f) * MatR, new Vector2F(-1f, 0f), scaling, radiusAxis.TitlePixelOffset);
+            DrawAxisTitle(AxisPhi, RadiusMatrices[0] * RadiusMat, new Vector2F(0f, -1f), scaling, 0f);
+            DrawAxisTitle(AxisTheta, TransThethaMat * Preal, new Vector2F(0f, 1f), scaling, 0f);
         }
 
         private void UpdateRendering(in Bounds newBounds)

@@ -10,11 +10,11 @@ namespace TelteRel.Core.Presenters.Raster
     {
         public static readonly HashSet<string> PropNamesForRedraw = MergeWithBase(
             BaseRegistrationHelper.PropNamesForRedraw,
-            nameof(RasterData.BrightAddColor),
-            nameof(RasterData.ColorImage),
-            nameof(RasterData.HalfDarkAddColor),
-            nameof(RasterData.OpacityImage),
-            nameof(RasterData.ReflectionReader),
+            nameof(RasterData.HighlightColor),
+            nameof(RasterData.IsGrayScale),
+            nameof(RasterData.Opacity),
+            nameof(RasterData.Material),
+            nameof(RasterData.InterpolationType),
             nameof(RasterData.BumpReader)
         );
 
@@ -29,7 +29,7 @@ namespace RasterRegistration
 {
     internal class RasterDataRegistrationHelper : RasterDataBaseRegistrationHelper
     {
-        public static readonly HashSet<string> RegistrationPropNamesForRedraw = MergeWithBase(RasterDataBaseRegistrationHelper.PropNamesForRedraw, nameof(TextureGeometry.Stretch));
+        public static readonly HashSet<string> RegistrationPropNamesForRedraw = MergeWithBase(RasterDataBaseRegistrationHelper.PropNamesForRedraw, nameof(RasterData.Reader), nameof(RasterData.Geometry));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RasterDataRegistrationHelper()

@@ -7,6 +7,8 @@ using TelteRel.Core.Presenters.Misc;
 using TelteRel.Core.Presenters.Raster;
 using TelteRel.Interface.DataReaders;
 using TelteRel.Interface.PresentationData;
+using RasterDataRenderers;
+using RasterRegistration;
 
 namespace RasterDataTrackers
 {
@@ -20,6 +22,21 @@ namespace RasterDataTrackers
             {
                 throw new System.ComponentModel.LicenseException(typeof(RasterDataTracker));
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RasterDataTracker(RasterData renderData, PresenterCreationArg presenterCreationArg, ParentInfo parentInfo)
+            : base(renderData, presenterCreationArg, parentInfo, RasterDataRegistrationHelper.RegistrationPropNamesForRedraw)
+        {
+            _readerSurrogateTracker = new BaseSurrogateTracker<RasterData, Image2DReaderSurrogate, Image2DReader>(
+                renderData,
+                presenterCreationArg.ChartCore,
+                presenterCreationArg.PresentationTracker,
+                x => x.Reader);
+            _readerSurrogateTracker.Activate();
+
+            DataRenderer = new RasterDataRenderer(renderData, DataIndex, presenterCreationArg,
+                GeometrySurrogateTracker, BumpReaderSurrogateTracker, _readerSurrogateTracker);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -126,7 +126,7 @@ namespace Transparency.Rendering
                 SourceAlphaBlend = BlendOption.Zero,
                 DestinationAlphaBlend = BlendOption.Zero,
                 AlphaBlendOperation = BlendOperation.Add,
-                RenderTargetWriteMask = ColorWriteMaskFlags.None
+                RenderTargetWriteMask = 0
             };
 
             desc.RenderTarget[0] = desc0;

@@ -1,3 +1,4 @@
+using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Core.Presenters.RenderDataBoundsTracking;
 using TelteRel.Interface.Geometry;
@@ -9,6 +10,12 @@ namespace TelteRel.Core.Presenters.Raster
     public class RasterDataGeometrySurrogateTracker : BaseSurrogateTracker<RasterDataBase, TextureGeometrySurrogate, TextureGeometry>
     {
         public readonly BaseRenderDataBoundsTracker BoundsTracker;
+
+        public RasterDataGeometrySurrogateTracker(RasterDataBase renderData, PresenterCreationArg presenterCreationArg, ParentInfo parentInfo)
+            : base(renderData, presenterCreationArg.ChartCore, presenterCreationArg.PresentationTracker, x => x.Geometry)
+        {
+            BoundsTracker = RenderDataBoundsResolver.CreateBoundsManager(renderData, null, presenterCreationArg, parentInfo);
+        }
 
         protected override void EngageInner()
         {

@@ -6,10 +6,9 @@ using TelteRel.Core.DirectX;
 using TelteRel.Core.DirectX.RenderTargetManagement;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Utilities;
-using B6MBZ5c7QjSHsQT7073;
 using BufferContracts;
 using FullScreenPasses;
-using pE1bTHcuxcBlayHturA;
+using BufferBindings;
 using ResourceManagement;
 using SharpDX;
 using SharpDX.Direct3D11;
@@ -268,7 +267,7 @@ namespace ChartRendering
             using (var view = new ShaderResourceView(device, target))
             {
                 context.OutputMerger.SetTargets(destination);
-                fullScreenPass.DrawFullScreen(view, new Viewport(0, 0, GetRenderTargetDescription().Width, GetRenderTargetDescription().Height));
+                fullScreenPass.DrawFullScreen(view, new SharpDX.Viewport(0, 0, GetRenderTargetDescription().Width, GetRenderTargetDescription().Height));
             }
         }
 
@@ -294,7 +293,7 @@ namespace ChartRendering
             directXCore.Direct2DCore.DeviceContext.Target = null;
 
             bitmap?.Dispose();
-            bitmap = Direct2DBitmapFactory.eYLTdQ62ey(directXCore.Direct2DCore.DeviceContext, GetRenderTargetView());
+            bitmap = Direct2DBitmapFactory.CreateBitmapFromRenderTarget(directXCore.Direct2DCore.DeviceContext, GetRenderTargetView());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

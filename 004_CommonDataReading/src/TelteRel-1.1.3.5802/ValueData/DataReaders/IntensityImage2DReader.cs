@@ -19,6 +19,11 @@ namespace TelteRel.ValueData.DataReaders {
           }
       }
 
+      protected IntensityImage2DReader(int width, int height, Intensity2DFormat format)
+          : base(new Image2DDescription(width, height, DataPixelFormatToImage2D(format)))
+      {
+      }
+
 	  [MethodImpl(MethodImplOptions.NoInlining)]
 	  static Image2DPixelFormat DataPixelFormatToImage2D(Intensity2DFormat format)
       {

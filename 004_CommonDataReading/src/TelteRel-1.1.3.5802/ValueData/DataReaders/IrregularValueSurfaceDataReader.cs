@@ -86,7 +86,7 @@ namespace TelteRel.ValueData.DataReaders {
 		public void UpdateValues(float[] newValues, int sourceIndex, int length, int destinationIndex)
         {
 			Array.Copy(newValues, sourceIndex, values, destinationIndex, length);
-			OnDataChanged(new ValuesUpdateWriter(this, sourceIndex, length, destinationIndex));
+			OnDataChanged(new ValuesUpdateWriter(this, destinationIndex, length, destinationIndex));
             RaiseContoursChanged();
         }
 		
@@ -94,7 +94,7 @@ namespace TelteRel.ValueData.DataReaders {
 		public void UpdateVertexMasks(VertexMask[] newMasks, int sourceIndex, int length, int destinationIndex)
         {
 			Array.Copy(newMasks, sourceIndex, masks, destinationIndex, length);
-			OnDataChanged(new MasksUpdateWriter(this, sourceIndex, length, destinationIndex));
+			OnDataChanged(new MasksUpdateWriter(this, destinationIndex, length, destinationIndex));
 		}
 
         class ValuesUpdateWriter : IValueSurfaceDataWriter

@@ -1,5 +1,4 @@
 using TelteRel.Interface.DataReaders;
-using TelteRel.ValueData.DataWriters;
 using System;
 namespace TelteRel.ValueData.DataReaders
 {

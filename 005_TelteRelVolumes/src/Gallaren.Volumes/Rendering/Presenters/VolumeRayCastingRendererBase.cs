@@ -16,7 +16,6 @@ using TelteRel.Volumes.Shaders;
 using SharpDX;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
-using Color = TelteRel.Interface.Data.Color;
 
 namespace TelteRel.Volumes.Rendering.Presenters
 {
@@ -52,7 +51,7 @@ namespace TelteRel.Volumes.Rendering.Presenters
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void RenderTranslucent(DrawCallInfo drawCallInfo)
         {
-            if (drawCallInfo.CullMode == CullMode.Front)
+            if (drawCallInfo.CullMode == TelteRel.Core.RenderingCommon.CullMode.Front)
             {
                 return;
             }

@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using TelteRel.Core.DataManagement;
-using TelteRel.Core.DataManagement.Attributes;
 using TelteRel.Core.Presenters;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Core.RenderingCommon;
@@ -11,7 +10,6 @@ using TelteRel.Volumes.Shaders;
 using TelteRel.Volumes.Rendering.Surrogates;
 using TelteRel.Volumes.DataReaders;
 using TelteRel.Core.BaseTypes.BaseDataTypes;
-using TelteRel.Core.DataReaders;
 using TelteRel.Interface.DataReaders;
 using TelteRel.Volumes.Geometry;
 
@@ -117,7 +115,7 @@ public abstract class VolumeRenderDataRendererBase<T> :
 
         var denormalizationRange = reader.DenormalizationRange;
 
-        this.currentDenormalizationInfo = YQ7Zld83Gkhiwt94S2.Intensity3DFormatMapper.
+        this.currentDenormalizationInfo = Intensity3DFormatMapper.
             GetValueDenormalization(
 					reader.Description.Format,
 					in denormalizationRange

@@ -1,6 +1,5 @@
 using TelteRel.Core.BaseTypes.BaseDataTypes;
 using TelteRel.Core.DataManagement;
-using TelteRel.Core.DataManagement.Attributes;
 using TelteRel.Core.Presenters;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Volumes.PresentationData;
@@ -45,7 +44,7 @@ public abstract class VolumeRenderDataTrackerBase<T> :
 		ParameterExpression rtPar =
 			Expression.Parameter(
 				typeof (T),
-				StringTable.ResourceStrings.dQAWbt56et(
+				StringTable.ResourceStrings.GetString(
 					1624
 				)
 			);

@@ -32,7 +32,7 @@ internal class LineRenderer : IRenderer
 
   public IPointsData GetPointsData(Vector3F[] points)
   {
-    return (IPointsData) new VertexPointsData(this.device.CreateVbbPosition(points), points.Length);
+    return (IPointsData) new VertexPointsData(SharpdxExt.CreateVbbPosition(this.device, points), points.Length);
   }
 
   public void SetViewMatrix(ref Matrix4F _)

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using TelteRel.Core.BaseTypes.BaseDataTypes;
 using TelteRel.Core.DataManagement;
 using TelteRel.Core.DirectX.Utils;
-using TelteRel.Core.DirectX.Utils.Graphics;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Core.RenderingCommon;
 using TelteRel.Core.Shaders;

@@ -33,7 +33,7 @@ namespace MultiColorSurrogates2
                 SharpDX.Color4[] convertedColors = new SharpDX.Color4[colors.Length];
                 for (int i = 0; i < colors.Length; i++)
                     convertedColors[i] = colors[i].ToColor4();
-                _colorVertexBufferBinding.vertexBufferBinding = Device.CreateVbb(convertedColors);
+                _colorVertexBufferBinding.vertexBufferBinding = SharpdxExt.CreateVbb(Device, convertedColors);
                 _colorVertexBufferBinding.initialized = true;
             }
             return ref _colorVertexBufferBinding.vertexBufferBinding;

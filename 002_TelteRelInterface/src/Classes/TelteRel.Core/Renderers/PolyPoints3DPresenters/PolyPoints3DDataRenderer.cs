@@ -67,7 +67,7 @@ namespace CollectionRendering
             InputAssembler.SetVertexBuffers(0, meshDataSurrogate.PositionsVbb);
             InputAssembler.SetVertexBuffers(1, colorVertexBufferBinding);
             InputAssembler.SetIndexBuffer(meshDataSurrogate.IndexBuffer, Format.R32_UInt, 0);
-            (ShaderResourceView internalSrv, ShaderResourceView externalSrv) surrogateSrvs = _collectionSurrogate.GetInternalAndExternalShaderResourceViews();
+            (ShaderResourceView internalSrv, ShaderResourceView externalSrv) surrogateSrvs = _collectionSurrogate.GetTransformViews();
             Context.VertexShader.SetShaderResource(0, surrogateSrvs.internalSrv);
             Context.VertexShader.SetShaderResource(1, surrogateSrvs.externalSrv);
             Context.DrawIndexedInstanced(meshDataSurrogate.IndicesCount, _collectionSurrogate.TransformCount, 0, 0, 0);

@@ -23,7 +23,7 @@ namespace RegistrationTables
             HandlerByKey = new Dictionary<string, Action<MultiColorSurrogate>>
             {
                 { StringTable.GetString(5578), surrogate => surrogate.ReleaseColorBuffer() },
-                { StringTable.GetString(5040), surrogate => surrogate.InvalidateBuffers() }
+                { StringTable.GetString(5594), surrogate => surrogate.InvalidateBuffers() }
             };
             MergedRedrawNames = BaseRegistrationHelper.MergeWithBase(RedrawPropNames,
                 new[] { StringTable.GetString(5578) });

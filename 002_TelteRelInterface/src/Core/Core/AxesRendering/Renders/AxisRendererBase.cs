@@ -1,6 +1,7 @@
 using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using Rendering;
+using System;
 using System.Runtime.CompilerServices;
 using ChartLayout;
 
@@ -23,6 +24,13 @@ namespace AxisRendering.Base
         }
 
         public abstract void Render(Viewport viewport, LayoutState height);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void SetClip(TelteRel.Interface.Data.PointAndSizeF rect)
+        {
+            Chart.RenderCore.Context.Rasterizer.SetScissorRectangle((int)rect.Left, (int)rect.Top,
+                (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
+        }
 
         public abstract void Update();
     }

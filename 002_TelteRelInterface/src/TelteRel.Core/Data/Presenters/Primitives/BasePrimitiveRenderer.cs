@@ -62,8 +62,8 @@ public abstract class BasePrimitiveRenderer<TPrimitive, TDataSurrogate> : BaseDa
         InputAssembler.SetVertexBuffers(0, dataSurrogate.PositionsVbb);
         InputAssembler.SetVertexBuffers(2, dataSurrogate.NormalsVbb);
 
-        var renderFaces = RenderData.PresentationType.HasFlag(PolyhedronPresentationType.Faces);
-        var renderEdges = RenderData.PresentationType.HasFlag(PolyhedronPresentationType.Edges);
+        var renderFaces = RenderData.PresentationType.HasFlag(PrimitivePresentationType.Solid);
+        var renderEdges = RenderData.PresentationType.HasFlag(PrimitivePresentationType.Wireframe);
 
         VertexBufferBinding nextColorVbb;
 

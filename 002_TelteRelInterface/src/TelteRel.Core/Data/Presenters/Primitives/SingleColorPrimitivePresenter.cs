@@ -7,6 +7,7 @@ using TelteRel.Interface.Data;
 using TelteRel.Interface.PresentationData.BaseTypes;
 using TelteRel.Interface.PresentationData.Primitives;
 using TelteRel.Core.Presenters.RenderDataBoundsTracking;
+using App.Registration.SingleColor;
 
 namespace TelteRel.Core.Presenters.Primitives
 {
@@ -89,6 +90,18 @@ namespace TelteRel.Core.Presenters.Primitives
             #region Private Fields
 
             private readonly SingleColorPrimitive primitive;
+            #endregion
+
+            #region Constructors
+
+            public SingleColorRedrawTracker(SingleColorPrimitive primitive, IPresentationTracker presentationTracker)
+                : base(primitive, SingleColorRegistry.LoadedKeys, presentationTracker)
+            {
+                this.primitive = primitive;
+
+                primitive.MeshChanged += SingleColorPrimitive_MeshChanged;
+                primitive.MeshTransformChanged += Primitive_MeshTransformChanged;
+            }
             #endregion
 
             #region Private Methods

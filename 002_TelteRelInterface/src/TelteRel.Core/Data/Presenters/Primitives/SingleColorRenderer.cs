@@ -16,6 +16,16 @@ public class SingleColorRenderer : BasePrimitiveRenderer<SingleColorPrimitive, M
     private readonly SingleColorPrimitiveSurrogate dataSurrogate;
     #endregion
 
+    #region Constructors
+
+    public SingleColorRenderer(SingleColorPrimitive renderData, int dataIndex,
+        PresenterCreationArg presenterCreationArg, SingleColorPrimitiveSurrogate dataSurrogate)
+        : base(renderData, dataIndex, presenterCreationArg, dataSurrogate.MeshTracker)
+    {
+        this.dataSurrogate = dataSurrogate;
+    }
+    #endregion
+
     #region Public Methods
 
     public override void RenderPickmap(DrawCallInfo drawCallInfo)

@@ -6,16 +6,10 @@ namespace Rendering.PointSeries
     using TelteRel.Core.BaseTypes;
     using TelteRel.Core.BaseTypes.BaseDataTypes;
     using TelteRel.Core.CommonInfrastructure;
-    using TelteRel.Core.CoordinateTransformations;
     using TelteRel.Core.DataManagement;
     using TelteRel.Core.LicenseStorage;
     using TelteRel.Core.Presenters;
     using TelteRel.Core.Presenters.Misc;
-    using TelteRel.Core.Presenters.MiscPresenters;
-    using TelteRel.Core.Presenters.Series;
-    using TelteRel.Core.Presenters.Series3D;
-    using TelteRel.Core.Shaders.Series3D;
-    using TelteRel.Core.Utils;
     using TelteRel.Interface.Data;
     using TelteRel.Interface.DataReaders;
     using TelteRel.Interface.PresentationData;
@@ -36,7 +30,7 @@ namespace Rendering.PointSeries
             }
         }
 
-        private readonly PositionBaseSurrogateReaderTracker<SingleColorPoints, ExXdJaoprGbOGljF3P2.PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> positionTracker;
+        private readonly PositionBaseSurrogateReaderTracker<SingleColorPoints, PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> positionTracker;
         private readonly PointsSurrogate pointsSurrogate;
         private readonly BaseRedrawTracker redrawTracker;
 
@@ -46,7 +40,7 @@ namespace Rendering.PointSeries
 
             redrawTracker = new BaseRedrawTracker(points, SurrogateRegistration.RedrawProperties, creationArg.PresentationTracker);
 
-            positionTracker = new PositionBaseSurrogateReaderTracker<SingleColorPoints, ExXdJaoprGbOGljF3P2.PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>>(points, creationArg, data => data.Reader, parentInfo);
+            positionTracker = new PositionBaseSurrogateReaderTracker<SingleColorPoints, PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>>(points, creationArg, data => data.Reader, parentInfo);
 
             positionTracker.Activate();
             BoundsTracker = positionTracker.BoundsTracker;

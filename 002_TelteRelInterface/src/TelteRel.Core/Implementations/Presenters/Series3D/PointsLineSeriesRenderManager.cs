@@ -6,8 +6,6 @@ namespace Registration.SurrogateRedraw
     using TelteRel.Core.BaseTypes.BaseDataTypes;
     using TelteRel.Core.DirectX.Utils;
     using TelteRel.Core.Presenters;
-    using TelteRel.Core.Presenters.Series;
-    using TelteRel.Core.Shaders.Series3D;
     using TelteRel.Interface.CameraView;
     using TelteRel.Interface.PresentationData;
     using SharpDX.Direct3D11;

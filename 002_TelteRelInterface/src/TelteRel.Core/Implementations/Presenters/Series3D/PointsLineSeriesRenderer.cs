@@ -5,13 +5,9 @@ namespace t04cXcof4BjmhooNFha
     using TelteRel.Core.DataManagement;
     using TelteRel.Core.Presenters;
     using TelteRel.Core.Presenters.Misc;
-    using TelteRel.Core.Presenters.Series;
-    using TelteRel.Core.Presenters.Series3D;
     using TelteRel.Core.RenderingCommon;
     using TelteRel.Core.Shaders;
     using TelteRel.Core.Shaders.CommonShaderAdapters;
-    using TelteRel.Core.Shaders.Series3D;
-    using TelteRel.Core.Utils;
     using TelteRel.Interface.DataReaders;
     using TelteRel.Interface.PresentationData;
     using TelteRel.Interface.Utilities;
@@ -21,11 +17,11 @@ namespace t04cXcof4BjmhooNFha
 
     internal class PointsRenderer : BaseDataRenderer<SingleColorPoints>
     {
-        private readonly PositionBaseSurrogateReaderTracker<SingleColorPoints, ExXdJaoprGbOGljF3P2.PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> positionTracker;
+        private readonly PositionBaseSurrogateReaderTracker<SingleColorPoints, PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> positionTracker;
         private readonly PointsSurrogate pointsSurrogate;
         private readonly SeriesShaderAdapter shaderAdapter;
 
-        public PointsRenderer(SingleColorPoints points, int dataIndex, PresenterCreationArg creationArg, PointsSurrogate surrogate, PositionBaseSurrogateReaderTracker<SingleColorPoints, ExXdJaoprGbOGljF3P2.PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> tracker) : base(points, dataIndex, creationArg)
+        public PointsRenderer(SingleColorPoints points, int dataIndex, PresenterCreationArg creationArg, PointsSurrogate surrogate, PositionBaseSurrogateReaderTracker<SingleColorPoints, PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>> tracker) : base(points, dataIndex, creationArg)
         {
             shaderAdapter = ShaderAdaptersManager.SeriesShaderAdapter;
             pointsSurrogate = surrogate;
@@ -39,14 +35,14 @@ namespace t04cXcof4BjmhooNFha
 
         public override void RenderOpaque(DrawCallInfo drawInfo)
         {
-            DrawPoints(drawInfo, pointsSurrogate.wsEHga4NOL());
+            DrawPoints(drawInfo, pointsSurrogate.GetColorBinding());
         }
 
         public override void RenderTranslucent(DrawCallInfo drawInfo)
         {
             if (drawInfo.CullMode == TelteRel.Core.RenderingCommon.CullMode.Back)
             {
-                DrawPoints(drawInfo, pointsSurrogate.wsEHga4NOL());
+                DrawPoints(drawInfo, pointsSurrogate.GetColorBinding());
             }
         }
 
@@ -67,7 +63,7 @@ namespace t04cXcof4BjmhooNFha
             InputAssembler.SetVertexBuffers(0, positionBinding);
 
             InputAssembler.SetVertexBuffers(1, colorBinding);
-            InputAssembler.SetVertexBuffers(2, surrogate.RpjHCdckAj());
+            InputAssembler.SetVertexBuffers(2, surrogate.GetVertexMaskBinding());
 
             var region = surrogate.DrawRegion;
             if (drawInfo.OnTargetObjectScaling > 1)

@@ -4,8 +4,6 @@ namespace Data.PointSurrogates
     using TelteRel.Core.BaseTypes.BaseDataTypes;
     using TelteRel.Core.CommonInfrastructure;
     using TelteRel.Core.DirectX.Utils;
-    using TelteRel.Core.Presenters.Series;
-    using TelteRel.Core.Utils.Disposing;
     using TelteRel.Interface.PresentationData;
     using SharpDX.Direct3D11;
     using Registration.SurrogateRedraw;
@@ -16,12 +14,22 @@ namespace Data.PointSurrogates
 
         public PointsSurrogate(SingleColorPoints points, SurrogateCreationArg creationArg) : base(points, creationArg)
         {
-            colorBinding = Device.CreateVbbColorValid(Data.Color);
+            colorBinding = SharpdxExt.CreateVbbColorValid(Device, Data.Color);
         }
 
         public void InvalidateColorBuffer()
         {
             colorBinding.HasValidData = false;
+        }
+
+        public VertexBufferBinding GetColorBinding()
+        {
+            if (!colorBinding.HasValidData)
+            {
+                SharpdxExt.UpdateVbbColor(Context, ref colorBinding, Data.Color);
+            }
+
+            return colorBinding.Bindings;
         }
 
         protected override IDisposable CreateTracker(SingleColorPoints points)

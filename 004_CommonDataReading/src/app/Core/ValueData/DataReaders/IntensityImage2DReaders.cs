@@ -177,6 +177,21 @@ namespace TelteRel.ValueData.DataReaders
         /// </summary>
         private readonly int sliceSizeBytes;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected unsafe Array2IntensityImage2DReader(
+            T[,] data,
+            Intensity2DFormat intensityFormat,
+            DenormalizationRange? denormalizationRange = null)
+            : base(
+                data.GetLength(1),
+                data.GetLength(0),
+                intensityFormat)
+        {
+            this.data = data;
+            this.DenormalizationRange = denormalizationRange;
+            this.sliceSizeBytes = data.GetLength(1) * sizeof(T);
+        }
+
         /// <summary>
         /// Creates resource.
         /// </summary>

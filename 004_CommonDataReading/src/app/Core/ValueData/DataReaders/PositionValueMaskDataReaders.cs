@@ -2,7 +2,6 @@ using TelteRel.Interface;
 using TelteRel.Interface.DataReaders;
 using TelteRel.Interface.Exceptions;
 using TelteRel.Interface.Processing.Sections;
-using TelteRel.Interface.Shared;
 using TelteRel.Interface.Data;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using TelteRel.Core.Services;
 using VolumeRendering;
 
 namespace ChartRegistration
@@ -9,7 +8,6 @@ namespace ChartRegistration
         public ChartDataRegistry
           ()
         {
-            Platform.Bootstrap.StartupHelper.EnsureLoaded();
         }
     }
 }

@@ -69,7 +69,7 @@ namespace TelteRel.Volumes.Rendering.Surrogates
       public void UpdateResource(IntPtr data, DataSegment3D segment, int rowPitch, int depthSlice)
       {
         this.EnsureResource();
-        this.Context.UpdateSubresource(new SharpDX.DataBox(data, rowPitch, depthSlice), (SharpDX.Direct3D11.Resource) this.m_resource, 0, new SharpDX.Direct3D11.ResourceRegion?(new SharpDX.Direct3D11.ResourceRegion(segment.Left, segment.Top, segment.Front, segment.Right, segment.Bottom, segment.Back)));
+        this.Context.UpdateSubresource(new SharpDX.DataBox(data, rowPitch, depthSlice), (SharpDX.Direct3D11.Resource) this.m_resource, 0, new SharpDX.Direct3D11.ResourceRegion(segment.Left, segment.Top, segment.Front, segment.Right, segment.Bottom, segment.Back));
       }
 
       private void EnsureResource()

@@ -10,6 +10,7 @@ using TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Volumes.Rendering.Surrogates;
 using TelteRel.Volumes.Geometry;
+using PresentationSettings;
 
 namespace RayCastingPresenters
 {

@@ -35,14 +35,14 @@ internal class IpRayCastingRenderer :
     {
         var format = RenderData.Reader.Description.Format;
         var denormalizationRange = RenderData.Reader.DenormalizationRange;
-        var denormalizationInfo = YQ7Zld83Gkhiwt94S2.Intensity3DFormatMapper.GetValueDenormalization(
+        var denormalizationInfo = Intensity3DFormatMapper.GetValueDenormalization(
 			format, in denormalizationRange);
 
         CommonShaderAdapter.
             SetupValueDenormalizationInfo(ref denormalizationInfo);
 
         var bounds =
-            YQ7Zld83Gkhiwt94S2.Intensity3DFormatMapper.GetOneAxisBounds(
+            Intensity3DFormatMapper.GetOneAxisBounds(
 			 format, in denormalizationRange);
 
         var tracker = colorMapTracker;

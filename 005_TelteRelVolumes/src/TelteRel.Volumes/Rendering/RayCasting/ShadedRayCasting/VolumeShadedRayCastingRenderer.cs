@@ -33,7 +33,7 @@ internal class ShadedRayCastingRenderer :
             IDataWriter3D,
             IValueDataReader<IDataWriter3D>> imageSurrogateReaderTracker,
         VolumeRayCastingTextureContainer textureContainer,
-        bNQiWjw9SUQwyWQiHd.PresentationOptions presentationOptions)
+        PresentationSettings.PresentationOptions presentationOptions)
         : base(renderData, dataIndex, presenterCreationArg, geometrySurrogateTracker, imageSurrogateReaderTracker,
             textureContainer, presentationOptions)
     {
@@ -47,14 +47,14 @@ internal class ShadedRayCastingRenderer :
     {
         var format = RenderData.Reader.Description.Format;
         var denormalizationRange = RenderData.Reader.DenormalizationRange;
-        var denormalizationInfo  = YQ7Zld83Gkhiwt94S2.Intensity3DFormatMapper.GetValueDenormalization(
+        var denormalizationInfo  = Intensity3DFormatMapper.GetValueDenormalization(
 			format, in denormalizationRange);
 
         CommonShaderAdapter.
             SetupValueDenormalizationInfo(ref denormalizationInfo);
 
         var bounds =
-            YQ7Zld83Gkhiwt94S2.Intensity3DFormatMapper.GetOneAxisBounds(
+            Intensity3DFormatMapper.GetOneAxisBounds(
 			 format, in denormalizationRange);
 
         var tracker = colorMapTracker;

@@ -11,7 +11,6 @@ using TelteRel.Volumes.Rendering.Misc;
 using TelteRel.Volumes.Rendering.Surrogates;
 using PresentationSettings;
 using RayCastingRenderers;
-using VolumeFormats;
 
 namespace VolumeRayCastingRenderers
 {

@@ -14,7 +14,6 @@ using TelteRel.Volumes.Rendering.Presenters;
 using TelteRel.Volumes.Rendering.Surrogates;
 using TelteRel.Volumes.Shaders;
 using SharpDX.Direct3D11;
-using VolumeFormats;
 
 namespace SectionRenderers
 {

@@ -43,7 +43,7 @@ namespace D3D11SoftwareRendering
             context.UnmapSubresource(stagingTexture, 0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Release(bool disposing)
+        public void SetDisposePending(bool disposing)
         {
             stagingTexture?.Dispose();
             sourceTexture = null;

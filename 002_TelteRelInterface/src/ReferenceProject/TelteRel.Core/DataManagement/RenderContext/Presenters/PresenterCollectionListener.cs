@@ -8,15 +8,13 @@ using TelteRel.Interface.CameraView;
 using TelteRel.Interface.PresentationData.BaseTypes;
 using BoundsManagerHost;
 using JetBrains.Annotations;
-using fy6n3wc5G1DJ5oa2mqA;
-using MGZcSqctiRBCSoh8gd5;
 
 namespace PresenterManagement
 {
     internal class PresenterCollectionListener : IDisposable, ICollectionChangedListener<RenderData>
     {
         [NotNull]
-        private readonly IPresentationListener _presentationListener;
+        private readonly IPresentationTracker _presentationListener;
 
         [NotNull]
         private readonly Dictionary<RenderData, IPresenter> _presenterCollection;
@@ -34,7 +32,7 @@ namespace PresenterManagement
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal PresenterCollectionListener(
-            IPresentationListener presentationListener,
+            IPresentationTracker presentationListener,
             ChartCore chartCore,
             TelteRel.Core.DataRegistration registrar,
             IColorMapExtractor colorMapExtractor,

@@ -9,6 +9,7 @@ namespace ValueRendering.Raster
     using System.Runtime.CompilerServices;
     using SharpDX.Direct3D11;
     using ValueDenormalization;
+    using RasterShaderAdapters;
 
     internal class ValueRasterRenderer : RasterDataRendererBase<ValueRasterData>
     {
@@ -16,6 +17,22 @@ namespace ValueRendering.Raster
         private readonly ColorMapContainerSurrogateTracker colorMapTracker;
         private readonly CommonShaderAdapter commonShaderAdapter;
         private readonly ColorMapShaderAdapter colorMapShaderAdapter;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ValueRasterRenderer(ValueRasterData renderData, int dataIndex, PresenterCreationArg presenterCreationArg,
+            RasterDataGeometrySurrogateTracker geometrySurrogateTracker,
+            BaseSurrogateTracker<ValueRasterData, Image2DReaderSurrogate, Image2DReader> bumpReaderSurrogateTracker,
+            ValueBaseSurrogateReaderTracker<ValueRasterData, Image2DReaderSurrogate, IDataWriter2D, IValueDataReader<IDataWriter2D>> dataTracker,
+            ColorMapContainerSurrogateTracker colorMapTracker)
+            : base(renderData, dataIndex, presenterCreationArg,
+                presenterCreationArg.ChartCore.ShaderAdaptersManager.GetShaderAdapter<RasterShaderAdapter>(),
+                geometrySurrogateTracker, bumpReaderSurrogateTracker)
+        {
+            this.dataTracker = dataTracker;
+            this.colorMapTracker = colorMapTracker;
+            commonShaderAdapter = ShaderAdaptersManager.CommonShaderAdapter;
+            colorMapShaderAdapter = ShaderAdaptersManager.ColorMapShaderAdapter;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override bool TrySetupRasterData(out Image2DReader reader, out ShaderResourceView textureView)

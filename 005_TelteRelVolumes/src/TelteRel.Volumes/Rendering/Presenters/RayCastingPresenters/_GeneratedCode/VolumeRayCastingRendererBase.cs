@@ -10,6 +10,7 @@ using TelteRel.Volumes.Rendering.Surrogates;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Volumes.Shaders;
 using TelteRel.Volumes.DataReaders;
+using PresentationSettings;
 
     namespace RayCastingRenderers
     {

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using TelteRel.Volumes.PresentationData;
+using IpRayCastingPresenters;
+using TelteRel.Core.Presenters;
 using IPRayCastingPresenters;
 using TelteRel.Core.DataManagement;
-using TelteRel.Volumes.Rendering.Sorting;
 using TelteRel.Volumes.Rendering.Misc;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Interface.Utilities;
@@ -18,6 +20,9 @@ namespace IPRayCastingPresenters
     internal class VolumeIPRayCastingPresenterTracker : 
       VolumeRayCastingTrackerBase<VolumeIPRayCasting>
     {
+        private static readonly HashSet<string> PropNamesForRedraw = BaseRegistrationHelper.MergeWithBase(
+            VolumeRayCastingBaseRegistrationHelper.PropNamesForRedraw, nameof(VolumeIPRayCasting.ProjectionType));
+
         private readonly ColorMapContainerSurrogateTracker m_colorMapTracker;
 
         static VolumeIPRayCastingPresenterTracker()
@@ -27,6 +32,15 @@ namespace IPRayCastingPresenters
                 throw new System.ComponentModel.LicenseException(typeof(VolumeIPRayCastingPresenterTracker), "    Yfn hptbn_aagx cp ,tHzi   Fo_nmn_ atloiesemR Fehib hcl      t,bo fp,h ltn ;" + 
                "i,9ili hapn na63hla48 ne c caor oalxpmulatt  m");
             }
+        }
+
+        public VolumeIPRayCastingPresenterTracker(VolumeIPRayCasting renderData, PresenterCreationArg presenterCreationArg, ParentInfo parentInfo)
+            : base(renderData, presenterCreationArg, parentInfo, PropNamesForRedraw)
+        {
+            m_colorMapTracker = new ColorMapContainerSurrogateTracker(renderData, presenterCreationArg);
+            m_colorMapTracker.Activate();
+            DataRenderer = new IpRayCastingRenderer(renderData, DataIndex, presenterCreationArg, m_colorMapTracker,
+                GeometrySurrogateTracker, ImageSurrogateReaderTracker, TextureContainer);
         }
 
       public override void Dispose()

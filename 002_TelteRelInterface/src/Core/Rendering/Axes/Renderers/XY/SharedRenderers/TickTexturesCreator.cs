@@ -1,6 +1,5 @@
 using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters.Basic;
-using TelteRel.Core.Presenters.Rectangle;
 using TelteRel.Interface.AxesData.Axes3D;
 using TelteRel.Interface.PresentationData;
 using TelteRel.Interface.Data;

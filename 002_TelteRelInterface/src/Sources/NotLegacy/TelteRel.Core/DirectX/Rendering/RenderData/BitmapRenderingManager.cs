@@ -65,7 +65,7 @@ internal sealed class ReadbackRenderer : RenderTargetBuffer
         using(dataStream)
         {
             var textureDesc = gpuResultTexture!.Description;
-            var result = new BinaryTextureData(dataStream.ReadRange<byte>((int)dataStream.Length), textureDesc.Width, textureDesc.Height, data.RowPitch, FormatExtensions.ToGallarenColorFormat(textureDesc.Format));
+            var result = new BinaryTextureData(dataStream.ReadRange<byte>((int)dataStream.Length), textureDesc.Width, textureDesc.Height, data.RowPitch, FormatExtensions.ToBinaryTextureDataFormat(textureDesc.Format));
             context.UnmapSubresource(gpuResultTexture, 0);
             return result;
         }

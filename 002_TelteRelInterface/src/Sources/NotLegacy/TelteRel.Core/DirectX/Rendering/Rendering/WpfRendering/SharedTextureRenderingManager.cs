@@ -7,7 +7,6 @@ using D3D11SoftwareRendering;
 using Direct3DDeviceCache;
 using DirectXRenderTargets;
 using Imaging;
-using mW2TqwifqItoeRKMV4;
 using ResourceManagement;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;

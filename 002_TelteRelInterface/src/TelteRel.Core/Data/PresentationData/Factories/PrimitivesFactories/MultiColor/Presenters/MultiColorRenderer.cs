@@ -38,12 +38,12 @@ internal class MultiColorRenderer : BasePrimitiveRenderer<MultiColorPrimitive, C
 
     public override void RenderOpaque(DrawCallInfo drawCallInfo)
     {
-        RenderShape(drawCallInfo, meshTracker.DataSurrogate.OpaqueColorVbb, GrayColorVbb, 1);
+        RenderShape(drawCallInfo, meshTracker.DataSurrogate.ColorsVbb, GrayColorVbb, 1);
     }
 
     public override void RenderTranslucent(DrawCallInfo drawCallInfo)
     {
-        RenderShape(drawCallInfo, meshTracker.DataSurrogate.OpaqueColorVbb, GrayColorVbb, 1);
+        RenderShape(drawCallInfo, meshTracker.DataSurrogate.ColorsVbb, GrayColorVbb, 1);
     }
     #endregion
 }

@@ -3,8 +3,6 @@ using TelteRel.Core.RenderingCommon;
 using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.PresentationData.BaseTypes;
-using TelteRel.Interface.Presenters.Basic;
-using TelteRel.Math;
 using Axes3DPresenters;
 using Axes3DRendering;
 using AxesRenderingCore;

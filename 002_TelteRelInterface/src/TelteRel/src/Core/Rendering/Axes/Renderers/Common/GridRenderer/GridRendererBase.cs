@@ -2,15 +2,13 @@ using TelteRel.Core.DataManagement;
 using TelteRel.Core.Presenters.Basic;
 using TelteRel.Core.Presenters.Primitives;
 using TelteRel.Core.RenderingCommon;
-using TelteRel.Core.Rendering.Axes.Renderers.XYZ;
 using TelteRel.Interface.AxesData;
 using TelteRel.Interface.AxesData.Axes3D;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.PresentationData.Primitives;
-using TelteRel.Interface.Presenters.Basic;
-using TelteRel.Math;
 using ChartLayout;
+using Axes.Labels;
 using Rendering.Series;
 using SharpDX;
 
@@ -64,6 +62,32 @@ namespace AxesRenderingCore
             ref Bounds boundsRange,
             Camera3D camera,
             DrawCallInfo drawCallInfo);
+
+        protected void DrawAxisTitle<T>(AxisLabelPresenter<T> presenter, Matrix4F transform, Vector2F placement, float scaling, float pixelOffset)
+            where T : Axis3D
+        {
+            TextureForDrawing? title = presenter.GetTitleTextureRef();
+            if (title.Value.TextureResource == null)
+            {
+                return;
+            }
+
+            renderContext.SetCustomTransform(ref transform, false);
+            renderContext.DrawOptionalLabel(ref title, placement, scaling, pixelOffset);
+        }
+
+        protected void DrawTickLabels<T>(AxisLabelPresenter<T> presenter, Matrix4F transform, Vector2F placement, float scaling, float pixelOffset)
+            where T : Axis3D
+        {
+            var textures = presenter.GetTextures();
+            if (textures == null)
+            {
+                return;
+            }
+
+            renderContext.SetCustomTransform(ref transform, false);
+            renderContext.DrawLabelsAligned(ref presenter.GetVerticesRef(), textures, placement, scaling, pixelOffset);
+        }
 
         /// <summary>
         /// Освобождает выделенные ресурсы

@@ -1,0 +1,52 @@
+using System.Runtime.CompilerServices;
+using TelteRel.Core;
+using TelteRel.Interface.Data;
+using TelteRel.Interface.PresentationData;
+using TelteRel.ValueData.DataReaders;
+
+namespace TelteRel.ValueData.PresentationData
+{
+    public class ValueSeries : SeriesBase, IColorMapOwner
+    {
+        private ColorMapContainer colorMapContainer;
+
+        private PositionValueMaskDataReader reader;
+
+        public ValueSeries()
+        {
+            colorMapContainer = new ColorMapContainer();
+        }
+
+        public ColorMapContainer ColorMapContainer
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => colorMapContainer;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (ReferenceEquals(colorMapContainer, value)) return;
+
+                OnPropertyChanging();
+                colorMapContainer = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public PositionValueMaskDataReader Reader
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => reader;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (ReferenceEquals(reader, value)) return;
+
+                OnPropertyChanging();
+                reader = value;
+                OnPropertyChanged();
+            }
+        }
+    }
+}
