@@ -13,6 +13,13 @@ namespace TelteRel.WpfControl
         private readonly BitmapSource _bitmapSource;
         private readonly (int colorByteCount, int rowByteCount, Image2DPixelFormat pixelFormat) _pixelConfig;
 
+        public BitmapSourceRasterImage2DReader(BitmapSource bitmapSource)
+            : base(GetWidth(bitmapSource), GetHeight(bitmapSource), GetOpenTkPixelFormat(bitmapSource))
+        {
+            _bitmapSource = bitmapSource;
+            _pixelConfig = FormatPixelMap[bitmapSource.Format];
+        }
+
         public override void InitializeResource(IResourceWriter2D resourceWriter)
         {
             int rowByteCount = _pixelConfig.colorByteCount * _bitmapSource.PixelWidth;

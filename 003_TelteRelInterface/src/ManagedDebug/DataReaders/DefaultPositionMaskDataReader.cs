@@ -50,7 +50,7 @@ namespace TelteRel.Interface.DataReaders
             
             if (vertexMasks != null)
             {
-                updater.PositionsWriter.SetCapacity(positions.Length);
+                updater.VertexMaskWriter.SetCapacity(positions.Length);
                 updater.VertexMaskWriter.UpdateResource(vertexMasks);
             }
         }

@@ -1,5 +1,6 @@
 using TelteRel.ValueData.PresentationData;
 using System.ComponentModel;
+using TelteRel.Core.DataManagement;
 using TelteRel.Core.LicenseStorage;
 using TelteRel.Core.Presenters.Misc;
 using TelteRel.Core.Presenters.Raster;

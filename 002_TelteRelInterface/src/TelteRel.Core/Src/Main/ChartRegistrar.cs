@@ -43,21 +43,21 @@ using RasterDataTrackers;
 using Rendering.PointSeries;
 using RoiPreviews;
 using ContourLinesPresenter = rcAgeNoeFsiUKCnS0Iw.ContourLinesPresenter;
-using PositionSurrogate = ExXdJaoprGbOGljF3P2.PositionSurrogate;
-using ContourLinePresenter = xC7QAR4b0KdIjBxoAHt.HuPrX94eXikViUpoWAW;
-using SeriesPresenter = K0M1IUo3KLBAnct2jrQ.Vmuan0oD9ZSTD3yWLi9;
-using LabelPresenter = qEZRlfCK6WKCerZJvRP.pOxexjCZCTdKRdWD9TW;
-using LinePresenter = w3O2po4PUNXtq2obT7J.AiJsGr4SUoxCWUW1kJP;
-using ErrorBarsPresenter = nQKfml4kipHmWwrMfiw.OibB674mAhw9RvGAYJ0;
-using BaseFixedStepLinePresenter = pQ9A7w4qtWLhOgxuJiW.Tqrbhh45pIpLt4YNIF0;
-using ContourLineSurrogate = PvrQvI491BI6pBnAlRu.Xk557d4tt0ui1X1eAAr;
-using LabelDataSurrogate = fqnZthCOx72CSrCClu8.qrASvKC8bcfaSB6mVAE;
-using LineDataSurrogate = bp30jE4w6KLxKkdENEV.rYdibS4FkjIknX7fpDP;
-using ErrorBarsDataSurrogate = HNS7NCC4XGvs1D5535H.h19SPrCoagnMDT3K37r;
-using BaseFixedStepLineSurrogate = tH6bZR4JGEsKc5yi5Bc.JgXF9g4a56UU8jYM2te;
-using TriangleContoursPreviewTracker = dCKSgdCyq9SbuyY9jRo.s8Zeh2Cf5Ua9NbEe3ZU;
-using MarkerPreviewTracker = CEkhFvCJnNnEPfl1bD0.s7KdF9CaGEGej6Kjbm6;
-using Resources = eifjG66HJu7Vh2wI7C.YWcNttQ1eHMCFdcvu3;
+using PositionSurrogate = TelteRel.Core.Presenters.Misc.PositionSurrogate;
+using ContourLinePresenter = TelteRel.Core.Presenters.Contours.ContourLinePresenter;
+using SeriesPresenter = TelteRel.Core.Presenters.Series.SeriesPresenter;
+using LabelPresenter = TelteRel.Core.Presenters.Labels.LabelPresenter;
+using LinePresenter = TelteRel.Core.Presenters.Lines.LinePresenter;
+using ErrorBarsPresenter = TelteRel.Core.Presenters.Errors.ErrorBarsPresenter;
+using BaseFixedStepLinePresenter = TelteRel.Core.Presenters.Lines.FixedStepLinePresenter;
+using ContourLineSurrogate = TelteRel.Core.Presenters.Contours.ContourLineSurrogate;
+using LabelDataSurrogate = TelteRel.Core.Presenters.Labels.LabelDataSurrogate;
+using LineDataSurrogate = TelteRel.Core.Presenters.Lines.LineDataSurrogate;
+using ErrorBarsDataSurrogate = TelteRel.Core.Presenters.Errors.ErrorBarsDataSurrogate;
+using BaseFixedStepLineSurrogate = TelteRel.Core.Presenters.Lines.FixedStepLineSurrogate;
+using TriangleContoursPreviewTracker = TelteRel.Core.Legend.Previews.Trackers.TriangleContoursPreviewTracker;
+using MarkerPreviewTracker = TelteRel.Core.Legend.Previews.Trackers.MarkerPreviewTracker;
+using Resources = TelteRel.Core.Legend.Previews.Drawers.PreviewImages;
 
 namespace App.ChartRegistration {
   internal static class ChartRegistrar {

@@ -8,7 +8,6 @@ using TelteRel.Core.Shaders.CommonShaderAdapters;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.PresentationData.BaseTypes;
-using fy6n3wc5G1DJ5oa2mqA;
 
 namespace TelteRel.Core.Presenters.RenderDataBoundsTracking
 {

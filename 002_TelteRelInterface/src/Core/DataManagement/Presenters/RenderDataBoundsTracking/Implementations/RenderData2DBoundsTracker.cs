@@ -28,16 +28,12 @@ namespace UnregisteredBounds
         [MethodImpl(MethodImplOptions.NoInlining)]
         private protected override void OnRenderDataPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(RenderData.Scale))
+            if (e.PropertyName == nameof(RenderData.Transform))
             {
                 UpdateTransform();
                 renderDataObserver.InvalidateWith2DRedraw(renderData);
             }
             
-            else if (e.PropertyName == nameof(RenderData.DataScale))
-            {
-                renderDataObserver.InvalidateData(renderData);
-            }
             else if (e.PropertyName == nameof(RenderData.IsDataScaleApplicable))
             {
                 renderDataObserver.InvalidateDataScaleApplicable(renderData);

@@ -42,15 +42,11 @@ namespace RegisteredBounds
         [MethodImpl(MethodImplOptions.NoInlining)]
         private protected override void OnRenderDataPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(RenderData.Scale))
+            if (e.PropertyName == nameof(RenderData.Transform))
             {
                 UpdateTransform();
                 ownNode.TransformChanged();
                 renderDataObserver.InvalidateWith2DRedraw(renderData);
-            }
-            else if (e.PropertyName == nameof(RenderData.DataScale))
-            {
-                renderDataObserver.InvalidateData(renderData);
             }
             else if (e.PropertyName == nameof(RenderData.IsDataScaleApplicable))
             {

@@ -1,5 +1,6 @@
 namespace ValueRendering.Raster
 {
+    using TelteRel.Core.DataManagement;
     using TelteRel.Core.Presenters.Misc;
     using TelteRel.Core.Presenters.Raster;
     using TelteRel.Core.Shaders.CommonShaderAdapters;
