@@ -49,9 +49,11 @@ namespace TelteRel.Tests
 		}
 
 		[Theory]
+		[InlineData(0.5f, 0.5f, 0.5f, 1f, 1f, 1f, 6f)]      // through a corner, keeping the whole cube
 		[InlineData(0.5f, 0.5f, 0.5f, -1f, -1f, -1f, 0f)]   // through a corner, keeping nothing
 		[InlineData(0f, 0f, 2f, 0f, 0f, 1f, 6f)]            // plane beyond the cube
 		[InlineData(0f, 0f, 2f, 0f, 0f, -1f, 0f)]
+		[InlineData(0f, 0f, 0f, 1f, 1f, 0f, 3f)]            // diagonal plane through two edges
 		public void GetClippedGeometry_HandlesPlanesTouchingVerticesOrMissingTheMesh(float ox, float oy, float oz, float nx, float ny, float nz, float expectedArea)
 		{
 			var cube = CubeMeshFactory.GenerateCube();

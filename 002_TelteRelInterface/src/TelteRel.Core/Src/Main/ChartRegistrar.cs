@@ -223,7 +223,7 @@ namespace App.ChartRegistration {
       RegisterSingleColorPreview<Prism>(prismDrawer);
       RegisterSingleColorPreview<Disk>(diskDrawer);
       RegisterSingleColorPreview<Arrow>(arrowDrawer);
-      RegisterSingleColorPreview<Tube>(tubeDrawer);
+      RegisterSingleColorPreview<SingleColorLink>(tubeDrawer);
       RegisterSingleColorPreview<Surface>(surfaceDrawer);
       RegisterSingleColorPreview<Tetrahedron>(tetrahedronDrawer);
       RegisterSingleColorPreview<Cone>(coneDrawer);

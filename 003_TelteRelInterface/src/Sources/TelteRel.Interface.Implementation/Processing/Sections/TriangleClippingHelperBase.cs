@@ -342,6 +342,18 @@ namespace TelteRel.Interface.Processing.Sections
                     var tuple32 = GetIntersect(triangle.Vertex2, positions.Vertex2,
                         triangle.Vertex0, positions.Vertex0);
 
+                    // a plane through a vertex is found by both edges of that vertex: count it once; a
+                    // vertex that only touches the plane goes to the side of the other two vertices
+                    var d0 = (positions.Vertex0 - sectionPlane.Origin).Dot(sectionPlane.Normal);
+                    var d1 = (positions.Vertex1 - sectionPlane.Origin).Dot(sectionPlane.Normal);
+                    var d2 = (positions.Vertex2 - sectionPlane.Origin).Dot(sectionPlane.Normal);
+                    if (tuple12 != null && tuple23 != null && tuple32 != null)
+                    {
+                        if (Math.Abs(d0) <= Math.Abs(d1) && Math.Abs(d0) <= Math.Abs(d2)) tuple12 = null;
+                        else if (Math.Abs(d1) <= Math.Abs(d2)) tuple23 = null;
+                        else tuple32 = null;
+                    }
+
                     // finally we need to check all possible cases and ensure
                     // the outcoming triangle is always facing outwards of the plane
                     if (tuple12 != null && tuple23 != null)
@@ -351,8 +363,7 @@ namespace TelteRel.Interface.Processing.Sections
                         // check the vertex facing; only if the vertex is
                         // facing the plane normal we'll have to drop it and
                         // generate a plane triangle
-                        if (IntersectionHelper.CheckVertexSide(
-                            positions.Vertex1, sectionPlane.Origin, sectionPlane.Normal))
+                        if (d1 != 0 ? d1 < 0 : d0 > 0)
                         {
                             GenerateTriangle(tuple12.Value, triangle.Vertex1, tuple23.Value);
                         }
@@ -372,8 +383,7 @@ namespace TelteRel.Interface.Processing.Sections
                     else if (tuple23 != null && tuple32 != null)
                     {
                         // 2 and 3 intersected
-                        if (IntersectionHelper.CheckVertexSide(
-                            positions.Vertex2, sectionPlane.Origin, sectionPlane.Normal))
+                        if (d2 != 0 ? d2 < 0 : d0 > 0)
                         {
                             GenerateTriangle(triangle.Vertex2, tuple32.Value, tuple23.Value);
                         }
@@ -393,8 +403,7 @@ namespace TelteRel.Interface.Processing.Sections
                     else if (tuple32 != null && tuple12 != null)
                     {
                         // 1 and 3 intersected
-                        if (IntersectionHelper.CheckVertexSide(
-                            positions.Vertex0, sectionPlane.Origin, sectionPlane.Normal))
+                        if (d0 != 0 ? d0 < 0 : d1 > 0)
                         {
                             GenerateTriangle(triangle.Vertex0, tuple12.Value, tuple32.Value);
                         }

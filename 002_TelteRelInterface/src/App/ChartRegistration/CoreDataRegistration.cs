@@ -1,0 +1,8 @@
+using TelteRel.Core.BaseTypes;
+
+namespace App.ChartRegistration
+{
+	internal class CoreDataRegistration : BaseForDataRegistration<CoreChartRegisterer>
+	{
+	}
+}
