@@ -7,7 +7,18 @@ namespace SharpDX.Direct3D9
 {
 	public enum Format
 	{
-		Unknown = 0
+		Unknown = 0,
+		A8R8G8B8 = 21
+	}
+
+	public enum Usage
+	{
+		RenderTarget = 1
+	}
+
+	public enum Pool
+	{
+		Default = 0
 	}
 
 	public enum SwapEffect
@@ -63,6 +74,24 @@ namespace SharpDX.Direct3D9
 	{
 		public void Dispose()
 		{
+		}
+	}
+
+	public class Surface : Resource
+	{
+		public IntPtr NativePointer => IntPtr.Zero;
+	}
+
+	public class Texture : Resource
+	{
+		public Texture(Device device, int width, int height, int levelCount, Usage usage, Format format, Pool pool, ref IntPtr sharedHandle)
+		{
+			throw new NotSupportedException("Direct3D 9 is not available.");
+		}
+
+		public Surface GetSurfaceLevel(int level)
+		{
+			throw new NotSupportedException("Direct3D 9 is not available.");
 		}
 	}
 

@@ -11,15 +11,6 @@ namespace TelteRel.Core.Presenters.Series
 {
 	internal class SeriesPresenter : BaseRenderDataTracker<SeriesData>
 	{
-		private static readonly HashSet<string> RedrawProperties = BaseRegistrationHelper.MergeWithBase(BaseRegistrationHelper.PropNamesForRedraw,
-			nameof(SeriesData.Color),
-			nameof(SeriesData.MarkerColor),
-			nameof(SeriesData.PatternStyle),
-			nameof(SeriesData.MarkerStyle),
-			nameof(SeriesData.Thickness),
-			nameof(SeriesData.MarkerSize),
-			nameof(SeriesData.Reader));
-
 		private readonly SeriesSurrogate surrogate;
 
 		private readonly BaseRedrawTracker redrawTracker;
@@ -38,7 +29,7 @@ namespace TelteRel.Core.Presenters.Series
 			: base(series, creationArg)
 		{
 			surrogate = SurrogateManager.EngageSurrogate<SeriesSurrogate>(series);
-			redrawTracker = new BaseRedrawTracker(series, RedrawProperties, creationArg.PresentationTracker);
+			redrawTracker = new BaseRedrawTracker(series, Presets.SeriesStyling.SeriesPresenterRegistration.RedrawProperties, creationArg.PresentationTracker);
 
 			positionTracker = new PositionBaseSurrogateReaderTracker<SeriesData, PositionSurrogate, IPositionMaskDataWriter, IDataReader<IPositionMaskDataWriter>>(
 				series, creationArg, data => data.Reader, parentInfo);

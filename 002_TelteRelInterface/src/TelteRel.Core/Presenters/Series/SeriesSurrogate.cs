@@ -10,12 +10,6 @@ namespace TelteRel.Core.Presenters.Series
 {
 	public class SeriesSurrogate : BaseDataSurrogate<SeriesData>
 	{
-		private static readonly Dictionary<string, Action<SeriesSurrogate>> ResetHandlers = new Dictionary<string, Action<SeriesSurrogate>>
-		{
-			{ nameof(SeriesData.Color), surrogate => surrogate.colorBinding.Item1 = false },
-			{ nameof(SeriesData.MarkerColor), surrogate => surrogate.markerColorBinding.Item1 = false },
-		};
-
 		private (bool, VertexBufferBinding) colorBinding;
 
 		private (bool, VertexBufferBinding) markerColorBinding;
@@ -25,6 +19,16 @@ namespace TelteRel.Core.Presenters.Series
 		{
 			colorBinding = SharpdxExt.CreateVbbColorValid(Device, Data.Color);
 			markerColorBinding = SharpdxExt.CreateVbbColorValid(Device, Data.MarkerColor);
+		}
+
+		public void ResetColor()
+		{
+			colorBinding.Item1 = false;
+		}
+
+		public void ResetMarkerColor()
+		{
+			markerColorBinding.Item1 = false;
 		}
 
 		public VertexBufferBinding GetColorBinding()
@@ -49,7 +53,7 @@ namespace TelteRel.Core.Presenters.Series
 
 		protected override IDisposable CreateTracker(SeriesData renderData)
 		{
-			return new SurrogateTracker<SeriesSurrogate, SeriesData>(this, ResetHandlers);
+			return new SurrogateTracker<SeriesSurrogate, SeriesData>(this, Presets.SeriesStyling.SeriesPresenterRegistration.ResetHandlers);
 		}
 
 		protected override void OnDisposing()
