@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TelteRel.Core.DataManagement;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.Interaction;
+using CameraChartEvents;
 using ChartInteraction;
 using InteractionBindings;
 using InteractionListeners;
@@ -23,6 +25,8 @@ namespace TelteRel.Core.Interaction
 
 		private readonly InteractionResolver interactionResolver;
 
+		private readonly CameraChartEventArg chartEventArg;
+
 		internal ActionController(
 			ChartEventListener chartEventListener,
 			PickingContext pickingContext,
@@ -33,6 +37,7 @@ namespace TelteRel.Core.Interaction
 			InteractionResolver interactionResolver)
 		{
 			this.interactionResolver = interactionResolver;
+			chartEventArg = new CameraChartEventArg(mapFromClipSpace, contextView, viewAreaInfo, dataPresentationCore);
 			pickingEventListener = new PickingEventListener(pickingContext);
 			listeners = new SortedDictionary<int, IEventListener>
 			{
@@ -58,6 +63,34 @@ namespace TelteRel.Core.Interaction
 		public void RegisterHandler(int priority, IEventListener listener)
 		{
 			listeners.Add(priority, listener);
+		}
+
+		public void MouseDown(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseDown(e));
+
+		public void MouseUp(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseUp(e));
+
+		public void MouseMove(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseMove(e));
+
+		public void MouseEnter(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseEnter(e));
+
+		public void MouseLeave(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseLeave(e));
+
+		public void MouseDoubleClick(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseDoubleClick(e));
+
+		public void MouseWheel(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.MouseWheel(e));
+
+		public void KeyDown(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.KeyDown(e));
+
+		public void KeyUp(ref InteractorEventArg arg) => Dispatch(ref arg, (listener, e) => listener.KeyUp(e));
+
+		private void Dispatch(ref InteractorEventArg arg, Action<IEventListener, IChartEventArg> action)
+		{
+			chartEventArg.interactorEventArg = arg;
+			foreach (var listener in listeners.Values.ToArray())
+			{
+				action(listener, chartEventArg);
+			}
+			arg = chartEventArg.interactorEventArg;
 		}
 
 		public bool RemoveHandler(IEventListener eventsListener)
