@@ -65,7 +65,9 @@ namespace TelteRel.Graphics.AdapterCache
                     {
                         return found;
                     }
-                    return this.CreateCore(adapter);
+                    DirectXCore created = this.CreateCore(adapter);
+                    this.cores.Add(new CacheEntry<DirectXCore>(created));
+                    return created;
                 }
             }
             if (this.TryFindCore(threadCore.Description.DeviceId, currentThread, out found))

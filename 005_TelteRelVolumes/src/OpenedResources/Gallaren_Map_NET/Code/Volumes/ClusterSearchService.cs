@@ -1,5 +1,7 @@
 using VolumeRendering;
 
+[assembly: TelteRel.Core.BaseTypes.ChartTypesRestration(typeof(ChartRegistration.ChartDataRegistry))]
+
 namespace ChartRegistration
 {
     internal class ChartDataRegistry : TelteRel.Core.BaseTypes.BaseForDataRegistration<VolumeRenderingRegistrar>
