@@ -39,7 +39,6 @@ namespace SharpDX.Direct3D9
 	[Flags]
 	public enum CreateFlags
 	{
-		None = 0,
 		FpuPreserve = 0x2,
 		Multithreaded = 0x4,
 		HardwareVertexProcessing = 0x40

@@ -16,7 +16,6 @@ using TelteRel.Core.DirectX.RenderTargetManagement;
 using TelteRel.Core.Interaction;
 using TelteRel.Core.RenderingCommon;
 using TelteRel.Core.WpfRendering;
-using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.Interaction;
@@ -91,10 +90,6 @@ namespace TelteRel.WpfControl
         public ObservableCollection<WpfLegendItem> LegendItems { get; }
 
         public ContextView View => renderingContext.View;
-
-        public AxesSettings AxesSettings => dataPresentationCore.AxesSettings;
-
-        public IActionController ActionController => actionController;
 
         public ColorMapContainer ColorMapContainer => dataPresentationCore.ColorMapContainer;
 

@@ -53,8 +53,6 @@ namespace TelteRel.Core.DataManagement
 
 		public void InvalidateWith2DRedraw(RenderData renderData) => Invalidate(renderData);
 
-		public void InvalidateData(RenderData renderData) => Invalidate(renderData);
-
 		public void InvalidateDataScaleApplicable(RenderData renderData) => Invalidate(renderData);
 
 		public void OnTransformChanged(RenderData renderData)

@@ -15,13 +15,6 @@ namespace TelteRel.Interface.Data
 			this.values = values;
 		}
 
-		public void SetPoints(float[] positions, float[] values)
-		{
-			this.positions = positions;
-			this.values = values;
-			Changed?.Invoke(this, EventArgs.Empty);
-		}
-
 		public float SampleLinear(float position)
 		{
 			if (positions.Length == 0)

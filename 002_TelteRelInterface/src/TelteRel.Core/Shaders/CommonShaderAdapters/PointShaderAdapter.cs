@@ -1,7 +1,6 @@
 using TelteRel.Core.DirectX;
 using TelteRel.Core.Shaders.BaseTypes;
 using ShaderContainers;
-using SharpDX.Direct3D;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 
@@ -44,13 +43,6 @@ namespace TelteRel.Core.Shaders.CommonShaderAdapters
 		public override void DisableOit()
 		{
 			pixelShader = pixelShaderStandard;
-		}
-
-		public void SetPointShaders()
-		{
-			InputAssembler.InputLayout = layout;
-			InputAssembler.PrimitiveTopology = PrimitiveTopology.PointList;
-			SetShaders(vertexShader, geometryShader, pixelShader);
 		}
 
 		protected override void OnDisposing()

@@ -6,10 +6,6 @@ using TelteRel.Interface.Processing.Traits;
 
 namespace TelteRel.Interface.Processing.Triangulation
 {
-	/// <summary>
-	/// Bowyer-Watson Delaunay triangulation of 2D points, sweeping them by X so that triangles left behind the sweep are set aside.
-	/// Gives 3 vertex indices per triangle, counterclockwise; duplicate points are used once.
-	/// </summary>
 	public class IndicesTriangulatorDelaunay
 	{
 		private readonly List<int> _indices = new List<int>();

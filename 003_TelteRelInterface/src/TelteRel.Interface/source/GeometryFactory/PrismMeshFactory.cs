@@ -7,11 +7,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class PrismMeshFactory
 	{
-		/// <summary>
-		/// Generates a prism whose bottom is the given polygon in the XY plane and whose top is that polygon moved by bottomToTopVector
-		/// </summary>
-		/// <param name="side"> Vertices of a simple polygon, in either order </param>
-		/// <param name="bottomToTopVector"> Offset from the bottom face to the top face </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh GetPrismGeometry(Vector2F[] side, Vector3F bottomToTopVector)
 		{
@@ -93,9 +88,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return new Mesh(vertices, normals, meshTriangles, meshLines);
 		}
 
-		/// <summary>
-		/// Ear clipping of a simple polygon in the XY plane; the triangles keep the polygon's orientation
-		/// </summary>
 		private static int[] TriangulatePolygon(Vector3F[] polygon)
 		{
 			List<int> remaining = new List<int>();

@@ -6,9 +6,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class PyramidMeshFactory
 	{
-		/// <summary>
-		/// Generates a pyramid (+Z direction) with a square base of side 1 centered at the origin and a height of 1
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh CreateFourSidePyramid()
 		{

@@ -9,11 +9,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class SemisphereMeshFactory
 	{
-		/// <summary>
-		/// Generates the upper half (+Z direction) of a sphere centered at the origin whose radius equals 0.5
-		/// </summary>
-		/// <param name="iterations"> Number of subdivisions; the base circle has 4 * 2^iterations segments </param>
-		/// <param name="drawBottomBase"> Whether to close the semisphere with a disk in the XY plane </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh GetSemisphere(int iterations, bool drawBottomBase)
 		{

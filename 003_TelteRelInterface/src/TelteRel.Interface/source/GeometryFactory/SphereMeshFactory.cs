@@ -9,10 +9,6 @@ namespace TelteRel.Interface.GeometryFactory
 	{
 		private const int MaxIterations = 6;
 
-		/// <summary>
-		/// Generates a sphere mesh centered at the origin whose radius equals 0.5, by subdividing an octahedron
-		/// </summary>
-		/// <param name="iterations"> Number of subdivisions; the equator has 4 * 2^iterations segments </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh GetSphere(int iterations)
 		{
@@ -35,9 +31,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return new Mesh(vertices, directions.ToArray(), triangles.ToArray(), GetEdgeLines(triangles));
 		}
 
-		/// <summary>
-		/// Gets the number of subdivisions whose equator has at least the given number of segments
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static int ResolutionToIterations(int resolution)
 		{
@@ -49,9 +42,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return iterations;
 		}
 
-		/// <summary>
-		/// Splits every triangle into four, projecting the new vertices onto the unit sphere
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void Subdivide(List<Vector3F> directions, List<int> triangles, int iterations)
 		{

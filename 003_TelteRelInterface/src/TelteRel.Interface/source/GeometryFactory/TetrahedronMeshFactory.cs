@@ -7,9 +7,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class TetrahedronMeshFactory
 	{
-		/// <summary>
-		/// Generates a regular tetrahedron centered at the origin, inscribed in a sphere whose radius equals 0.5, with its apex on +Z
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh CreateTetrahedron()
 		{

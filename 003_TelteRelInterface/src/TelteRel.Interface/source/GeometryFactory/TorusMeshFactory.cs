@@ -7,13 +7,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class TorusMeshFactory
 	{
-		/// <summary>
-		/// Generates a torus mesh centered at the origin around the +Z axis
-		/// </summary>
-		/// <param name="resolution"> Number of vertices along the big circle </param>
-		/// <param name="resolutionSmall"> Number of vertices along the small circle </param>
-		/// <param name="radius"> Radius of the big circle </param>
-		/// <param name="radiusSmall"> Radius of the small circle </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh GenerateTorus(int resolution, int resolutionSmall, float radius, float radiusSmall)
 		{

@@ -8,10 +8,6 @@ namespace TelteRel.Interface.GeometryFactory
 {
 	public class TubeMeshFactory
 	{
-		/// <summary>
-		/// Generates a closed tube mesh along +Z from 0 to 1, whose radius equals 0.5
-		/// </summary>
-		/// <param name="resolution"> Number of vertices per circle </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Mesh GetTube(int resolution)
 		{
@@ -24,11 +20,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return new Mesh(vertices, normals, meshTriangles, meshLines);
 		}
 
-		/// <summary>
-		/// Generates a closed tube mesh along +Z from 0 to 1, whose radius equals 0.5, colored with color1 from 0 to ratio and with color2 from ratio to 1
-		/// </summary>
-		/// <param name="resolution"> Number of vertices per circle </param>
-		/// <param name="ratio"> Length of the portion of color1 </param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ColoredMesh GetTube(int resolution, float ratio, Color4 color1, Color4 color2)
 		{
@@ -50,9 +41,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return new ColoredMesh(vertices, colors, normals, meshTriangles, meshLines);
 		}
 
-		/// <summary>
-		/// Gets the transform which maps the tube of the factory onto the tube from point1 to point2 with the given radius
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Matrix4F GetTubeTransform(Vector3F point1, Vector3F point2, float radius)
 		{
@@ -77,9 +65,6 @@ namespace TelteRel.Interface.GeometryFactory
 			return resolution * 6 * (levels.Length / 2);
 		}
 
-		/// <summary>
-		/// Fills the side rings of each pair of levels, then the bottom and the top caps
-		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void FillTube(int resolution, float[] levels, Vector3F[] vertices, Vector3F[] normals, int[] meshTriangles, int[] meshLines)
 		{
