@@ -93,6 +93,8 @@ namespace TelteRel.WpfControl
 
         public ColorMapContainer ColorMapContainer => dataPresentationCore.ColorMapContainer;
 
+        public IActionController ActionController => actionController;
+
         public Snapshoter CreateSnapshoter()
         {
             return new Snapshoter(dataPresentationCore);
@@ -243,6 +245,7 @@ namespace TelteRel.WpfControl
                 return;
             }
             var arg = CreateEventArg();
+            arg.WheelDelta = e.Delta;
             actionController.MouseWheel(ref arg);
             ApplyCursor(arg);
         }

@@ -1,8 +1,11 @@
 using System;
 using Contexts.AxisZoom;
 using Contexts.Pan2D;
+using InteractionBindings;
+using InteractionListeners;
 using Motion3D.Rotate;
 using TelteRel.Core;
+using TelteRel.Core.DataManagement;
 using TelteRel.Core.Interaction.Contexts;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
@@ -87,6 +90,38 @@ namespace TelteRel.Tests
 			CameraViewTests.AssertNear(after.Position, view.Camera3D.GetViewInfo().Position);
 		}
 
+		[Fact]
+		public void RegisteredBindingsPanIn2DRotateIn3DAndZoomOnWheel()
+		{
+			var view = Create2DView(out var scene);
+			var resolver = new InteractionResolver();
+			DrawingContextFactory.RegisterInteractions(resolver, view);
+			var listener = new ChartEventListener(new InteractionContextCreationArgument(view, new SelectionRectangle(() => { }), scene, scene), resolver);
+			var wheel = new ChartEventArgStub(Arg(0, 0));
+			wheel.InteractorEventArg.WheelDelta = 120;
+
+			Drag(listener, 0.5f);
+			AssertViewport(view, -1, 0, 3, 2);
+			listener.MouseWheel(wheel);
+			AssertViewport(view, -0.6f, 0.2f, 2.6f, 1.8f);
+
+			view.Mode2D = false;
+			var before = view.Camera3D.GetViewInfo();
+			Drag(listener, 0.5f);
+			var after = view.Camera3D.GetViewInfo();
+			var cos = Vector3F.Dot(before.LookTo, after.LookTo) / (before.LookTo.GetLength() * after.LookTo.GetLength());
+			Assert.Equal(30.0, Math.Acos(cos) * 180 / Math.PI, 1);
+			listener.MouseWheel(wheel);
+			Assert.Equal(0.8f * after.LookTo.GetLength(), view.Camera3D.GetViewInfo().LookTo.GetLength(), 3);
+		}
+
+		private static void Drag(ChartEventListener listener, float toX)
+		{
+			listener.MouseDown(new ChartEventArgStub(Arg(0, 0, mouseMask: MouseMask.Left)));
+			listener.MouseMove(new ChartEventArgStub(Arg(toX, 0, mouseMask: MouseMask.Left)));
+			listener.MouseUp(new ChartEventArgStub(Arg(toX, 0)));
+		}
+
 		private static ContextView Create2DView(out SceneStub scene)
 		{
 			scene = new SceneStub(new Vector3F(0, 0, 0), new Vector3F(4, 2, 2));
@@ -97,9 +132,9 @@ namespace TelteRel.Tests
 			return view;
 		}
 
-		private static InteractorEventArg Arg(float x, float y, int pixelX = 0, int pixelY = 0)
+		private static InteractorEventArg Arg(float x, float y, int pixelX = 0, int pixelY = 0, MouseMask mouseMask = default)
 		{
-			return new InteractorEventArg(new Vector2F(x, y), new Vector2Int(pixelX, pixelY), default, default, true);
+			return new InteractorEventArg(new Vector2F(x, y), new Vector2Int(pixelX, pixelY), mouseMask, default, true);
 		}
 
 		private static void AssertViewport(ContextView view, float left, float bottom, float right, float top)

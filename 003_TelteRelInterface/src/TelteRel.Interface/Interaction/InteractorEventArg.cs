@@ -16,6 +16,8 @@ namespace TelteRel.Interface.Interaction
 
 		public CursorType CursorType;
 
+		public int WheelDelta;
+
 		public bool IsHandled { get; private set; }
 
 		public Hotkeys Hotkeys => new Hotkeys( MouseMask, KeyboardMask );

@@ -2,12 +2,19 @@ using System;
 using System.Runtime.CompilerServices;
 using TelteRel.Core.DirectX.RenderTargetManagement;
 using TelteRel.Core.Interaction;
+using TelteRel.Core.Interaction.Contexts;
 using TelteRel.Core.WpfRendering;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Interaction;
 using JetBrains.Annotations;
+using Contexts.AxisZoom;
+using Contexts.Pan2D;
+using Contexts.WheelZoom;
 using InteractionListeners;
 using InteractionBindings;
+using Motion3D.Pan;
+using Motion3D.Rotate;
+using Motion3D.Zoom;
 using ReadbackRendering;
 using SharedTextureRendering;
 using XZ1UqAcv5k69w7SfjM2;
@@ -84,6 +91,8 @@ namespace TelteRel.Core.DataManagement
 
             var interactionResolver = new InteractionResolver();
 
+            RegisterInteractions(interactionResolver, renderingContext.View);
+
             actionController = new ActionController(
                 new ChartEventListener(interactionContext, interactionResolver),
                 pickingContext,
@@ -94,6 +103,21 @@ namespace TelteRel.Core.DataManagement
                 interactionResolver);
 
             dataPresentationCore.RenderingContextManager.Add(renderingContext);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void RegisterInteractions(IInterctionResolver interactionResolver, ContextView contextView)
+        {
+            interactionResolver.RegisterContextCreator(true, new Hotkeys(MouseMask.Left, KeyboardMask.None), arg => new PanContext2D(arg.ContextView));
+            interactionResolver.RegisterContextCreator(true, new Hotkeys(MouseMask.Right, KeyboardMask.None), arg => new ZoomRect2DContext(arg));
+            interactionResolver.RegisterContextCreator(true, new Hotkeys(MouseMask.Middle, KeyboardMask.None), arg => new AxisZoomContext(arg.ContextView));
+            interactionResolver.RegisterContextCreator(false, new Hotkeys(MouseMask.Left, KeyboardMask.None), arg => new Rotate3DMotion(arg.ContextView.Camera3D));
+            interactionResolver.RegisterContextCreator(false, new Hotkeys(MouseMask.Right, KeyboardMask.None), arg => new Pan3DMotion(arg.ContextView.Camera3D, arg.ScreenRatioInfo));
+            interactionResolver.RegisterContextCreator(false, new Hotkeys(MouseMask.Middle, KeyboardMask.None), arg => new Zoom3DMotion(arg.ContextView.Camera3D));
+
+            var wheelZoomAction = new WheelZoomAction(contextView);
+            interactionResolver.RegisterShortAction(true, KeyboardMask.None, ShotInteractionsActionTypes.MouseWheel, wheelZoomAction);
+            interactionResolver.RegisterShortAction(false, KeyboardMask.None, ShotInteractionsActionTypes.MouseWheel, wheelZoomAction);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
