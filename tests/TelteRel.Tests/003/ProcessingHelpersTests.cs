@@ -122,6 +122,15 @@ namespace TelteRel.Tests
 			Bounds.TransformBounds(ref bounds, ref transform);
 			Assert.Equal(new Vector3F(9f, -2f, 3f), bounds.Min);
 			Assert.Equal(new Vector3F(11f, 4f, 5f), bounds.Max);
+
+			// Turned 45 degrees about Z, a 0..1 box reaches out with the corners other than Min and Max
+			var box = new Bounds(Vector3F.Zero);
+			var corner = new Bounds(new Vector3F(1f));
+			box.Merge(ref corner);
+			Matrix4F rotation = Matrix4F.RotationAxis(Vector3F.UnitZ, Math.PI / 4);
+			Bounds.TransformBounds(ref box, ref rotation);
+			TestGeometry.Near(new Vector3F(-0.70711f, 0f, 0f), box.Min);
+			TestGeometry.Near(new Vector3F(0.70711f, 1.41421f, 1f), box.Max);
 		}
 
 		[Fact]

@@ -124,6 +124,15 @@ namespace TelteRel.Tests
 		}
 
 		[Fact]
+		public void Series_RefusesANegativeMarkerSize()
+		{
+			var series = new Series();
+			Assert.Throws<ArgumentOutOfRangeException>(() => series.MarkerSize = -5);
+			series.MarkerSize = 3;
+			Assert.Equal(3, series.MarkerSize);
+		}
+
+		[Fact]
 		public void FixedStepLine2D_PlacesItsAxesByProjection()
 		{
 			var line = new FixedStepLine2D { Projection = Projection2DTypes.YZ, ArgumentStart = 2, ArgumentStep = 0.5f };

@@ -4,6 +4,7 @@ using System.Linq;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.GeometryFactory;
+using TelteRel.Interface.Processing;
 using TelteRel.Interface.Processing.Sections;
 using Xunit;
 
@@ -47,6 +48,21 @@ namespace TelteRel.Tests
 			Assert.Equal(4f, Length(lines[1]), 5);
 			Assert.All(lines[1], p => Assert.Equal(0.25f, p.X, 5));
 			Assert.Empty(lines[2]);
+		}
+
+		[Fact]
+		public void GetSectionVertices_CountsAVertexOnThePlaneOnce()
+		{
+			// The plane x = z passes through the octahedron's vertices (0, +-1, 0): a rhombus of side sqrt(1.5)
+			Vector3F[] octahedron = { Vector3F.UnitX, Vector3F.UnitY, Vector3F.UnitZ, -Vector3F.UnitX, -Vector3F.UnitY, -Vector3F.UnitZ };
+			int[] faces = { 0, 1, 2, 1, 3, 2, 3, 4, 2, 4, 0, 2, 1, 0, 5, 3, 1, 5, 4, 3, 5, 0, 4, 5 };
+			var lines = SectionBuilder.GetSectionVertices(octahedron, faces, new[] { new Plane(Vector3F.Zero, new Vector3F(1f, 0f, -1f)) });
+			Assert.Equal(4f * (float)Math.Sqrt(1.5), Length(lines[0]), 4);
+
+			// A 5 x 5 grid cut along the cell diagonals that its triangles don't share: x = y
+			var grid = GridHelper.GetStructuredParametricGridMesh((u, v) => new Vector3F(u, v, 0f), new Vector2F(0f, 0f), new Vector2F(5f, 5f), 5, 5);
+			lines = SectionBuilder.GetSectionVertices(grid.GetClonedPositions(), grid.GetClonedIndices(), new[] { new Plane(Vector3F.Zero, new Vector3F(1f, -1f, 0f)) });
+			Assert.Equal(4f * (float)Math.Sqrt(2), Length(lines[0]), 4);
 		}
 
 		[Fact]

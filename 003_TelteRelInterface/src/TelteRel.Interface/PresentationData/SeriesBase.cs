@@ -72,7 +72,7 @@ namespace TelteRel.Interface.PresentationData
             set
             {
                 if (markerSize.Equals(value)) return;
-                if (markerSize < 0) throw new ArgumentOutOfRangeException();
+                if (value < 0) throw new ArgumentOutOfRangeException();
                 markerSize = value;
                 OnPropertyChanged();
             }

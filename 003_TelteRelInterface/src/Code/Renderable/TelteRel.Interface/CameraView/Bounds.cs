@@ -52,10 +52,18 @@ namespace TelteRel.Interface.CameraView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void TransformBounds(ref Bounds bounds, ref Matrix4F transform)
         {
+            var min = bounds.Min;
+            var max = bounds.Max;
             var pos0 = bounds.Min * transform;
             var pos1 = bounds.Max * transform;
 
             Vector3F.FillMinMax(ref pos0, ref pos1, out bounds.Min, out bounds.Max);
+            for (int i = 1; i < 7; i++)
+            {
+                var corner = new Vector3F((i & 1) == 0 ? min.X : max.X, (i & 2) == 0 ? min.Y : max.Y, (i & 4) == 0 ? min.Z : max.Z) * transform;
+                bounds.Min.PullMinValues(ref corner);
+                bounds.Max.PullMaxValues(ref corner);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -95,20 +95,17 @@ namespace TelteRel.Interface.Processing.Sections
                 v0, positionTriangle.Vertex0,
                 ref arguments);
 
+            // a plane through a vertex is found by both edges of that vertex: count it once
             if (ins1.HasValue && ins2.HasValue && ins3.HasValue)
             {
-                return new TriangleSectionEntireTriangle<TVertex>
-                {
-                    TriangleIndex = triangleIndex,
-                    IndexA = i0,
-                    IndexB = i1,
-                    IndexC = i2,
-                    PointA = v0,
-                    PointB = v1,
-                    PointC = v2,
-                };
+                var d0 = Math.Abs((positionTriangle.Vertex0 - plane.Origin).Dot(plane.Normal));
+                var d1 = Math.Abs((positionTriangle.Vertex1 - plane.Origin).Dot(plane.Normal));
+                var d2 = Math.Abs((positionTriangle.Vertex2 - plane.Origin).Dot(plane.Normal));
+                if (d0 <= d1 && d0 <= d2) ins1 = null;
+                else if (d1 <= d2) ins2 = null;
+                else ins3 = null;
             }
-            else if (ins1.HasValue && ins2.HasValue)
+            if (ins1.HasValue && ins2.HasValue)
             {
                 return MakeRegular(ins1.Value, ins2.Value, i1, i0, i1, i1, i2, ref arguments);
             }
