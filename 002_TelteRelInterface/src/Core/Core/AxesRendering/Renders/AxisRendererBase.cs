@@ -1,7 +1,6 @@
 using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using Rendering;
-using System;
 using System.Runtime.CompilerServices;
 using ChartLayout;
 
@@ -28,8 +27,7 @@ namespace AxisRendering.Base
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SetClip(TelteRel.Interface.Data.PointAndSizeF rect)
         {
-            Chart.RenderCore.Context.Rasterizer.SetScissorRectangle((int)rect.Left, (int)rect.Top,
-                (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
+            Chart.RenderingDevice.UpdateViewports(rect);
         }
 
         public abstract void Update();
