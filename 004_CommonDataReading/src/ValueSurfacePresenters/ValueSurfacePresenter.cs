@@ -78,7 +78,12 @@ namespace ValueSurfacePresenters
             ColorMaskParams colorMaskParams = new ColorMaskParams(RenderData.HighlightColor);
             commonShaderAdapter.SetupColorMaskParams(ref colorMaskParams);
             commonShaderAdapter.SetupDefaultDenormalizationInfo();
-            colorMapTracker.SetupRenderSettings();
+            ValueSurfaceDataReader reader = RenderData.Reader;
+            var valueRange = (reader as UniformValueSurfaceDataReader)?.ValueRange
+                             ?? (reader as StructuredValueSurfaceDataReader)?.ValueRange
+                             ?? (reader as IrregularValueSurfaceDataReader)?.ValueRange
+                             ?? (reader as DefaultValueSurfaceDataReader)?.ValueRange;
+            colorMapTracker.SetupRenderSettings(valueRange);
 
             surfaceShaderStage.Set();
             surrogate.GetPositionVbb(out var positions);

@@ -56,6 +56,10 @@ namespace TelteRel.Tests
 			Assert.Equal(new Vector3F(10, 0, 5), buffers.Positions.Vectors()[0]);
 			Assert.Equal(5f, buffers.Values.Floats()[0]);
 			Assert.Equal(new Vector3F(11, 2, 3), buffers.Positions.Vectors()[3]);
+			// the normals after the update are those of a reader built on the updated values
+			var fresh = new ValueSurfaceBuffers(4, reader.IndexCount, reader.WireframeIndexCount);
+			fresh.Fill(new UniformValueSurfaceDataReader(new float[] { 5, 1, 2, 3 }, new Vector2Int(2, 2), null) { Step = new Vector2F(1, 2), Origin = new Vector3F(10, 0, 0) });
+			Assert.Equal(fresh.Normals.Vectors()[0], buffers.Normals.Vectors()[0]);
 		}
 
 		[Fact]
@@ -80,13 +84,14 @@ namespace TelteRel.Tests
 			var positions = new[] { new Vector3F(0, 0, 0), new Vector3F(1, 0, 0), new Vector3F(1, 1, 0), new Vector3F(0, 1, 0) };
 			var normals = Enumerable.Repeat(Vector3F.UnitZ, 4).ToArray();
 			float[] values = { 0, 1, 2, 1 };
-			var reader = new DefaultValueSurfaceDataReader(positions, normals, values, indices, null, null, new OneAxisBounds(0f, 1.2f, 0f, 0f));
-			var buffers = new ValueSurfaceBuffers(4, 6, 1);
+			int[] wireframe = { 0, 1, 1, 2, 2, 3, 3, 0 };
+			var reader = new DefaultValueSurfaceDataReader(positions, normals, values, indices, wireframe, null, new OneAxisBounds(0f, 1.2f, 0f, 0f));
+			var buffers = new ValueSurfaceBuffers(4, 6, reader.WireframeIndexCount);
 			buffers.Fill(reader);
 
 			Assert.Equal(indices, buffers.Indices.Ints());
 			Assert.Equal(values, buffers.Values.Floats());
-			Assert.False(buffers.Wireframe.Written);
+			Assert.Equal(wireframe, buffers.Wireframe.Ints());
 			Assert.NotEmpty(reader.GetSections(new[] { 1f })[0]);
 			// 1.5 lies outside the value range 0..1.2
 			Assert.Empty(reader.GetSections(new[] { 1.5f })[0]);

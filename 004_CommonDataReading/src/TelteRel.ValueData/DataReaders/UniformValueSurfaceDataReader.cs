@@ -397,6 +397,7 @@ namespace TelteRel.ValueData.DataReaders
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateNormals(int startIndex, int count)
         {
+            Array.Clear(normals, 0, normals.Length);
             NormalProcessor.GetSmoothNormals(positions, triangleListIndices, normals);
         }
 

@@ -251,6 +251,10 @@ namespace TelteRel.ValueData.DataReaders
             this.vertexMasks = vertexMasks;
             this.VertexCount = positions.Length;
             this.IndexCount = indices.Length;
+            if (wireframeIndices != null)
+            {
+                this.WireframeIndexCount = wireframeIndices.Length;
+            }
             this.ValueRange = valueRange;
         }
 
