@@ -1,6 +1,7 @@
 using VolumeRendering;
 
 [assembly: TelteRel.Core.BaseTypes.ChartTypesRestration(typeof(ChartRegistration.ChartDataRegistry))]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TelteRel.Tests")]
 
 namespace ChartRegistration
 {

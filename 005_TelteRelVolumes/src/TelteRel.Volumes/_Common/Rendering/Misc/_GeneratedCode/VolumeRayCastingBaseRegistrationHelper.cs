@@ -7,7 +7,7 @@ internal class RayCastingRegistrationHelper :
 {
   public static readonly HashSet<string> RayCastingRedrawPropNames = BaseRegistrationHelper.MergeWithBase(
       VolumeRayCastingBaseRegistrationHelper.PropNamesForRedraw,
-      new[] {"Multiplicator", "ValueScale"});
+      new[] {"Multiplicator", "ValueScale", "TransferFunction1D"});
 
   public RayCastingRegistrationHelper()
   {
