@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using TelteRel.Core.Presenters.Misc;
 using TelteRel.Interface;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.DataReaders;
@@ -9,24 +10,18 @@ namespace TelteRel.Tests
 {
 	public class DataReaderTests
 	{
-		// GPU-side stand-in: a byte buffer per resource; setting the positions' capacity sizes the masks too
+		// GPU-side stand-in: a byte buffer per resource
 		private sealed class Buffer1D : IResourceWriter1D
 		{
 			private readonly int elementSize;
-			private readonly Buffer1D linked;
 			public byte[] Bytes = new byte[0];
 
-			public Buffer1D(int elementSize, Buffer1D linked)
+			public Buffer1D(int elementSize)
 			{
 				this.elementSize = elementSize;
-				this.linked = linked;
 			}
 
-			public void SetCapacity(int capacity)
-			{
-				Array.Resize(ref Bytes, capacity * elementSize);
-				linked?.SetCapacity(capacity);
-			}
+			public void SetCapacity(int capacity) => Array.Resize(ref Bytes, capacity * elementSize);
 
 			public void UpdateResource(IntPtr data) => Marshal.Copy(data, Bytes, 0, Bytes.Length);
 
@@ -42,14 +37,9 @@ namespace TelteRel.Tests
 
 		private sealed class Updater : IPositionMaskDataReaderUpdater
 		{
-			public readonly Buffer1D Masks = new Buffer1D(1, null);
-			public readonly Buffer1D Positions;
+			public readonly Buffer1D Masks = new Buffer1D(1);
+			public readonly Buffer1D Positions = new Buffer1D(12);
 			public DrawRegion Region;
-
-			public Updater()
-			{
-				Positions = new Buffer1D(12, Masks);
-			}
 
 			public IResourceWriter1D PositionsWriter => Positions;
 			public IResourceWriter1D VertexMaskWriter => Masks;
@@ -128,6 +118,8 @@ namespace TelteRel.Tests
 
 			var reader = new DynamicPositionMaskDataReader();
 			var target = new Updater();
+			// the reader sizes only the positions; the core's PositionSurrogate sizes its masks with them (see below)
+			target.Masks.SetCapacity(4);
 			object sender = null;
 			reader.DataChanged += (s, writer) =>
 			{
@@ -157,9 +149,22 @@ namespace TelteRel.Tests
 			Assert.Throws<ArgumentOutOfRangeException>(() => reader.SetDrawRegion(new DrawRegion(2, 3)));
 
 			var mirror = new Updater();
+			mirror.Masks.SetCapacity(4);
 			reader.InitializeResources(mirror);
 			Assert.Equal(target.Positions.Floats(), mirror.Positions.Floats());
 			Assert.Equal(target.Masks.Bytes, mirror.Masks.Bytes);
+		}
+
+		[Fact]
+		public void CoreWriters_AsPositionSurrogateJoinsThem_SizeTheMasksWithThePositions()
+		{
+			// a dynamic reader sizes only the positions, then writes masks at the same indices; without a device only the sizing runs here
+			var masks = new VertexMasksBufferWriter(null, null, 0);
+			var positions = new PositionsBufferWriter(null, null, 0) { LinkedWriter = masks };
+
+			positions.SetCapacity(4);
+
+			Assert.Equal((0, 4), masks.ResetChanges());
 		}
 
 		[Fact]

@@ -26,6 +26,8 @@ namespace TelteRel.Core.Presenters.Misc
 
 		public VertexBufferBinding VertexBufferBinding;
 
+		public BufferWriter LinkedWriter;
+
 		public bool IsInitialized { get; private set; }
 
 		protected BufferWriter(Device device, DeviceContext context, int capacity, int elementSize, BindFlags bindFlags, ResourceOptionFlags optionFlags)
@@ -49,6 +51,7 @@ namespace TelteRel.Core.Presenters.Misc
 			ReleaseBuffer();
 			IsInitialized = false;
 			AddChanges(0, capacity * elementSize);
+			LinkedWriter?.SetCapacity(newCapacity);
 		}
 
 		public void UpdateResource(IntPtr data)

@@ -30,6 +30,7 @@ namespace TelteRel.Core.Presenters.Misc
 			commonShaderAdapter = surrogateCreationArg.ChartCore.ShaderAdaptersManager.CommonShaderAdapter;
 			positionsWriter = new PositionsBufferWriter(Device, Context, 0);
 			vertexMaskWriter = new VertexMasksBufferWriter(Device, Context, 0);
+			positionsWriter.LinkedWriter = vertexMaskWriter;
 			InitialBoundsCache = new InitialBoundsCache(new SimpleDrawRegionBoundsComputer(this,
 				surrogateCreationArg.ChartCore.ShaderAdaptersManager.ComputeShaderAdapter));
 
