@@ -16,6 +16,7 @@ using TelteRel.Core.DirectX.RenderTargetManagement;
 using TelteRel.Core.Interaction;
 using TelteRel.Core.RenderingCommon;
 using TelteRel.Core.WpfRendering;
+using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
 using TelteRel.Interface.Interaction;
@@ -90,6 +91,8 @@ namespace TelteRel.WpfControl
         public ObservableCollection<WpfLegendItem> LegendItems { get; }
 
         public ContextView View => renderingContext.View;
+
+        public AxesSettings AxesSettings => dataPresentationCore.AxesSettings;
 
         public ColorMapContainer ColorMapContainer => dataPresentationCore.ColorMapContainer;
 
@@ -328,7 +331,10 @@ namespace TelteRel.WpfControl
                 return;
             }
             renderingContext.ObjectScaling = (float)dpi.DpiScaleX;
-            renderingContext.RenderingOptions.TryReinit(new RenderTargetDescription(width, height, Multisampling.Middle4X, 1f));
+            if (renderingContext.RenderingOptions.TryReinit(new RenderTargetDescription(width, height, Multisampling.Middle4X, 1f)))
+            {
+                renderingContext.View.CurrentViewManager.UpdateViewRatio();
+            }
             PictureDrawer.Draw(renderingContext, renderingContext.View);
             PictureDrawer.RedrawPickmapIfRequired(pickingContext, renderingContext.View, renderingContext);
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using TelteRel.Interface.AxesData;
 using TelteRel.Interface.AxesData.Axes2D;
 using TelteRel.Interface.AxesData.Axes3D;
 using TelteRel.Interface.Data;
@@ -49,6 +50,24 @@ namespace TelteRel.Tests
 			Assert.Equal(2f, axes2D.CartesianSettings.MajorGridLinesThickness);
 			Assert.False(axes3D.X.TickLabelsVisible);
 			Assert.Equal("mm", scaleBar.Postfix);
+		}
+
+		[Fact]
+		public void NestedChangesReachAxesSettings()
+		{
+			var settings = new AxesSettings();
+			var names = new List<string>();
+			settings.PropertyChanged += (s, e) => names.Add(e.PropertyName);
+			var oldX = settings.Axes2D.X;
+
+			settings.Axes2D.X.Title = "Time";
+			settings.Axes3D.Z.TickLabelFormat = "0.00";
+			settings.ScaleBar.Postfix = "mm";
+			settings.Axes2D.X = new ScallableAxis2D();
+			settings.Axes2D.X.CountMinorTicksOnSegment5 = 4;
+			oldX.Title = "old";
+
+			Assert.Equal(new[] { "Title", "TickLabelFormat", "Postfix", "X", "CountMinorTicksOnSegment5" }, names);
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace TelteRel.Core.DataManagement
 				DataRegistration,
 				this,
 				BoundsOwner,
-				new PresenterSyncTarget(RenderingContextManager.Select(renderingContext => renderingContext.View)));
+				new PresenterSyncTarget(RenderingContextManager.Select(renderingContext => renderingContext.View), AxesSettings));
 			DataSourceTracker.AddListener(DataPresentationContent);
 		}
 

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using TelteRel.Interface.AxesData;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.CameraView.ViewManagement;
+using TelteRel.Interface.Data;
 using TelteRel.Interface.PresentationData.BaseTypes;
 
 namespace TelteRel.Core.DataManagement
@@ -9,9 +11,23 @@ namespace TelteRel.Core.DataManagement
 	{
 		private readonly IEnumerable<ContextView> views;
 
-		internal PresenterSyncTarget(IEnumerable<ContextView> views)
+		private Scales scales;
+
+		internal PresenterSyncTarget(IEnumerable<ContextView> views, AxesSettings axesSettings)
 		{
 			this.views = views;
+			scales = axesSettings.Scales;
+			axesSettings.PropertyChanged += (sender, e) =>
+			{
+				if (e.PropertyName == nameof(AxesSettings.Scales))
+				{
+					foreach (var view in views)
+					{
+						view.CurrentViewManager.DataScalesChanged(scales, axesSettings.Scales);
+					}
+					scales = axesSettings.Scales;
+				}
+			};
 		}
 
 		private IEnumerable<ISceneChangesTracker> GetTrackers()
@@ -68,6 +84,14 @@ namespace TelteRel.Core.DataManagement
 			foreach (var tracker in GetTrackers())
 			{
 				tracker.OnVisibilityChanged(renderData);
+			}
+		}
+
+		public void OnIsBoundsVisibleChanged(RenderData renderData)
+		{
+			foreach (var tracker in GetTrackers())
+			{
+				tracker.OnIsBoundsVisibleChanged(renderData);
 			}
 		}
 

@@ -52,6 +52,10 @@ namespace RegisteredBounds
             {
                 renderDataObserver.InvalidateDataScaleApplicable(renderData);
             }
+            else if (e.PropertyName == nameof(RenderData.IsBoundsVisible))
+            {
+                renderDataObserver.OnIsBoundsVisibleChanged(renderData);
+            }
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
