@@ -6,6 +6,7 @@ using InteractionListeners;
 using Motion3D.Rotate;
 using TelteRel.Core;
 using TelteRel.Core.DataManagement;
+using TelteRel.Core.Interaction;
 using TelteRel.Core.Interaction.Contexts;
 using TelteRel.Interface.CameraView;
 using TelteRel.Interface.Data;
@@ -93,33 +94,54 @@ namespace TelteRel.Tests
 		[Fact]
 		public void RegisteredBindingsPanIn2DRotateIn3DAndZoomOnWheel()
 		{
-			var view = Create2DView(out var scene);
-			var resolver = new InteractionResolver();
-			DrawingContextFactory.RegisterInteractions(resolver, view);
-			var listener = new ChartEventListener(new InteractionContextCreationArgument(view, new SelectionRectangle(() => { }), scene, scene), resolver);
-			var wheel = new ChartEventArgStub(Arg(0, 0));
-			wheel.InteractorEventArg.WheelDelta = 120;
+			var controller = CreateActionController(out var view);
+			var wheel = Arg(0, 0);
+			wheel.WheelDelta = 120;
 
-			Drag(listener, 0.5f);
+			Drag(controller, 0.5f);
 			AssertViewport(view, -1, 0, 3, 2);
-			listener.MouseWheel(wheel);
+			controller.MouseWheel(ref wheel);
 			AssertViewport(view, -0.6f, 0.2f, 2.6f, 1.8f);
 
 			view.Mode2D = false;
 			var before = view.Camera3D.GetViewInfo();
-			Drag(listener, 0.5f);
+			Drag(controller, 0.5f);
 			var after = view.Camera3D.GetViewInfo();
 			var cos = Vector3F.Dot(before.LookTo, after.LookTo) / (before.LookTo.GetLength() * after.LookTo.GetLength());
 			Assert.Equal(30.0, Math.Acos(cos) * 180 / Math.PI, 1);
-			listener.MouseWheel(wheel);
+			controller.MouseWheel(ref wheel);
 			Assert.Equal(0.8f * after.LookTo.GetLength(), view.Camera3D.GetViewInfo().LookTo.GetLength(), 3);
 		}
 
-		private static void Drag(ChartEventListener listener, float toX)
+		[Fact]
+		public void ListenerThatCapturesOnMouseDownKeepsTheChartFromPanning()
 		{
-			listener.MouseDown(new ChartEventArgStub(Arg(0, 0, mouseMask: MouseMask.Left)));
-			listener.MouseMove(new ChartEventArgStub(Arg(toX, 0, mouseMask: MouseMask.Left)));
-			listener.MouseUp(new ChartEventArgStub(Arg(toX, 0)));
+			var controller = CreateActionController(out var view);
+			var capturingListener = new CapturingListener();
+			controller.RegisterHandler(0, capturingListener);
+
+			Drag(controller, 0.5f);
+			AssertViewport(view, 0, 0, 4, 2);
+			Assert.Equal(3, capturingListener.EventCount);
+		}
+
+		private static ActionController CreateActionController(out ContextView view)
+		{
+			view = Create2DView(out var scene);
+			var resolver = new InteractionResolver();
+			DrawingContextFactory.RegisterInteractions(resolver, view);
+			var listener = new ChartEventListener(new InteractionContextCreationArgument(view, new SelectionRectangle(() => { }), scene, scene), resolver);
+			return new ActionController(listener, null, location => location, view, null, null, resolver) { IsRenderDataInteractionEnabled = false };
+		}
+
+		private static void Drag(ActionController controller, float toX)
+		{
+			var down = Arg(0, 0, mouseMask: MouseMask.Left);
+			var move = Arg(toX, 0, mouseMask: MouseMask.Left);
+			var up = Arg(toX, 0);
+			controller.MouseDown(ref down);
+			controller.MouseMove(ref move);
+			controller.MouseUp(ref up);
 		}
 
 		private static ContextView Create2DView(out SceneStub scene)
@@ -144,6 +166,37 @@ namespace TelteRel.Tests
 			Assert.Equal(bottom, leftBottom.Y, 4);
 			Assert.Equal(right, rightTop.X, 4);
 			Assert.Equal(top, rightTop.Y, 4);
+		}
+
+		private class CapturingListener : IEventListener
+		{
+			public int EventCount { get; private set; }
+
+			public void MouseDown(IChartEventArg arg)
+			{
+				EventCount++;
+				arg.Capture();
+			}
+
+			public void MouseUp(IChartEventArg arg)
+			{
+				EventCount++;
+				arg.Release();
+			}
+
+			public void MouseMove(IChartEventArg arg) => EventCount++;
+
+			public void MouseEnter(IChartEventArg arg) { }
+
+			public void MouseLeave(IChartEventArg arg) { }
+
+			public void MouseDoubleClick(IChartEventArg arg) { }
+
+			public void MouseWheel(IChartEventArg arg) { }
+
+			public void KeyDown(IChartEventArg arg) { }
+
+			public void KeyUp(IChartEventArg arg) { }
 		}
 
 		private class ChartEventArgStub : IChartEventArg

@@ -27,6 +27,8 @@ namespace TelteRel.Core.Interaction
 
 		private readonly CameraChartEventArg chartEventArg;
 
+		private IEventListener capturingListener;
+
 		internal ActionController(
 			ChartEventListener chartEventListener,
 			PickingContext pickingContext,
@@ -86,9 +88,14 @@ namespace TelteRel.Core.Interaction
 		private void Dispatch(ref InteractorEventArg arg, Action<IEventListener, IChartEventArg> action)
 		{
 			chartEventArg.interactorEventArg = arg;
-			foreach (var listener in listeners.Values.ToArray())
+			foreach (var listener in capturingListener != null ? new[] { capturingListener } : listeners.Values.ToArray())
 			{
 				action(listener, chartEventArg);
+				capturingListener = chartEventArg.IsCaptured ? listener : null;
+				if (capturingListener != null)
+				{
+					break;
+				}
 			}
 			arg = chartEventArg.interactorEventArg;
 		}
