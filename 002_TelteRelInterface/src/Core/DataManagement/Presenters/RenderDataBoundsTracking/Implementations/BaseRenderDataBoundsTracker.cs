@@ -136,7 +136,8 @@ namespace TelteRel.Core.Presenters.RenderDataBoundsTracking
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override Vector3F GetTransformedBoundsCenter()
         {
-            initialBounds.TryGetScaledBounds(Scales.Linear, out Bounds b);
+            Bounds b = default;
+            initialBounds?.TryGetScaledBounds(Scales.Linear, out b);
             return b.GetCenter() * transformParams.CustomTransform;
         }
 
