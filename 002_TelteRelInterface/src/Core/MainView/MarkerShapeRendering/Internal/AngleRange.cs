@@ -105,11 +105,11 @@ namespace PolarGeometry
             }
             else if (0.0 > minX && 0.0 < maxX)
             {
-                this.SetRadialStart((minY > 0.0) ? minY : (0.0 - maxY));
+                this.SetRadialStart((minY >= 0.0) ? minY : (0.0 - maxY));
             }
             else if (0.0 > minY && 0.0 < maxY)
             {
-                if (minX > 0.0)
+                if (minX >= 0.0)
                 {
                     this.SetRadialStart(minX);
                 }
