@@ -54,6 +54,11 @@ namespace MultiColorSurrogates
         public bool GetPositionVbb(out VertexBufferBinding positionsVbb)
         {
             ColoredMeshDataSurrogate surrogate = Meshes.DataSurrogate;
+            if (surrogate == null)
+            {
+                positionsVbb = default(VertexBufferBinding);
+                return false;
+            }
             positionsVbb = surrogate.PositionsVbb;
             return true;
         }
