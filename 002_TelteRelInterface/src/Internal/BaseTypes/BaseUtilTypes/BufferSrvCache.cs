@@ -38,7 +38,7 @@ namespace TelteRel.Core.BaseTypes.BaseUtilTypes
           ResourceUsage.Default, CpuAccessFlags.None, ResourceOptionFlags.BufferStructured, s_ElementSize);
         m_View = new ShaderResourceView(m_Device, m_Buffer);
       }
-      else
+      else if (count > 0)
       {
         m_DeviceContext.UpdateSubresource(data, m_Buffer, 0, 0, 0, new ResourceRegion(0, 0, 0, count * s_ElementSize, 1, 1));
       }
