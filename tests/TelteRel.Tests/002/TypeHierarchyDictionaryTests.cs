@@ -1,6 +1,7 @@
 using TelteRel.Core.CommonInfrastructure;
 using TelteRel.Interface.PresentationData;
 using TelteRel.Interface.PresentationData.BaseTypes;
+using TelteRel.Interface.PresentationData.Primitives;
 using Xunit;
 
 namespace TelteRel.Tests
@@ -22,6 +23,14 @@ namespace TelteRel.Tests
 			Assert.Equal("series", value);
 			Assert.True(creators.TryGetValue<RenderData>(out value));
 			Assert.Equal("render data", value);
+
+			// Registering a base type again reaches the types already looked up through it
+			Assert.True(creators.TryGetValue<MultiColorSurface>(out value));
+			creators.AddOrUpdate<RenderData>("other render data");
+			Assert.True(creators.TryGetValue<MultiColorSurface>(out value));
+			Assert.Equal("other render data", value);
+			Assert.True(creators.TryGetValue<Series>(out value));
+			Assert.Equal("series", value);
 		}
 	}
 }

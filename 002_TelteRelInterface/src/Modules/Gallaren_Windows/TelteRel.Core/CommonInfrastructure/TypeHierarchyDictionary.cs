@@ -97,7 +97,8 @@ namespace TelteRel.Core.CommonInfrastructure
 				this._conventionalMap.Add(key, newValue);
 			}
 
-			// If a type derived from this key is already registered, the cached values are left as they are
+			// If a type derived from this key is already registered, the cached values below this key are dropped and searched again
+			bool derivedKeyRegistered = false;
 			foreach (Type keyInMap in this._conventionalMap.Keys)
 			{
 				if (key != keyInMap)
@@ -105,7 +106,8 @@ namespace TelteRel.Core.CommonInfrastructure
 					if (key.IsAssignableFrom(
 							keyInMap)) // not asignable means type does not derive from regiested type
 					{
-						return;
+						derivedKeyRegistered = true;
+						break;
 					}
 				}
 			}
@@ -121,7 +123,14 @@ namespace TelteRel.Core.CommonInfrastructure
 			}
 			for (int typeIndex = 0; typeIndex < _tempTypeBufferList.Count; typeIndex++)
 			{
-				this._automaticPerformanceDictionary[_tempTypeBufferList[typeIndex]] = newValue;
+				if (derivedKeyRegistered)
+				{
+					this._automaticPerformanceDictionary.Remove(_tempTypeBufferList[typeIndex]);
+				}
+				else
+				{
+					this._automaticPerformanceDictionary[_tempTypeBufferList[typeIndex]] = newValue;
+				}
 			}
 			this._tempTypeBufferList.Clear();
 			#endregion
