@@ -641,8 +641,8 @@ namespace TelteRel.Core.DirectX.Utils
                             System.Buffer.MemoryCopy(
                                 mapBox.DataPointer.ToPointer(),
                                 pBuffer,
-                                desc.SizeInBytes,
-                                desc.SizeInBytes);
+                                (long)buffer.Length * sizeof(T),
+                                (long)buffer.Length * sizeof(T));
                         }
                     }
 
