@@ -113,7 +113,7 @@ namespace Presenters.Markers
             {
                 float largest = Math.Max(scaleX, scaleY);
 
-                if (maxScaling.Value > largest)
+                if (largest > maxScaling.Value)
                 {
                     float factor = maxScaling.Value / largest;
 
