@@ -239,25 +239,25 @@ namespace TelteRel.Core.Presenters.Raster
 
                 Vector3F tangent;
 
-                tangent.X = (deltaUV1.Y * deltaPos1[0] - deltaUV1.X * deltaPos2[0]) * r;
-                tangent.Y = (deltaUV1.Y * deltaPos1[1] - deltaUV1.X * deltaPos2[1]) * r;
-                tangent.Z = (deltaUV1.Y * deltaPos1[2] - deltaUV1.X * deltaPos2[2]) * r;
+                tangent.X = (deltaUV2.Y * deltaPos1[0] - deltaUV1.Y * deltaPos2[0]) * r;
+                tangent.Y = (deltaUV2.Y * deltaPos1[1] - deltaUV1.Y * deltaPos2[1]) * r;
+                tangent.Z = (deltaUV2.Y * deltaPos1[2] - deltaUV1.Y * deltaPos2[2]) * r;
 
                 Vector3F binormal;
 
-                binormal.X = (deltaUV2.X * deltaPos2[0] - deltaUV2.Y * deltaPos1[0]) * r;
-                binormal.Y = (deltaUV2.X * deltaPos2[1] - deltaUV2.Y * deltaPos1[1]) * r;
-                binormal.Z = (deltaUV2.X * deltaPos2[2] - deltaUV2.Y * deltaPos1[2]) * r;
+                binormal.X = (deltaUV1.X * deltaPos2[0] - deltaUV2.X * deltaPos1[0]) * r;
+                binormal.Y = (deltaUV1.X * deltaPos2[1] - deltaUV2.X * deltaPos1[1]) * r;
+                binormal.Z = (deltaUV1.X * deltaPos2[2] - deltaUV2.X * deltaPos1[2]) * r;
 
                 Normalize(ref tangent);
                 Normalize(ref binormal);
 
-                if (tangent.GetLength() == 0)
+                if (float.IsNaN(tangent.GetLength()) || tangent.GetLength() == 0)
                 {
                     tangent = new Vector3F(1f, 0f, 0f);
                 }
 
-                if (binormal.GetLength() == 0)
+                if (float.IsNaN(binormal.GetLength()) || binormal.GetLength() == 0)
                 {
                     binormal = new Vector3F(0f, 1f, 0f);
                 }
