@@ -142,7 +142,7 @@ namespace TelteRel.Core.Shaders.CommonShaderAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetInstancedLineThickness(float thickness)
         {
-            SetShadersInternal(thickness, _vertexShaderRenderLinePos2);
+            SetShadersInternal(thickness, _instancingPos2RenderLine);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
