@@ -70,7 +70,7 @@ namespace TelteRel.Core.Shaders.CommonShaderAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void DisableOit()
         {
-            _shaderPixelLightOn = _pixelShaderDirectColorOit;
+            _shaderPixelLightOn = _pixelShaderDirectColor;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
