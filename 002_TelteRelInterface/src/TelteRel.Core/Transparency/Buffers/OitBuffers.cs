@@ -102,7 +102,7 @@ namespace Transparency.Buffers
             _context.ClearUnorderedAccessView(_primitiveDataUav, clearVal);
             _context.OutputMerger.SetUnorderedAccessViews(6, _initialDataUavs, new int[]
             {
-                0
+                0, 0
             });
         }
 
