@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using AxisTickCaching;
 using LogTickGeneration;
 using PolarTickLayout;
@@ -118,6 +119,11 @@ namespace TelteRel.Tests
 			AssertNear(new double[] { 2, 3, 4, 6 }.Select(Math.Log10).ToArray(), values.Select(v => v.LogValue).ToArray());
 			AssertNear(new[] { 1.2, 1.4, 1.6, 1.8, 2.2, 2.4, 2.6, 2.8, 3.2, 3.4, 3.6, 3.8, 4.4, 4.8, 5.2, 5.6, 6.8, 7.6, 8.4, 9.2 }.Select(Math.Log10).ToArray(), minorLogs.ToArray());
 			AssertNear(new[] { 0, 0.25, 0.5, 0.75, 1, 1.25, 1.5, 1.75 }, new SpacingCalculator(0, 2, 8).GetTickValues());
+
+			// An empty range gives its one value instead of hanging
+			var single = Task.Run(() => new SpacingCalculator(1, 1, 8).GetTickValues());
+			Assert.True(single.Wait(5000));
+			AssertNear(new[] { 1.0 }, single.Result);
 		}
 	}
 }

@@ -35,6 +35,11 @@ namespace TickStepping
         /// <returns>Массив значений делений.</returns>
         public double[] GetTickValues()
         {
+            if (!(_deltaValue > 0))
+            {
+                return new[] { _minimum };
+            }
+
             double deltaLog = this.GetDeltaLog();
             return TickSequenceGenerator.CreateSequenceFromStart(_minimum, deltaLog, _maximum);
         }
