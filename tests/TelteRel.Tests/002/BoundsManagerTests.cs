@@ -32,6 +32,11 @@ namespace TelteRel.Tests
 			bounds = Bounds.GetDefault();
 			manager.rootNode.MergeScaledBounds(ref bounds, false);
 			CameraViewTests.AssertNear(new Vector3F(15, 5, 5), bounds.Max);
+
+			dataNode.RemoveFromParent();
+			bounds = Bounds.GetDefault();
+			manager.rootNode.MergeScaledBounds(ref bounds, false);
+			CameraViewTests.AssertNear(Vector3F.Zero, bounds.Max);
 		}
 
 		private class Group : BaseCompositeRenderData

@@ -85,7 +85,10 @@ namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
          {
             Bounds bounds = new Bounds();
             hasBounds = positionDataProxy.TryGetTransformedBounds(in scales, ref bounds);
-            result.Merge(ref bounds);
+            if (hasBounds)
+            {
+               result.Merge(ref bounds);
+            }
          }
       }
    }
@@ -144,6 +147,7 @@ namespace TelteRel.Core.BaseTypes.BaseDataTypes.BoundsManagement
       internal void RemoveChild(BaseNode b)
       {
          nodes.Remove(b);
+         MarkDirty();
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
