@@ -100,6 +100,8 @@ namespace rcAgeNoeFsiUKCnS0Iw
             {
                 if (entries.Count != 0)
                     MarkAllDirty(entries.Keys.ToArray());
+                else
+                    AddAllContours();
                 SubscribeDataSource();
             }
             else if (propertyName == StringTable.GetString(5298))
@@ -174,7 +176,7 @@ namespace rcAgeNoeFsiUKCnS0Iw
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Replace:
                     AddContours(ToContours(e.NewItems), e.NewStartingIndex);
 
-                    RemoveContours(ToContours(e.OldItems), e.OldStartingIndex);
+                    RemoveContours(ToContours(e.OldItems), e.OldStartingIndex + e.OldItems.Count);
                     break;
 
                 case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
@@ -189,13 +191,12 @@ namespace rcAgeNoeFsiUKCnS0Iw
 
         private void MoveContours(int newIndex, int oldIndex, int count)
         {
-            for (int i = 0; i < count; i++)
+            int start = Math.Min(newIndex, oldIndex);
+            int end = Math.Max(newIndex, oldIndex) + count;
+            for (int i = start; i < end; i++)
             {
-                Contour moved = renderData.ContoursSource.Contours[i + oldIndex];
-                entries[moved].Line.PickIndex = i + newIndex;
-
-                Contour displaced = renderData.ContoursSource.Contours[i + newIndex];
-                entries[displaced].Line.PickIndex = i + oldIndex;
+                Contour moved = renderData.ContoursSource.Contours[i];
+                entries[moved].Line.PickIndex = i;
             }
         }
 
