@@ -66,7 +66,7 @@ namespace TelteRel.Interface.PresentationData.Primitives
 		{
 			meshTransform =
 				Matrix4F.Scaling(Scale.X, Scale.Y, Scale.Z) *
-				Matrix4F.RotationAxis(Vector3F.Cross(Vector3F.UnitZ, Direction), 0) *
+				Direction.GetRotation() *
 				Matrix4F.Translation(Position);
 		}
 
