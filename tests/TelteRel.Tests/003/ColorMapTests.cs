@@ -68,6 +68,11 @@ namespace TelteRel.Tests
 			Assert.Equal(1f, clone.ColorStops[0].RelativePosition);
 			Assert.Equal(new Color4(128, 0, 128), clone.GetColor(0.5f));
 			Assert.Equal(new Color4(10, 20, 30), map.GetColor(0.5f));
+
+			// A stop replaced in the collection
+			map.ColorStops[0] = new ColorStop(new Color4(0, 200, 0), 0.5f);
+			Assert.Equal(new Color4(0, 200, 0), map.GetColor(0.5f));
+			Assert.Equal(new[] { true, false, true }, events);
 		}
 
 		[Fact]

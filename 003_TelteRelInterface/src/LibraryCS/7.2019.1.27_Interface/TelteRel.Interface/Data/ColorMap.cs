@@ -266,6 +266,15 @@ namespace TelteRel.Interface.Data
 					OnChanged(true);
 					break;
 
+				case NotifyCollectionChangedAction.Replace:
+					foreach (var oldItem in e.OldItems)
+						((ColorStop) oldItem).Changed -= ColorStop_Changed;
+					foreach (var newItem in e.NewItems)
+						((ColorStop) newItem).Changed += ColorStop_Changed;
+					goto case NotifyCollectionChangedAction.Reset;
+				case NotifyCollectionChangedAction.Move:
+					goto case NotifyCollectionChangedAction.Reset;
+
 				default:
 					throw new NotSupportedException();
 			}
