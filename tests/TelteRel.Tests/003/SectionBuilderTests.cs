@@ -34,12 +34,12 @@ namespace TelteRel.Tests
 		public void GetSectionVertices_CutsTheCubeIntoSquareOutlines()
 		{
 			var cube = CubeMeshFactory.GenerateCube();
-			Plane[] planes = { new Plane(Vector3F.Zero, Vector3F.UnitZ), new Plane(new Vector3F(0.25f, 0f, 0f), Vector3F.UnitX), new Plane(new Vector3F(0f, 0f, 2f), Vector3F.UnitZ) };
+			Plane[] planes = { new Plane(Vector3F.Zero, Vector3F.UnitZ), new Plane(new Vector3F(0.25f, 0f, 0f), Vector3F.UnitX), new Plane(new Vector3F(0f, 0f, 2f), Vector3F.UnitZ), new Plane(Vector3F.Zero, new Vector3F(1f, -1f, 0f)) };
 
-			// The third plane lies outside the bounds and is filtered out
+			// The third plane lies outside the bounds and is filtered out; the fourth leaves the box's min and max corners on one side and still cuts it
 			List<Vector3F>[] lines = SectionBuilder.GetSectionVertices(cube.GetClonedPositions(), cube.GetClonedIndices(), planes, Box(-0.5f, 0.5f));
 
-			Assert.Equal(3, lines.Length);
+			Assert.Equal(4, lines.Length);
 			// Each of the four side faces gives one segment per triangle; together the 1 x 1 square's perimeter
 			Assert.Equal(16, lines[0].Count);
 			Assert.Equal(4f, Length(lines[0]), 5);
@@ -48,6 +48,7 @@ namespace TelteRel.Tests
 			Assert.Equal(4f, Length(lines[1]), 5);
 			Assert.All(lines[1], p => Assert.Equal(0.25f, p.X, 5));
 			Assert.Empty(lines[2]);
+			Assert.NotEmpty(lines[3]);
 		}
 
 		[Fact]

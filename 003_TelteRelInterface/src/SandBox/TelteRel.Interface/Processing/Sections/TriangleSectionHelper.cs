@@ -53,6 +53,12 @@ namespace TelteRel.Interface.Processing.Sections
             arguments.Positive = 0;
             arguments.Negative = 0;
             ProcessMainPoint(new Vector3F(range.Min.X, range.Min.Y, range.Min.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Max.X, range.Min.Y, range.Min.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Min.X, range.Max.Y, range.Min.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Max.X, range.Max.Y, range.Min.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Min.X, range.Min.Y, range.Max.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Max.X, range.Min.Y, range.Max.Z), ref arguments);
+            ProcessMainPoint(new Vector3F(range.Min.X, range.Max.Y, range.Max.Z), ref arguments);
             ProcessMainPoint(new Vector3F(range.Max.X, range.Max.Y, range.Max.Z), ref arguments);
             if (HasPositiveAndNegative(ref arguments))
             {
