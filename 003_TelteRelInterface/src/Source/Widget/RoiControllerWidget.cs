@@ -102,8 +102,10 @@ namespace TelteRel.Interface.PresentationData.Widget
                 return;
             }
 
-            if (KeepXYZScalingForSphere)
+            if (roiType == RoiType.Sphere && KeepXYZScalingForSphere)
                 ScalingKeepingType = ScalingKeepingType.XYZ;
+            else
+                ScalingKeepingType = ScalingKeepingType.Free;
         }
 
         private void UpdateMesh()
