@@ -17,11 +17,11 @@ namespace TelteRel.Interface.Processing.Snapping {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (snapContext == value) { return; }
-                OnPropertyChanging(nameof(snapContext));
+                OnPropertyChanging(nameof(SnapContext));
                 if (snapContext != null) { snapContext.Change -= HandleSnapContextChanged; }
                 snapContext = value;
                 if (snapContext != null) { snapContext.Change += HandleSnapContextChanged; }
-                OnPropertyChanged(nameof(snapContext));
+                OnPropertyChanged(nameof(SnapContext));
             }
         }
 
@@ -36,11 +36,11 @@ namespace TelteRel.Interface.Processing.Snapping {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (snapTarget == value) { return; }
-                OnPropertyChanging(nameof(snapTarget));
+                OnPropertyChanging(nameof(SnapTarget));
                 if(snapTarget != null) { snapTarget.SnapChange -= HandleSnapChange; }
                 snapTarget = value;
                 if(snapTarget != null) { snapTarget.SnapChange += HandleSnapChange; }
-                OnPropertyChanged(nameof(snapTarget));
+                OnPropertyChanged(nameof(SnapTarget));
             }
         }
 
@@ -67,9 +67,9 @@ namespace TelteRel.Interface.Processing.Snapping {
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set {
                 if (trackingPosition == value) { return; }
-                OnPropertyChanging(nameof(trackingPosition));
+                OnPropertyChanging(nameof(TrackingPosition));
                 trackingPosition = value;
-                OnPropertyChanged(nameof(trackingPosition));
+                OnPropertyChanged(nameof(TrackingPosition));
             }
         }
 
@@ -79,10 +79,10 @@ namespace TelteRel.Interface.Processing.Snapping {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (active == value) { return; }
-                OnPropertyChanging(nameof(active));
+                OnPropertyChanging(nameof(Active));
                 active = value;
                 RefreshCurrentSnapData();
-                OnPropertyChanged(nameof(active));
+                OnPropertyChanged(nameof(Active));
             }
         }
 
