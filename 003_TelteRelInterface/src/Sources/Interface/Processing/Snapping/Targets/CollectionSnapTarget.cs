@@ -10,6 +10,7 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
     public class CollectionSnapTarget : BaseNotifyProperty, ISnapTarget {
         public event EventHandler SnapChange;
         private ObservableCollection<ISnapTarget> snapObjects;
+        private readonly List<ISnapTarget> subscribedItems = new List<ISnapTarget>();
 
         public ObservableCollection<ISnapTarget> SnapObjects {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -17,7 +18,7 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (snapObjects == value) { return; }
-                OnPropertyChanging(nameof(snapObjects));
+                OnPropertyChanging(nameof(SnapObjects));
                 if (snapObjects != null) {
                     snapObjects.CollectionChanged -= HandleCollectionChanged;
                     foreach (var i in snapObjects) { UnsubscribeItemChange(i); }
@@ -28,7 +29,7 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
                     foreach(var i in snapObjects) { SubscribeItemChange(i); }
                 }
                 NotifySnapChanged();
-                OnPropertyChanged(nameof(snapObjects));
+                OnPropertyChanged(nameof(SnapObjects));
             }
         }
 
@@ -42,7 +43,18 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
                 case NotifyCollectionChangedAction.Remove:
                     foreach(ISnapTarget target in e.OldItems) { UnsubscribeItemChange(target); }
                     break;
+
+                case NotifyCollectionChangedAction.Replace:
+                    foreach (ISnapTarget target in e.OldItems) { UnsubscribeItemChange(target); }
+                    foreach (ISnapTarget target in e.NewItems) { SubscribeItemChange(target); }
+                    break;
+
+                case NotifyCollectionChangedAction.Reset:
+                    foreach (var target in subscribedItems.ToList()) { UnsubscribeItemChange(target); }
+                    foreach (var target in snapObjects) { SubscribeItemChange(target); }
+                    break;
             }
+            NotifySnapChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,11 +92,13 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SubscribeItemChange(ISnapTarget target) {
             target.SnapChange += HandleItemChange;
+            subscribedItems.Add(target);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UnsubscribeItemChange(ISnapTarget target) {
             target.SnapChange -= HandleItemChange;
+            subscribedItems.Remove(target);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
