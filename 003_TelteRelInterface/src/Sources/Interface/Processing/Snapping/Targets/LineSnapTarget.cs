@@ -15,10 +15,10 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (vertexSnapDistance.Equals(value)) { return; }
-                OnPropertyChanging(nameof(vertexSnapDistance));
+                OnPropertyChanging(nameof(VertexSnapDistance));
                 vertexSnapDistance = value;
                 SnapChange?.Invoke(this, null);
-                OnPropertyChanged(nameof(vertexSnapDistance));
+                OnPropertyChanged(nameof(VertexSnapDistance));
             }
         }
 
@@ -28,10 +28,10 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (isStrip == value) { return; }
-                OnPropertyChanging(nameof(isStrip));
+                OnPropertyChanging(nameof(IsStrip));
                 isStrip = value;
                 SnapChange?.Invoke(this, null);
-                OnPropertyChanged(nameof(isStrip));
+                OnPropertyChanged(nameof(IsStrip));
             }
         }
 
@@ -41,10 +41,10 @@ namespace TelteRel.Interface.Processing.Snapping.Targets {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if (points == value) { return; }
-                OnPropertyChanging(nameof(points));
+                OnPropertyChanging(nameof(Points));
                 points = value;
                 SnapChange?.Invoke(this, null);
-                OnPropertyChanged(nameof(points));
+                OnPropertyChanged(nameof(Points));
             }
         }
 
