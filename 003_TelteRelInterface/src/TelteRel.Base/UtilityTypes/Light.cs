@@ -124,10 +124,10 @@ namespace TelteRel.Interface.UtilityTypes
         /// </summary>
         public void SetDefaults()
         {
-            m_SpecularColor = DefaultAmbientColor;
-            m_RimColor = DefaultDiffuseColor;
-            m_DiffuseLightPosition = DefaultDiffuseLightPosition;
-            m_SpecularLightPosition = DefaultSpecularLightPosition;
+            SpecularColor = DefaultAmbientColor;
+            RimColor = DefaultDiffuseColor;
+            DiffuseLightPosition = DefaultDiffuseLightPosition;
+            SpecularLightPosition = DefaultSpecularLightPosition;
         }
 
         /// <summary>
