@@ -30,6 +30,11 @@ namespace TelteRel.Tests
 			Assert.Null(manager.GetData(new Vector3F(0.8f, 0.1f, 0f)));
 			context.SnapDistance = 0.5f;
 			Assert.Equal(Vector3F.UnitX, manager.GetData(new Vector3F(0.8f, 0.1f, 0f)).Value.Point);
+
+			// Of two points at the same measured distance the nearer one is kept
+			var measuredOnX = new DefaultSnapContext { DistanceMeasurer = new XPointDistanceMeasurer() };
+			var points = new PointCollectionSnapTarget(new[] { Vector3F.UnitX, new Vector3F(1f, 5f, 0f) });
+			Assert.Equal(Vector3F.UnitX, new SnapManager(points, measuredOnX).GetData(Vector3F.Zero).Value.Point);
 		}
 
 		[Fact]

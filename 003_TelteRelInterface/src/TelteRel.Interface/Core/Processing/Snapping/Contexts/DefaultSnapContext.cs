@@ -32,7 +32,7 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                 }
                 this.pointDistanceMeasurer = value;
                 this.OnChange();
-                this.OnPropertyChanged("MeasurementDistance");
+                this.OnPropertyChanged("DistanceMeasurer");
             }
         }
 
@@ -51,7 +51,7 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
                 }
                 this.snapDefaultDistance = value;
                 this.OnChange();
-                this.OnPropertyChanged("MaxDistance");
+                this.OnPropertyChanged("SnapDefaultDistance");
             }
         }
 
@@ -164,6 +164,7 @@ namespace TelteRel.Interface.Processing.Snapping.Contexts
             {
                 this.Result = data;
                 this.minDistance = measureDistance;
+                this.minSnapDistance = snapDistance;
             }
         }
 		
