@@ -106,7 +106,18 @@ namespace TelteRel.Interface.Processing.Snapping.Targets
                         this.RenderData_Unsubscribe(data);
                     }
                     break;
+                case NotifyCollectionChangedAction.Replace:
+                    foreach (RenderData data in e.OldItems)
+                    {
+                        this.RenderData_Unsubscribe(data);
+                    }
+                    foreach (RenderData data in e.NewItems)
+                    {
+                        this.RenderData_Subscribe(data);
+                    }
+                    break;
             }
+            this.OnSnapChange();
         }
 
         private void RenderData_PropertyChanged(object sender, PropertyChangedEventArgs e)
