@@ -82,5 +82,18 @@ namespace TelteRel.Tests
 			}
 			Assert.InRange(volume, expectedVolume * 0.98, expectedVolume * 1.001);
 		}
+
+		[Fact]
+		public void MeshWithoutNormals_IsTransformedAndConcatenated()
+		{
+			var mesh = new Mesh(new[] { Vector3F.Zero, Vector3F.UnitX, Vector3F.UnitY }, new[] { 0, 1, 2 }, new[] { 0, 1 });
+
+			Mesh moved = mesh.GetTransformed(Matrix4F.Translation(1f, 0f, 0f));
+			Assert.Equal(new Vector3F(2f, 0f, 0f), moved.GetClonedPositions()[1]);
+
+			Mesh both = Mesh.Concat(mesh, moved);
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, both.GetClonedIndices());
+			Assert.Null(both.GetClonedNormals());
+		}
 	}
 }

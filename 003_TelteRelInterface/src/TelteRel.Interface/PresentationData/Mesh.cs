@@ -41,7 +41,7 @@ namespace TelteRel.Interface.PresentationData
         public Mesh GetTransformed(Matrix4F transform)
         {
             var poses = new Vector3F[positions.Length];
-            var outNormals = new Vector3F[normals.Length];
+            var outNormals = normals == null ? null : new Vector3F[normals.Length];
             var outIndices = new int[indicies.Length];
             var outAltInidices = new int[alternateIndicies.Length];
 
@@ -55,8 +55,12 @@ namespace TelteRel.Interface.PresentationData
             for (var index = 0; index < positions.Length; index++)
             {
                 poses[index] = positions[index] * transform;
-                outNormals[index] = Matrix4F.TransformVector(ref normals[index], ref transpose).GetNormalized();
+                if (outNormals != null)
+                    outNormals[index] = Matrix4F.TransformVector(ref normals[index], ref transpose).GetNormalized();
             }
+
+            if (outNormals == null)
+                return new Mesh(poses, outIndices, outAltInidices);
 
             return new Mesh(poses, outNormals, outIndices, outAltInidices);
         }
@@ -69,20 +73,22 @@ namespace TelteRel.Interface.PresentationData
             var vertexCount = 0;
             var indiciesCount = 0;
             var altIndiciesCount = 0;
+            var withNormals = true;
 
             foreach (var mesh in meshes)
             {
                 vertexCount += mesh.positions.Length;
                 indiciesCount += mesh.indicies.Length;
                 altIndiciesCount += mesh.alternateIndicies.Length;
+                withNormals &= mesh.normals != null;
             }
 
             var pos = new Vector3F[vertexCount];
-            var normals = new Vector3F[vertexCount];
+            var normals = withNormals ? new Vector3F[vertexCount] : null;
             var indis = new int[indiciesCount];
             var altInids = new int[altIndiciesCount];
 
-            var outMesh = new Mesh(pos, normals, indis, altInids);
+            var outMesh = withNormals ? new Mesh(pos, normals, indis, altInids) : new Mesh(pos, indis, altInids);
 
             var offset = 0;
             var indiOffset = 0;
@@ -91,7 +97,8 @@ namespace TelteRel.Interface.PresentationData
             foreach (var mesh in meshes)
             {
                 Array.Copy(mesh.positions, 0, pos, offset, mesh.positions.Length);
-                Array.Copy(mesh.normals, 0, normals, offset, mesh.normals.Length);
+                if (withNormals)
+                    Array.Copy(mesh.normals, 0, normals, offset, mesh.normals.Length);
 
                 foreach (var i in mesh.indicies)
                 {
