@@ -105,6 +105,19 @@ namespace TelteRel.Tests
 		}
 
 		[Fact]
+		public void BoundsComputer_TakesTheOrderFromTheRangeEnds()
+		{
+			Bounds single = BoundsComputer.GetBoundsOfAxisOrderedPoints(new[] { new Vector3F(2f, 1f, 0f) }, 0, 1, 0, 0f, 5f);
+			Assert.Equal(new Vector3F(2f, 1f, 0f), single.Min);
+
+			// Ascending along X, the first two points tied
+			Vector3F[] tied = { new Vector3F(0f, 0f, 0f), new Vector3F(0f, 9f, 0f), new Vector3F(1f, 0f, 0f), new Vector3F(2f, 1f, 0f), new Vector3F(3f, 2f, 0f) };
+			Bounds bounds = BoundsComputer.GetBoundsOfAxisOrderedPoints(tied, 0, 5, 0, 2f, 3f);
+			Assert.Equal(new Vector3F(2f, 1f, 0f), bounds.Min);
+			Assert.Equal(new Vector3F(3f, 2f, 0f), bounds.Max);
+		}
+
+		[Fact]
 		public void Bounds_MergeTransformAndMeasure()
 		{
 			Bounds bounds = Bounds.GetDefault();

@@ -32,7 +32,7 @@ namespace TelteRel.Interface.Processing {
             var left = p;
             var right = left + size - 1;
             var m = -1;
-            if (a[1][axisIdx] - a[0][axisIdx] > 0) {
+            if (a[p + size - 1][axisIdx] - a[p][axisIdx] > 0) {
                 if (a[p][axisIdx] >= k) return p;
                 if (a[p + size - 1][axisIdx] <= k) return p + size - 1;
                 while (!found && left <= right) {
