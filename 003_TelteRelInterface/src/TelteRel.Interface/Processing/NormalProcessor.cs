@@ -102,7 +102,6 @@ namespace TelteRel.Interface.Processing {
         while (Interlocked.CompareExchange(ref lockArray[id], 1, 0) != 0);
         normalArray[id] += normal;
         Interlocked.Exchange(ref lockArray[id], 0);
-        lockArray[id] = 0;
       }
     }
 
