@@ -165,6 +165,8 @@ namespace TelteRel.ValueData.DataReaders
         public void UpdatePositions(Vector3F[] newPositions, int sourceIndex, int length, int destinationIndex)
         {
             Array.Copy(newPositions, sourceIndex, positions, destinationIndex, length);
+            this.normals = new Vector3F[this.positions.Length];
+            NormalProcessor.GetSmoothNormals(this.positions, this.indices, this.normals);
             OnDataChanged(new PositionsWriter(this, destinationIndex, length, destinationIndex));
             RecalculateData();
         }
@@ -256,6 +258,7 @@ namespace TelteRel.ValueData.DataReaders
                 IResourceWriter1D indices, IResourceWriter1D wireframe, IResourceWriter1D items)
             {
                 positions.UpdateResource(this.parent.positions, sourceIndex, length, destinationIndex);
+                normals.UpdateResource(this.parent.normals);
             }
         }
 
