@@ -461,6 +461,8 @@ namespace TelteRel.ValueData.DataReaders
                 reader.EnsurePositions();
                 positionsWriter.UpdateResource(reader.positions, sourceIndex, 
                                                length, destinationIndex);
+                normalWriter.UpdateResource(reader.normals, sourceIndex, length,
+                                            destinationIndex);
             }
         }
 
@@ -506,8 +508,7 @@ namespace TelteRel.ValueData.DataReaders
                                            destinationIndex);
                 positionsWriter.UpdateResource(reader.positions, sourceIndex, 
                                                length, destinationIndex);
-                normalWriter.UpdateResource(reader.normals, sourceIndex, length, 
-                                            destinationIndex);
+                normalWriter.UpdateResource(reader.normals);
             }
         }
 
