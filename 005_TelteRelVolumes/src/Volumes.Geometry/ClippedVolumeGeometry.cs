@@ -130,17 +130,22 @@ namespace TelteRel.Volumes.Geometry
             {
                 case NotifyCollectionChangedAction.Add:
                     foreach (IReadOnlyPlaneSection item in e.NewItems)
+                    {
                         this.AttachPlane(item);
+                        this.ResetPlaneResultsFrom(item);
+                    }
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     foreach (IReadOnlyPlaneSection item in e.OldItems)
                         this.DetachPlane(item);
+                    this.ResetPlaneResults();
                     break;
                 case NotifyCollectionChangedAction.Move:
                     foreach (IReadOnlyPlaneSection item in e.OldItems)
                         this.DetachPlane(item);
                     foreach (IReadOnlyPlaneSection item in e.NewItems)
                         this.AttachPlane(item);
+                    this.ResetPlaneResults();
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     foreach (IReadOnlyPlaneSection item in e.OldItems)

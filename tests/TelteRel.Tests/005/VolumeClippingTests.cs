@@ -49,6 +49,12 @@ namespace TelteRel.Tests
 			Assert.All(mesh.Positions, p => Assert.True(p.Z <= 1.5f + 1e-5f && p.X >= 0.75f - 1e-5f));
 			Assert.NotNull(geometry.GetDataForPlane(top));
 			Assert.NotEmpty(geometry.GetDataForPlane(side).Value.Sections);
+
+			// Removing or inserting a plane ahead of another recomputes the planes after it
+			geometry.ClippingPlanes.Remove(top);
+			Assert.Equal(5f, Math.Abs(VolumeTestGeometry.SignedVolume(geometry.GetMesh().Positions, geometry.GetMesh().Indices)), 3);
+			geometry.ClippingPlanes.Insert(0, top);
+			Assert.Equal(3.75f, Math.Abs(VolumeTestGeometry.SignedVolume(geometry.GetMesh().Positions, geometry.GetMesh().Indices)), 3);
 		}
 
 		private class TestPlaneSection : IReadOnlyPlaneSection
