@@ -80,15 +80,16 @@ namespace TelteRel.WpfControl.Legend
 
                     accumulatedHeight += current.Height;
                     current = desiredSize;
+                    firstInLine = i;
                     // If the current desiredWidth is wider than the arrangeBounds, 
                     // then put the child in the next row and make that row only as wide as the child
                     if (desiredSize.Width > arrangeBounds.Width)
                     {
-                        ArrangeLine(accumulatedHeight, desiredSize, arrangeBounds.Width, i, ++i);
+                        ArrangeLine(accumulatedHeight, desiredSize, arrangeBounds.Width, i, i + 1);
                         accumulatedHeight += desiredSize.Height;
                         current = new Size();
+                        firstInLine = i + 1;
                     }
-                    firstInLine = i;
 
                     if (i < children.Count)
                         ((ContentPresenter)children[i]).Tag = true;
@@ -98,7 +99,7 @@ namespace TelteRel.WpfControl.Legend
                     current.Width += desiredSize.Width;
                     current.Height = Math.Max(desiredSize.Height, current.Height);
 
-                    ((ContentPresenter)children[i]).Tag = false;
+                    ((ContentPresenter)children[i]).Tag = i == firstInLine;
                 }
 
                 if (i == 0)
