@@ -106,8 +106,15 @@ namespace PrimitiveCollectionSurrogates
         bool IInstansingPositionBufferOwner.GetPositionVbb(out VertexBufferBinding positionsVbb,
             out ShaderResourceView modelMatricesSrv)
         {
+            var meshDataSurrogate = Meshes.DataSurrogate;
+            if (meshDataSurrogate == null)
+            {
+                positionsVbb = default(VertexBufferBinding);
+                modelMatricesSrv = null;
+                return false;
+            }
             var (computedShaderResourceView, _) = GetTransformViews();
-            positionsVbb = Meshes.DataSurrogate.PositionsVbb;
+            positionsVbb = meshDataSurrogate.PositionsVbb;
             modelMatricesSrv = computedShaderResourceView;
             return true;
         }
