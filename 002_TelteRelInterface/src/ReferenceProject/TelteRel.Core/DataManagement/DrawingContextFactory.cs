@@ -17,7 +17,7 @@ using Motion3D.Rotate;
 using Motion3D.Zoom;
 using ReadbackRendering;
 using SharedTextureRendering;
-using XZ1UqAcv5k69w7SfjM2;
+using SwapChainRendering;
 
 namespace TelteRel.Core.DataManagement
 {

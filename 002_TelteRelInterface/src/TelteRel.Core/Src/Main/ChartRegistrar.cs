@@ -42,7 +42,7 @@ using Presenters.Markers;
 using RasterDataTrackers;
 using Rendering.PointSeries;
 using RoiPreviews;
-using ContourLinesPresenter = rcAgeNoeFsiUKCnS0Iw.ContourLinesPresenter;
+using ContourLinesPresenter = TelteRel.Core.Presenters.Contours.ContourLinesPresenter;
 using PositionSurrogate = TelteRel.Core.Presenters.Misc.PositionSurrogate;
 using ContourLinePresenter = TelteRel.Core.Presenters.Contours.ContourLinePresenter;
 using SeriesPresenter = TelteRel.Core.Presenters.Series.SeriesPresenter;

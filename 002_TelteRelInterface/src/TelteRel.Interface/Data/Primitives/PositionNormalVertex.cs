@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 using TelteRel.Interface.Data;
 
-namespace tLK5Kt9Pa1v4cYfZDF
+namespace VertexLayouts
 {
     [StructLayout(LayoutKind.Explicit, Size = Size)]
     internal struct PositionNormalVertex

@@ -45,7 +45,7 @@ namespace Rendering.PointSeries
             positionTracker.Activate();
             BoundsTracker = positionTracker.BoundsTracker;
 
-            DataRenderer = new t04cXcof4BjmhooNFha.PointsRenderer(points, DataIndex, creationArg, pointsSurrogate, positionTracker);
+            DataRenderer = new PointsRenderer(points, DataIndex, creationArg, pointsSurrogate, positionTracker);
         }
 
         public override void Dispose()

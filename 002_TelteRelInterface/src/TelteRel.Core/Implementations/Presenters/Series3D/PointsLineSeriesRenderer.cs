@@ -1,4 +1,4 @@
-namespace t04cXcof4BjmhooNFha
+namespace Rendering.PointSeries
 {
     using TelteRel.Core.BaseTypes;
     using TelteRel.Core.BaseTypes.BaseDataTypes;

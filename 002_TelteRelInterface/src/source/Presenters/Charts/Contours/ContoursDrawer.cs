@@ -12,7 +12,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 
-namespace rcAgeNoeFsiUKCnS0Iw
+namespace TelteRel.Core.Presenters.Contours
 {
     internal class ContourLinesPresenter : CompositePresenter, IContoursLinePositionsProvider
     {

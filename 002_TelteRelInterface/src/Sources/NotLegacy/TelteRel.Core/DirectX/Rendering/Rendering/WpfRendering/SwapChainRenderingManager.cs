@@ -1,4 +1,4 @@
-namespace XZ1UqAcv5k69w7SfjM2;
+namespace SwapChainRendering;
 
 using TelteRel.Core.DirectX;
 using TelteRel.Core.DirectX.RenderTargetManagement;
