@@ -12,17 +12,17 @@ namespace InteractionBindings
         [MethodImpl(MethodImplOptions.NoInlining)]
         public InteractionResolver()
         {
-            hotkeys2Ds = new Dictionary<Hotkeys, InteractionContextCreationDelegate>();
             hotkeys3Ds = new Dictionary<Hotkeys, InteractionContextCreationDelegate>();
+            hotkeys2Ds = new Dictionary<Hotkeys, InteractionContextCreationDelegate>();
 
-            actions2Ds = new Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler>();
             actions3Ds = new Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler>();
+            actions2Ds = new Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RegisterContextCreator(bool is3D, Hotkeys hotkeys, InteractionContextCreationDelegate interactionContextCreator)
+        public void RegisterContextCreator(bool mode2D, Hotkeys hotkeys, InteractionContextCreationDelegate interactionContextCreator)
         {
-            var hotkeys2Reg = is3D ? hotkeys3Ds : hotkeys2Ds;
+            var hotkeys2Reg = mode2D ? hotkeys2Ds : hotkeys3Ds;
 
             if (hotkeys2Reg.ContainsKey(hotkeys))
             {
@@ -35,20 +35,20 @@ namespace InteractionBindings
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal bool TryGetInteractionCreator(bool is3D, Hotkeys hotkeys, out InteractionContextCreationDelegate interactionContextCreator)
+        internal bool TryGetInteractionCreator(bool mode2D, Hotkeys hotkeys, out InteractionContextCreationDelegate interactionContextCreator)
         {
-            var hotkeys2Reg = is3D ? hotkeys3Ds : hotkeys2Ds;
+            var hotkeys2Reg = mode2D ? hotkeys2Ds : hotkeys3Ds;
 
             return hotkeys2Reg.TryGetValue(hotkeys, out interactionContextCreator);
         }
 
-        private readonly Dictionary<Hotkeys, InteractionContextCreationDelegate> hotkeys2Ds;
         private readonly Dictionary<Hotkeys, InteractionContextCreationDelegate> hotkeys3Ds;
+        private readonly Dictionary<Hotkeys, InteractionContextCreationDelegate> hotkeys2Ds;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RegisterShortAction(bool is3D, KeyboardMask keyboardMask, ShotInteractionsActionTypes shotInteractionsActionTypes, IInteractionShortActionHandler actionHandler)
+        public void RegisterShortAction(bool mode2D, KeyboardMask keyboardMask, ShotInteractionsActionTypes shotInteractionsActionTypes, IInteractionShortActionHandler actionHandler)
         {
-            var actionsReg = is3D ? actions3Ds : actions2Ds;
+            var actionsReg = mode2D ? actions2Ds : actions3Ds;
 
             var key = (keyboardMask, shotInteractionsActionTypes);
 
@@ -63,17 +63,17 @@ namespace InteractionBindings
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal bool TryGetShortAction(bool is3D, KeyboardMask keyboardMask, ShotInteractionsActionTypes shotInteractionsActionTypes, out IInteractionShortActionHandler actionHandler)
+        internal bool TryGetShortAction(bool mode2D, KeyboardMask keyboardMask, ShotInteractionsActionTypes shotInteractionsActionTypes, out IInteractionShortActionHandler actionHandler)
         {
-            var actionsReg = is3D ? actions3Ds : actions2Ds;
+            var actionsReg = mode2D ? actions2Ds : actions3Ds;
 
             var key = (keyboardMask, shotInteractionsActionTypes);
 
             return actionsReg.TryGetValue(key, out actionHandler);
         }
 
-        private readonly Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler> actions2Ds;
         private readonly Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler> actions3Ds;
+        private readonly Dictionary<(KeyboardMask, ShotInteractionsActionTypes), IInteractionShortActionHandler> actions2Ds;
 
     }
 }
