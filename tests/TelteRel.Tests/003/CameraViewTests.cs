@@ -55,6 +55,23 @@ namespace TelteRel.Tests
 			AssertNear(new Vector3F(4, 2, 2), view.Camera2D.GetViewport().RightTop);
 		}
 
+		[Fact]
+		public void NewViewFitsTheSceneAndSynchronizedViewFollowsItsMaster()
+		{
+			var scene = new SceneStub(new Vector3F(0, 0, 0), new Vector3F(4, 2, 2));
+			var master = new ContextView(new PresentationTracker(() => { }), scene);
+			AssertNear(new Vector3F(2, 1, 1), master.Camera3D.GetViewInfo().LookAt);
+
+			var view = new ContextView(new PresentationTracker(() => { }), scene);
+			view.AddSynchronizationView(master);
+			view.Camera3D.GetViewInfo();
+			int changing = 0;
+			view.Changing += v => changing++;
+			master.Camera3D.Pan(new Vector3F(1, 0, 0));
+			Assert.Equal(1, changing);
+			AssertNear(new Vector3F(3, 1, 1), view.Camera3D.GetViewInfo().LookAt);
+		}
+
 		internal static void AssertNear(Vector3F expected, Vector3F actual, bool onlyXY = false)
 		{
 			Assert.Equal(expected.X, actual.X, 4);

@@ -267,7 +267,6 @@ namespace TelteRel.Interface.CameraView
             CustomViewManager2DResolver = DefaultView2DOptions;
             CustomViewManager3DResolver = DefaultView3DOptions;
             RequestForSetDefaultView();
-            canCancelRequest = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -501,8 +500,8 @@ namespace TelteRel.Interface.CameraView
             {
                 if (CanSynchronize(master.contextView, visit, out _))
                 {
-                    contextView.defaultViewReceived = false;
                     contextView.OnViewChanged();
+                    contextView.defaultViewReceived = false;
                     pendingViews.Add(master.contextView);
                     Propagate(visit);
                 }
