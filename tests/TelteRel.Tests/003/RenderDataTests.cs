@@ -124,6 +124,17 @@ namespace TelteRel.Tests
 		}
 
 		[Fact]
+		public void Prism_SideAndExtrusionChangesRaiseMeshChanged()
+		{
+			var prism = new Prism();
+			int changes = 0;
+			prism.MeshChanged += () => changes++;
+			prism.Side = new[] { new Vector2F(0, 0), new Vector2F(0, 1), new Vector2F(1, 0) };
+			prism.BottomToTopVector = new Vector3F(0, 0, 2);
+			Assert.Equal(2, changes);
+		}
+
+		[Fact]
 		public void Series_RefusesANegativeMarkerSize()
 		{
 			var series = new Series();

@@ -17,6 +17,7 @@ namespace TelteRel.Interface.PresentationData.Primitives
 
 				OnPropertyChanging(nameof(Side));
 				_side = value;
+				OnMeshChanged();
 				OnPropertyChanged(nameof(Side));
 			}
 		}
@@ -30,6 +31,7 @@ namespace TelteRel.Interface.PresentationData.Primitives
 
 				OnPropertyChanging(nameof(BottomToTopVector));
 				_bottomToTopVector = value;
+				OnMeshChanged();
 				OnPropertyChanged(nameof(BottomToTopVector));
 			}
 		}
