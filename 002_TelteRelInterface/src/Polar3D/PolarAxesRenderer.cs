@@ -323,12 +323,12 @@ namespace Polar3D
 
             public bool UpdateThetaAxis(AngleAxis3D axis)
             {
+                UpdateTitle(axis);
                 if (!tickProvider.TryGetPoints(new AxisCalculationDescription(default(TickCalculationOptions), 0, Math.PI, axis.TickCount), out curTicks))
                 {
                     UpdateTransforms();
                     UpdateTickTextTextures();
                     UpdateTickPositions();
-                    UpdateTitle(axis);
                     return false;
                 }
                 if (UpdateTickLabel(axis, axis.TickLabelFormat))
