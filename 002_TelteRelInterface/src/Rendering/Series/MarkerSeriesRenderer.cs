@@ -108,7 +108,7 @@ namespace Rendering.Series
 
         public void DrawCircle(in VertexBufferBinding colorVbb, float thickness)
         {
-            DrawLineSeries(in _baseVbb, in colorVbb, thickness, 201, true);
+            DrawTexturedCircle(in colorVbb, thickness);
         }
 
         public void DrawTexturedCircle(in VertexBufferBinding colorVbb, float thickness)
